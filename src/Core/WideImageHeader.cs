@@ -1,0 +1,32 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
+
+namespace Core
+{
+    /// <summary>
+    /// Same 40-byte layout as the 8-bit header, with 16-bit sample pointers. The 4-byte steps
+    /// between pointer offsets assume 4-byte pointers.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit, Size = 40)]
+    unsafe internal struct WideImageHeader
+    {
+        [FieldOffset(0)]
+        public Int32 Format;
+        [FieldOffset(4)]
+        public Int32 Width;
+        [FieldOffset(8)]
+        public Int32 Height;
+        [FieldOffset(12)]
+        public Int32 Pitch;
+        [FieldOffset(16)]
+        public Double Scale;
+        [FieldOffset(24)]
+        public UInt16* Buffer;
+        [FieldOffset(28)]
+        public UInt16* Palette;
+        [FieldOffset(32)]
+        public UInt16* Mask;
+    }
+}

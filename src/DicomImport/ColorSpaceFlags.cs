@@ -1,0 +1,8 @@
+namespace DicomImport
+{
+	public enum ColorSpaceFlags
+	{
+		FIICC_DEFAULT,
+		FIICC_COLOR_IS_CMYK
+	}
+}

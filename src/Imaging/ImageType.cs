@@ -1,0 +1,19 @@
+namespace Imaging
+{
+	public enum ImageType
+	{
+		FIT_UNKNOWN,
+		FIT_BITMAP,
+		FIT_UINT16,
+		FIT_INT16,
+		FIT_UINT32,
+		FIT_INT32,
+		FIT_FLOAT,
+		FIT_DOUBLE,
+		FIT_COMPLEX,
+		FIT_RGB16,
+		FIT_RGBA16,
+		FIT_RGBF,
+		FIT_RGBAF
+	}
+}

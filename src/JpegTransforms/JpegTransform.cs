@@ -1,0 +1,14 @@
+namespace JpegTransforms
+{
+	public enum JpegTransform
+	{
+		FIJPEG_OP_NONE,
+		FIJPEG_OP_FLIP_H,
+		FIJPEG_OP_FLIP_V,
+		FIJPEG_OP_TRANSPOSE,
+		FIJPEG_OP_TRANSVERSE,
+		FIJPEG_OP_ROTATE_90,
+		FIJPEG_OP_ROTATE_180,
+		FIJPEG_OP_ROTATE_270
+	}
+}

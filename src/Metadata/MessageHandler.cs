@@ -1,0 +1,4 @@
+namespace Metadata
+{
+	public delegate void MessageHandler(Core.NativeBitmap bitmap, string message);
+}

@@ -1,0 +1,18 @@
+namespace Metadata
+{
+	public enum MetadataTag
+	{
+		FIMD_NODATA = -1,
+		FIMD_COMMENTS,
+		FIMD_EXIF_MAIN,
+		FIMD_EXIF_EXIF,
+		FIMD_EXIF_GPS,
+		FIMD_EXIF_MAKERNOTE,
+		FIMD_EXIF_INTEROP,
+		FIMD_IPTC,
+		FIMD_XMP,
+		FIMD_GEOTIFF,
+		FIMD_ANIMATION,
+		FIMD_CUSTOM
+	}
+}

@@ -1,0 +1,10 @@
+namespace ToneMapping
+{
+	public enum GradientMode
+	{
+		Gradient,
+		InnerGradient,
+		OuterGradient,
+		Threshold
+	}
+}
