@@ -65,9 +65,9 @@ namespace Codecs
                             int pixel = row * this.Width + column;
                             try
                             {
-                                BlueChannel.SetValue(pixel, *source++);
-                                this.GreenChannel.SetValue(pixel, *source++);
-                                RedChannel.SetValue(pixel, *source++);
+                                BlueChannel[pixel] = *source++;
+                                this.GreenChannel[pixel] = *source++;
+                                RedChannel[pixel] = *source++;
                             }
                             catch (Exception ex)
                             {
@@ -82,8 +82,8 @@ namespace Codecs
                     double scale = 255.0 / (Math.Log(1.00001) - Math.Log(0.00001));
                     for (int pixel = 0; pixel < this.Width * this.Height; pixel++)
                     {
-                        this.DisplayBuffer.SetValue(pixel, (byte)(scale * Math.Log((this.GreenChannel.GetValue(pixel) / 65535.0 + 0.00001) / 0.00001)));
-                        this.AverageLevel += this.DisplayBuffer.GetValue(pixel);
+                        this.DisplayBuffer[pixel] = (byte)(scale * Math.Log((this.GreenChannel[pixel] / 65535.0 + 0.00001) / 0.00001));
+                        this.AverageLevel += this.DisplayBuffer[pixel];
                     }
                     this.AverageLevel /= this.Width * this.Height;
                 }
@@ -145,8 +145,8 @@ namespace Codecs
                                 double scale = 255.0 / (Math.Log(1.00001) - Math.Log(0.00001));
                                 for (int pixel = 0; pixel < this.Width * this.Height; pixel++)
                                 {
-                                    this.DisplayBuffer.SetValue(pixel, (byte)(scale * Math.Log((this.GreenChannel.GetValue(pixel) / 65535.0 + 0.00001) / 0.00001)));
-                                    this.AverageLevel += this.DisplayBuffer.GetValue(pixel);
+                                    this.DisplayBuffer[pixel] = (byte)(scale * Math.Log((this.GreenChannel[pixel] / 65535.0 + 0.00001) / 0.00001));
+                                    this.AverageLevel += this.DisplayBuffer[pixel];
                                 }
                                 this.AverageLevel /= this.Width * this.Height;
                             }
@@ -208,13 +208,13 @@ namespace Codecs
 
                                     ushort sample = binaryReader.ReadUInt16();
 
-                                    BlueChannel.SetValue(pixel, (ushort)(((sample & 0xff) << 8) | (sample >> 8) & 0xff));
+                                    BlueChannel[pixel] = (ushort)(((sample & 0xff) << 8) | (sample >> 8) & 0xff);
                                     sample = binaryReader.ReadUInt16();
-                                    GreenChannel.SetValue(pixel, (ushort)(((sample & 0xff) << 8) | (sample >> 8) & 0xff));
+                                    GreenChannel[pixel] = (ushort)(((sample & 0xff) << 8) | (sample >> 8) & 0xff);
                                     sample = binaryReader.ReadUInt16();
-                                    RedChannel.SetValue(pixel, (ushort)(((sample & 0xff) << 8) | (sample >> 8) & 0xff));
-                                    DisplayBuffer.SetValue(pixel, (byte)(GreenChannel.GetValue(pixel) >> 8));
-                                    AverageLevel += DisplayBuffer.GetValue(pixel);
+                                    RedChannel[pixel] = (ushort)(((sample & 0xff) << 8) | (sample >> 8) & 0xff);
+                                    DisplayBuffer[pixel] = (byte)(GreenChannel[pixel] >> 8);
+                                    AverageLevel += DisplayBuffer[pixel];
                                 }
                         }
                     }
@@ -245,15 +245,15 @@ namespace Codecs
                 for (int column = 0; column < this.Width; column++)
                 {
                     int pixel = row * this.Width + column;
-                    byte low = imageFile.Stream.GetValue(pixel * 2);
-                    byte high = imageFile.Stream.GetValue(pixel * 2 + 1);
+                    byte low = imageFile.Stream[pixel * 2];
+                    byte high = imageFile.Stream[pixel * 2 + 1];
                     ushort value = (ushort)(ushort.MaxValue - (ushort)(low + high * 256));
                     try
                     {
-                        BlueChannel.SetValue(pixel, value);
-                        GreenChannel.SetValue(pixel, value);
-                        RedChannel.SetValue(pixel, value);
-                        DisplayBuffer.SetValue(pixel, (byte)(GreenChannel.GetValue(pixel) >> 8));
+                        BlueChannel[pixel] = value;
+                        GreenChannel[pixel] = value;
+                        RedChannel[pixel] = value;
+                        DisplayBuffer[pixel] = (byte)(GreenChannel[pixel] >> 8);
                     }
                     catch (Exception ex)
                     {

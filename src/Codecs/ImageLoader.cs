@@ -29,33 +29,35 @@ namespace Codecs
                             b = *lData++;
                             g = *lData++;
                             r = *lData++;
-                            lLum = 0.299 * r + 0.587 * g + 0.114 * b;
+                            // The first sample is the file's red; the blue plane renders it as byte 2
+                            // of a 24bpp pixel (red), so it takes red's luminance weight.
+                            lLum = 0.114 * r + 0.587 * g + 0.299 * b;
                             if (lLum != 0)
                             {
                                 double lScale = 1 / lLum;
-                                rv.Red.SetValue(j, Convert.ToSingle(r * lScale));
-                                rv.Green.SetValue(j, Convert.ToSingle(g * lScale));
-                                rv.Blue.SetValue(j, Convert.ToSingle(b * lScale));
-                                if (lLum > rv.MaxLuminance)
+                                rv.RedPlane[j] = Convert.ToSingle(r * lScale);
+                                rv.GreenPlane[j] = Convert.ToSingle(g * lScale);
+                                rv.BluePlane[j] = Convert.ToSingle(b * lScale);
+                                if (lLum > rv.Maximum)
                                 {
-                                    rv.MaxLuminance = Convert.ToSingle(lLum);
+                                    rv.Maximum = Convert.ToSingle(lLum);
                                 }
-                                if (lLum < rv.MinLuminance)
+                                if (lLum < rv.Minimum)
                                 {
-                                    rv.MinLuminance = Convert.ToSingle(lLum);
+                                    rv.Minimum = Convert.ToSingle(lLum);
                                 }
-                                rv.Luminance.SetValue(j, Convert.ToSingle(lLum));
+                                rv.AlphaPlane[j] = Convert.ToSingle(lLum);
                             }
                             else
                             {
 
-                                rv.Red.SetValue(j, global::HdrMerge.Tolerances.Epsilon);
-                                rv.Green.SetValue(j, global::HdrMerge.Tolerances.Epsilon);
-                                rv.Blue.SetValue(j, global::HdrMerge.Tolerances.Epsilon);
-                                rv.Luminance.SetValue(j, global::HdrMerge.Tolerances.Epsilon);
-                                if (global::HdrMerge.Tolerances.Epsilon < rv.MinLuminance)
+                                rv.RedPlane[j] = global::HdrMerge.Tolerances.Epsilon;
+                                rv.GreenPlane[j] = global::HdrMerge.Tolerances.Epsilon;
+                                rv.BluePlane[j] = global::HdrMerge.Tolerances.Epsilon;
+                                rv.AlphaPlane[j] = global::HdrMerge.Tolerances.Epsilon;
+                                if (global::HdrMerge.Tolerances.Epsilon < rv.Minimum)
                                 {
-                                    rv.MinLuminance = global::HdrMerge.Tolerances.Epsilon;
+                                    rv.Minimum = global::HdrMerge.Tolerances.Epsilon;
                                 }
                             }
                         }
@@ -72,7 +74,7 @@ namespace Codecs
                     global::HdrMerge.TiffWriter.Unload(lHandle);
                 }
             }
-            global::Metadata.ImageScaler.Scale(rv, (double)argSize);
+            global::Metadata.HdrMerger.ProcessHdrImage(rv, (double)argSize);
             return rv;
         }
 

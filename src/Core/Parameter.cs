@@ -15,27 +15,27 @@ namespace Core
 
         public static Parameter CreateTmoIndex()
         {
-            return new Parameter("TMOIndex", Imaging2.ImageState.Context.fi.A(), 1, 0);
+            return new Parameter("TMOIndex", Imaging2.ImageState.Context.toneMappingOperator.GetValue(), 1, 0);
         }
 
         public static Parameter CreateStrength()
         {
-            return new Parameter("Strength", Imaging2.ImageState.Context.fm.A(), Imaging2.ImageState.Context.fl, Imaging2.ImageState.Context.fk);
+            return new Parameter("Strength", Imaging2.ImageState.Context.strengthOrContrast.GetValue(), Imaging2.ImageState.Context.DefaultPreviewSizeA, Imaging2.ImageState.Context.SpareIntA);
         }
 
         public static Parameter CreateGamma()
         {
-            return new Parameter("Gamma", Imaging2.ImageState.Context.fo.A(), Imaging2.ImageState.Context.e, Imaging2.ImageState.Context.E);
+            return new Parameter("Gamma", Imaging2.ImageState.Context.saturation.GetValue(), Imaging2.ImageState.Context.DefaultValueC, Imaging2.ImageState.Context.SpareIntB);
         }
 
         public static Parameter CreateLum()
         {
-            return new Parameter("Lum", Imaging2.ImageState.Context.fn.A(), Imaging2.ImageState.Context.D, Imaging2.ImageState.Context.c);
+            return new Parameter("Lum", Imaging2.ImageState.Context.brightness.GetValue(), Imaging2.ImageState.Context.DefaultValueB, Imaging2.ImageState.Context.DefaultOffsetA);
         }
 
         public static Parameter CreateFillLight()
         {
-            return new Parameter("FillLight", Imaging2.ImageState.Context.fp.A(), Imaging2.ImageState.Context.G, Imaging2.ImageState.Context.f);
+            return new Parameter("FillLight", Imaging2.ImageState.Context.fillLight.GetValue(), Imaging2.ImageState.Context.DefaultValueD, Imaging2.ImageState.Context.SpareIntC);
         }
 
         public static Parameter CreateBlackPoint()

@@ -38,7 +38,7 @@ namespace Core
 			string[] sizeParts;
 			Imaging.IndexTriple header;
 
-			using (HdrMerge.B reader = new HdrMerge.B(stream))
+			using (HdrMerge.PnmReader reader = new HdrMerge.PnmReader(stream))
 			{
 				firstLine = reader.ReadLine();
 				// Tolerates one leading line before the "#?" signature.
@@ -60,7 +60,7 @@ namespace Core
 				sizeParts = sizeLine.Split(new char[] { ' ' });
 				// The size line is read as "-Y height +X width", so parts 3 and 1 are the width
 				// and height.
-				header = new Imaging.IndexTriple(int.Parse(sizeParts[3]), int.Parse(sizeParts[1]), reader.b());
+				header = new Imaging.IndexTriple(int.Parse(sizeParts[3]), int.Parse(sizeParts[1]), reader.GetDataOffset());
 			}
 			return header;
 		}
@@ -83,7 +83,7 @@ namespace Core
 
 					if (session != null)
 					{
-						session.B(this, "Reading HDR File");
+						session.ShowStatus(this, "Reading HDR File");
 					}
 
 					float blue, green, red;
@@ -96,7 +96,7 @@ namespace Core
 						{
 							if (session != null)
 							{
-								session.B(this, "Reading HDR File - " + (5 * row / progressStep) + "%");
+								session.ShowStatus(this, "Reading HDR File - " + (5 * row / progressStep) + "%");
 							}
 						}
 						// Skips the four-byte scanline start mark written by WriteImage; it is not
@@ -146,44 +146,45 @@ namespace Core
 						int greenIndex = width;
 						int redIndex = width * 2;
 						int exponentIndex = width * 3;
-						// Scanlines are stored as four planes, blue, green, red, exponent, each
-						// width bytes long, so the plane stride equals width and this is row *
-						// width.
+						// Scanlines are stored as four planes, the file's red, green, blue, then
+						// exponent, each width bytes long, so the plane stride equals width and
+						// this is row * width. The file's red goes to the blue plane, which renders
+						// as byte 2 of a 24bpp pixel (red), so it takes red's luminance weight.
 						int pixel = (greenIndex - blueIndex) * row;
 						while (blueIndex < width)
 						{
 							blue = scanline[blueIndex];
 							green = scanline[greenIndex];
 							red = scanline[redIndex];
-							luminance = 0.299 * (double)red + 0.587 * (double)green + 0.114 * (double)blue;
+							luminance = 0.114 * (double)red + 0.587 * (double)green + 0.299 * (double)blue;
 							// Channels are stored divided by luminance, and luminance is scaled by
 							// the exponent and tracked as a running maximum and minimum.
 							if (luminance != 0.0)
 							{
 								double inverse = 1.0 / luminance;
-								buffer.wz.B(pixel, System.Convert.ToSingle((double)red * inverse));
-								buffer.xa.B(pixel, System.Convert.ToSingle((double)green * inverse));
-								buffer.B.B(pixel, System.Convert.ToSingle((double)blue * inverse));
+								buffer.RedPlane[pixel] = System.Convert.ToSingle((double)red * inverse);
+								buffer.GreenPlane[pixel] = System.Convert.ToSingle((double)green * inverse);
+								buffer.BluePlane[pixel] = System.Convert.ToSingle((double)blue * inverse);
 								luminance *= (double)exponentScale[scanline[exponentIndex]];
-								if (luminance > (double)buffer.xb)
+								if (luminance > (double)buffer.Maximum)
 								{
-									buffer.xb = System.Convert.ToSingle(luminance);
+									buffer.Maximum = System.Convert.ToSingle(luminance);
 								}
-								if (luminance < (double)buffer.xc)
+								if (luminance < (double)buffer.Minimum)
 								{
-									buffer.xc = System.Convert.ToSingle(luminance);
+									buffer.Minimum = System.Convert.ToSingle(luminance);
 								}
-								buffer.b.B(pixel, System.Convert.ToSingle(luminance));
+								buffer.AlphaPlane[pixel] = System.Convert.ToSingle(luminance);
 							}
 							else
 							{
-								buffer.wz.B(pixel, HdrMerge.Tolerances.Epsilon);
-								buffer.xa.B(pixel, HdrMerge.Tolerances.Epsilon);
-								buffer.B.B(pixel, HdrMerge.Tolerances.Epsilon);
-								buffer.b.B(pixel, HdrMerge.Tolerances.Epsilon);
-								if ((double)buffer.xc > (double)HdrMerge.Tolerances.Epsilon)
+								buffer.RedPlane[pixel] = HdrMerge.Tolerances.Epsilon;
+								buffer.GreenPlane[pixel] = HdrMerge.Tolerances.Epsilon;
+								buffer.BluePlane[pixel] = HdrMerge.Tolerances.Epsilon;
+								buffer.AlphaPlane[pixel] = HdrMerge.Tolerances.Epsilon;
+								if ((double)buffer.Minimum > (double)HdrMerge.Tolerances.Epsilon)
 								{
-									buffer.xc = HdrMerge.Tolerances.Epsilon;
+									buffer.Minimum = HdrMerge.Tolerances.Epsilon;
 								}
 							}
 							++blueIndex;
@@ -219,21 +220,21 @@ namespace Core
 			writer.Write("FORMAT=32-bit_rle_rgbe".ToCharArray());
 			writer.Write(newline);
 			writer.Write(newline);
-			writer.Write(string.Format("-Y {0} +X {1}", image.a, image.wy).ToCharArray());
+			writer.Write(string.Format("-Y {0} +X {1}", image.Height, image.Width).ToCharArray());
 			writer.Write(newline);
 
-			int width = image.wy;
+			int width = image.Width;
 			// The returned value is the byte offset where pixel data starts, as ReadPixels
 			// expects.
 			int headerLength = System.Convert.ToInt32(writer.BaseStream.Position);
 
-			for (int row = 0; row < image.a; ++row)
+			for (int row = 0; row < image.Height; ++row)
 			{
 				// Each row starts with 2, 2 and the width as two big-endian bytes.
 				writer.Write((byte)2);
 				writer.Write((byte)2);
-				writer.Write((byte)(image.wy >> 8));
-				writer.Write((byte)(image.wy & 255));
+				writer.Write((byte)(image.Width >> 8));
+				writer.Write((byte)(image.Width & 255));
 
 				byte[] blueBytes = new byte[width];
 				byte[] greenBytes = new byte[width];
@@ -243,9 +244,9 @@ namespace Core
 				for (int column = 0; column < width; ++column)
 				{
 					int pixel = row * width + column;
-					float red = image.wz.a(pixel) * image.b.a(pixel);
-					float green = image.xa.a(pixel) * image.b.a(pixel);
-					float blue = image.B.a(pixel) * image.b.a(pixel);
+					float red = image.RedPlane[pixel] * image.AlphaPlane[pixel];
+					float green = image.GreenPlane[pixel] * image.AlphaPlane[pixel];
+					float blue = image.BluePlane[pixel] * image.AlphaPlane[pixel];
 					float maximum = red;
 					if (maximum < green)
 					{

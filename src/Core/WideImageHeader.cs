@@ -6,10 +6,10 @@ using System.Runtime.InteropServices;
 namespace Core
 {
     /// <summary>
-    /// Same 40-byte layout as the 8-bit header, with 16-bit sample pointers. The 4-byte steps
-    /// between pointer offsets assume 4-byte pointers.
+    /// Same 48-byte layout as the 8-bit header, with 16-bit sample pointers. The 8-byte steps
+    /// between pointer offsets hold 8-byte pointers.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, Size = 40)]
+    [StructLayout(LayoutKind.Explicit, Size = 48)]
     unsafe internal struct WideImageHeader
     {
         [FieldOffset(0)]
@@ -24,9 +24,9 @@ namespace Core
         public Double Scale;
         [FieldOffset(24)]
         public UInt16* Buffer;
-        [FieldOffset(28)]
-        public UInt16* Palette;
         [FieldOffset(32)]
+        public UInt16* Palette;
+        [FieldOffset(40)]
         public UInt16* Mask;
     }
 }

@@ -14,13 +14,13 @@ namespace DicomImport
         /// <summary>
         /// This is the primary entry point ...
         /// </summary>
-        public JpegTransforms.DicomImage LoadImage(string argFile)
+        public JpegTransforms.ImageFile LoadImage(string argFile)
         {
             if (DicomConverter.readBuffer == null)
             {
                 DicomConverter.readBuffer = new byte[262144];
             }
-            JpegTransforms.DicomImage rv = new JpegTransforms.DicomImage();
+            JpegTransforms.ImageFile rv = new JpegTransforms.ImageFile();
             MyDICOM.DICOMFile lDICOMFile = new MyDICOM.DICOMFile();
             lDICOMFile.Open(argFile);
             MyDICOM.Element lElement = lDICOMFile.DataSet.Get(MyDICOM.Dictionary.TAGS.MODALITY);
@@ -64,7 +64,7 @@ namespace DicomImport
                 MyDICOM.DeferredStream lInputDeferredStream = (MyDICOM.DeferredStream)lElement.Get(0);
                 Int32 lNbrOfByteInInputFile = Convert.ToInt32(lInputDeferredStream.Length);
                 //read in image bytes into bitmap
-                rv.Pixels = new Imaging.RawImage(lCRImageIOD.imagePixel.columns, lCRImageIOD.imagePixel.rows * 2);
+                rv.Stream = new Imaging.ByteBuffer(lCRImageIOD.imagePixel.columns, lCRImageIOD.imagePixel.rows * 2);
                 int lCapacity = lCRImageIOD.imagePixel.columns * lCRImageIOD.imagePixel.rows * 2;
                 int i = 0;
                 int j = 1;
@@ -76,7 +76,7 @@ namespace DicomImport
                         j = lInputDeferredStream.Read(readBuffer, 0, readBuffer.Length);
                         int lCount = Math.Max(0, Math.Min(j, lCapacity - i));
                         for (int ik = i; ik < i + lCount; ik++)
-                            rv.Pixels.SetPixel(ik, (uint)readBuffer[ik - i]);
+                            rv.Stream[ik] = readBuffer[ik - i];
                         i += lCount;
                         tbytes += lCount;
                     } while (j > 0);
@@ -86,11 +86,11 @@ namespace DicomImport
                 int maxOff = 0;
                 for (int ik = 0; ik < tbytes / 2; ik += 8)
                 {
-                    if (rv.Pixels.GetPixel(ik) > maxOff)
-                        maxOff = (int)rv.Pixels.GetPixel(ik);
-                    if (rv.Pixels.GetPixel(ik) < minOff)
-                        minOff = (int)rv.Pixels.GetPixel(ik);
-                    lCRImageIOD.imagePixel.histogram[rv.Pixels.GetPixel(ik)]++;
+                    if (rv.Stream[ik] > maxOff)
+                        maxOff = (int)rv.Stream[ik];
+                    if (rv.Stream[ik] < minOff)
+                        minOff = (int)rv.Stream[ik];
+                    lCRImageIOD.imagePixel.histogram[rv.Stream[ik]]++;
                 }
                 lCRImageIOD.imagePixel.maxPixelValue = maxOff;
                 lCRImageIOD.imagePixel.minPixelValue = minOff;
@@ -126,7 +126,7 @@ namespace DicomImport
                 catch (Exception)
                 {
                 }
-                rv.ImageIod = lCRImageIOD;
+                rv.Definition = lCRImageIOD;
             }
             else
             {

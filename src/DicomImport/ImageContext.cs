@@ -54,6 +54,10 @@ namespace DicomImport {
 			// constructor body, so the default here is 8.
 			this.singleRawDynamicRange = new IntSetting("Advanced", "SingleRawImageDynRange", this.DefaultDynamicRange, this.settingsFile);
 			this.promptForPreviewChanged = new BoolSetting("GUI", "PromptForPreviewChanged", true, this.settingsFile);
+			this.GeneralSettings = new SettingsGroup(this.preferExifData, this.enableInvertMouseZoom, this.alignDragNDrop, this.userName, this.companyName, this.email, this.licenseNumber, this.licenseText);
+			this.ViewSettings = new SettingsGroup(this.previewImageNumber, this.promptForPreviewChanged);
+			this.FileSettings = new SettingsGroup(this.currentPath, this.promptForSingleRaw, this.rawInterpolationQuality, this.singleRawDynamicRange);
+			this.UsageSettings = new SettingsGroup(this.toneMappingOperator, this.strengthOrContrast, this.brightness, this.saturation, this.fillLight);
 		}
 
 		public void Reset()
@@ -135,6 +139,19 @@ namespace DicomImport {
 		public IntSetting singleRawDynamicRange;
 
 		public BoolSetting promptForPreviewChanged;
+
+		/// <summary>
+		/// The settings in four groups: general and licence; GUI and preview; paths and raw
+		/// options; tone-mapping defaults. Program initializes each at start, so the file holds
+		/// every key.
+		/// </summary>
+		public readonly SettingsGroup GeneralSettings;
+
+		public readonly SettingsGroup ViewSettings;
+
+		public readonly SettingsGroup FileSettings;
+
+		public readonly SettingsGroup UsageSettings;
 
 		private SettingsFile settingsFile;
 

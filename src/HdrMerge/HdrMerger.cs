@@ -24,7 +24,7 @@ namespace HdrMerge
         {
             if (session != null)
             {
-                session.ReportProgress(this, message);
+                session.ShowStatus(this, message);
             }
         }
 
@@ -62,7 +62,7 @@ namespace HdrMerge
         internal void NormalizeExposures()
         {
             var useExposureTimes = false;
-            if (Imaging2.ImageState.Context.Settings.HasExposureData())
+            if (Imaging2.ImageState.Context.preferExifData.GetValue())
             {
                 foreach (var photo in photos)
                 {
@@ -201,7 +201,7 @@ namespace HdrMerge
                 ReportProgress("Aligning Photo " + number++ + " of " + photos.Count);
                 // Align returns a position relative to the neighbour, which is then made absolute
                 // by adding the neighbour's offset.
-                photos[i].Bounds = global::Color.FrameAligner.Align(photos[i + 1].Green.GetData(), photos[i].Green.GetData(), 6, photos[i + 1].Width, photos[i + 1].Height);
+                photos[i].Bounds = global::Color.FrameAligner.Align(photos[i + 1].Green.GetPixelPointer(), photos[i].Green.GetPixelPointer(), 6, photos[i + 1].Width, photos[i + 1].Height);
                 photos[i].Bounds.X += photos[i + 1].Bounds.X;
                 photos[i].Bounds.Y += photos[i + 1].Bounds.Y;
 
@@ -231,7 +231,7 @@ namespace HdrMerge
             for (i = center; i < photos.Count - 1; i++)
             {
                 ReportProgress("Aligning Photo " + number++ + " of " + photos.Count);
-                photos[i + 1].Bounds = global::Color.FrameAligner.Align(photos[i].Green.GetData(), photos[i + 1].Green.GetData(), 6, photos[i].Width, photos[i].Height);
+                photos[i + 1].Bounds = global::Color.FrameAligner.Align(photos[i].Green.GetPixelPointer(), photos[i + 1].Green.GetPixelPointer(), 6, photos[i].Width, photos[i].Height);
                 photos[i + 1].Bounds.X += photos[i].Bounds.X;
                 photos[i + 1].Bounds.Y += photos[i].Bounds.Y;
 
@@ -319,25 +319,25 @@ namespace HdrMerge
                         var offset = (y + photo.OffsetY) * photo.Width + x + photo.OffsetX;
                         if (redSaturated[y, x] == true)
                         {
-                            photo.Red.SetValue(offset, 255);
+                            photo.Red[offset] = 255;
                         }
-                        else if (photo.Red.GetValue(offset) > 240)
+                        else if (photo.Red[offset] > 240)
                         {
                             redSaturated[y, x] = true;
                         }
                         if (greenSaturated[y, x] == true)
                         {
-                            photo.Green.SetValue(offset, 255);
+                            photo.Green[offset] = 255;
                         }
-                        else if (photo.Green.GetValue(offset) > 240)
+                        else if (photo.Green[offset] > 240)
                         {
                             greenSaturated[y, x] = true;
                         }
                         if (blueSaturated[y, x] == true)
                         {
-                            photo.Blue.SetValue(offset, 255);
+                            photo.Blue[offset] = 255;
                         }
-                        else if (photo.Blue.GetValue(offset) > 240)
+                        else if (photo.Blue[offset] > 240)
                         {
                             blueSaturated[y, x] = true;
                         }
@@ -383,9 +383,9 @@ namespace HdrMerge
                     headers[index].Height = photo.Width;
                     headers[index].Pitch = photo.Height;
                     headers[index].Scale = photo.Weight;
-                    headers[index].Buffer = photo.Red.GetData();
-                    headers[index].Palette = photo.Green.GetData();
-                    headers[index].Mask = photo.Blue.GetData();
+                    headers[index].Buffer = photo.Red.GetPixelPointer();
+                    headers[index].Palette = photo.Green.GetPixelPointer();
+                    headers[index].Mask = photo.Blue.GetPixelPointer();
 
                     index++;
                 }
@@ -394,15 +394,15 @@ namespace HdrMerge
                 // the native merge call.
                 fixed (Imaging2.ImageHeader* headerPointer = headers)
                 {
-                    fixed (float* minPointer = &image.MinValue)
+                    fixed (float* minPointer = &image.Minimum)
                     {
-                        fixed (float* maxPointer = &image.MaxValue)
+                        fixed (float* maxPointer = &image.Maximum)
                         {
-                            global::Metadata.HdrEngine.Merge(minPointer, maxPointer, width, height, headers.Length, headerPointer, image.Red.GetPointer(), image.Green.GetPointer(), image.Blue.GetPointer(), image.Luminance.GetPointer());
+                            global::Metadata.HdrEngine.Merge(minPointer, maxPointer, width, height, headers.Length, headerPointer, image.RedPlane.GetPixelPointer(), image.GreenPlane.GetPixelPointer(), image.BluePlane.GetPixelPointer(), image.AlphaPlane.GetPixelPointer());
                         }
                     }
                 }
-                global::Metadata.HdrEngine.ApplyRange(image, limit);
+                global::Metadata.HdrMerger.ProcessHdrImage(image, limit);
             }
             catch (Exception error)
             {

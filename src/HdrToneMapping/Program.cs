@@ -25,14 +25,14 @@ namespace HdrToneMapping
             Imaging2.ImageState.Context.ViewSettings.Initialize();
             Imaging2.ImageState.Context.FileSettings.Initialize();
             Imaging2.ImageState.Context.UsageSettings.Initialize();
-            Application.Run(new ToneMapping.MainForm());
+            Application.Run(new HDRMainForm());
             System.DateTime now = System.DateTime.Now;
             if (now.Year >= 2019)
             {
                 System.DateTime today = System.DateTime.Now;
                 if (today.Year != 2019 || System.DateTime.Now.Month > 9)
                 {
-                    Application.Run(new ExpirationForm());
+                    Application.Run(new LicenseAlertForm());
                 }
             }
             try

@@ -49,6 +49,7 @@ namespace HdrToneMapping
     private ToolStripMenuItem optionsMenuItem;
     private ToolStripMenuItem toneMapMenuItem;
     private ToolStripMenuItem saveResultMenuItem;
+    private ToolStripMenuItem copyMenuItem;
     private TableLayoutPanel tableLayoutPanel2;
     private Panel panel1;
     private GradientSlider colorSlider;
@@ -124,14 +125,14 @@ namespace HdrToneMapping
           Document = e.Result as ImageDocument;
           // Width*Height is divided by 10000 and then by 100.0, so the label shows millions of
           // pixels to two decimals. Example: 4000x3000 gives 1200, shown as 12.
-          long pixels = Document.Width() * Document.Height();
+          long pixels = Document.Width * Document.Height;
           pixels /= 10000L;
-          basicInfoLabel.Text = " [" + Document.Width().ToString() + "x" + Document.Height().ToString() + "]   " + (pixels / 100.0).ToString() + " million pixels";
+          basicInfoLabel.Text = " [" + Document.Width.ToString() + "x" + Document.Height.ToString() + "]   " + (pixels / 100.0).ToString() + " million pixels";
           Text = Document.FileName;
           ShowStatus("Running Tone Mapping...");
           // The first tone mapping uses the document's own settings, with the flag set to false as
           // in the undo and redo paths.
-          RunToneMapping(new SettingsRequest(Document.Settings(), false));
+          RunToneMapping(new SettingsRequest(Document.Settings, false));
         }
       }
       catch (Exception ex)
@@ -166,7 +167,7 @@ namespace HdrToneMapping
         // The shared loading image is created once and reused as the placeholder by every window
         // and every run.
         if (ImageState.Preview == null)
-          ImageState.Preview = Properties.Resources.Loading;
+          ImageState.Preview = hdr.Properties.Resources.loading;
         canvas.ShowPlaceholder((object) ImageState.Preview as Bitmap);
         loadWorker.RunWorkerAsync((object) pendingJob);
       }
@@ -238,7 +239,7 @@ namespace HdrToneMapping
           return;
         // TMOIndex is marked as modified so the settings request makes the operator run again, not
         // just post-processing.
-        parameters.GetParameter("TMOIndex").Modified = true;
+        parameters.GetParameter("TMOIndex").NeedsUpdate = true;
         RunToneMapping(new SettingsRequest(parameters, true));
       }
       catch (Exception ex)
@@ -393,11 +394,11 @@ namespace HdrToneMapping
         if (!(sender is ToolStripItem))
           return;
         int index = int.Parse(((ToolStripItem) sender).Name);
-        Document.History.UndoTo(index);
+        Document.History.UndoSteps(index);
         // The settings are cloned after the history move, so the request does not share the
         // parameter set held by the history.
-        ParameterSet parameters = ParameterSet.Clone(Document.Settings());
-        parameters.GetParameter("TMOIndex").Modified = true;
+        ParameterSet parameters = ParameterSet.Clone(Document.Settings);
+        parameters.GetParameter("TMOIndex").NeedsUpdate = true;
         RunToneMapping(new SettingsRequest(parameters, false));
       }
       catch (Exception ex)
@@ -415,10 +416,10 @@ namespace HdrToneMapping
         if (sender is ToolStripItem)
         {
           int index = int.Parse(((ToolStripItem) sender).Name);
-          Document.History.RedoTo(index);
+          Document.History.RedoSteps(index);
         }
-        ParameterSet parameters = ParameterSet.Clone(Document.Settings());
-        parameters.GetParameter("TMOIndex").Modified = true;
+        ParameterSet parameters = ParameterSet.Clone(Document.Settings);
+        parameters.GetParameter("TMOIndex").NeedsUpdate = true;
         RunToneMapping(new SettingsRequest(parameters, false));
       }
       catch (Exception ex)
@@ -434,8 +435,8 @@ namespace HdrToneMapping
         if (!Document.History.CanUndo())
           return;
         Document.History.Undo();
-        ParameterSet parameters = ParameterSet.Clone(Document.Settings());
-        parameters.GetParameter("TMOIndex").Modified = true;
+        ParameterSet parameters = ParameterSet.Clone(Document.Settings);
+        parameters.GetParameter("TMOIndex").NeedsUpdate = true;
         RunToneMapping(new SettingsRequest(parameters, false));
       }
       catch (Exception ex)
@@ -451,8 +452,8 @@ namespace HdrToneMapping
         if (!Document.History.CanRedo())
           return;
         Document.History.Redo();
-        ParameterSet parameters = ParameterSet.Clone(Document.Settings());
-        parameters.GetParameter("TMOIndex").Modified = true;
+        ParameterSet parameters = ParameterSet.Clone(Document.Settings);
+        parameters.GetParameter("TMOIndex").NeedsUpdate = true;
         RunToneMapping(new SettingsRequest(parameters, false));
       }
       catch (Exception ex)
@@ -477,8 +478,8 @@ namespace HdrToneMapping
     {
       try
       {
-        int width = Document.Width();
-        int height = Document.Height();
+        int width = Document.Width;
+        int height = Document.Height;
         // The preview dialog requires both sides to be at least 256 pixels; smaller images are
         // rejected with a message.
         if (width < 256 || height < 256)
@@ -497,11 +498,11 @@ namespace HdrToneMapping
         ImageDocument alternative = Document.CreateSizedThumbnail(screenHeight, screenHeight);
         // The alternative thumbnail always uses a different operator index from the current one,
         // so the dialog can compare two results.
-        if (current.Settings().GetParameter("TMOIndex").GetInt() != 0)
-          alternative.Settings().GetParameter("TMOIndex").SetInt(0);
+        if (current.Settings.GetParameter("TMOIndex").GetIntValue() != 0)
+          alternative.Settings.GetParameter("TMOIndex").SetValue(0);
         else
-          alternative.Settings().GetParameter("TMOIndex").SetInt(1);
-        toneMapDialog.ApplyResults(current, alternative, ImageState.Context.PreviewMode.Get());
+          alternative.Settings.GetParameter("TMOIndex").SetValue(1);
+        toneMapDialog.ApplyResults(current, alternative, ImageState.Context.previewImageNumber.GetValue());
         toneMapDialog.WindowState = FormWindowState.Maximized;
         toneMapDialog.ShowDialog();
       }
@@ -529,7 +530,7 @@ namespace HdrToneMapping
       {
         ImageDocument image = Document;
         SaveFileDialog dialog = new SaveFileDialog();
-        dialog.InitialDirectory = ImageState.Context.SaveFolder.Get();
+        dialog.InitialDirectory = ImageState.Context.currentPath.GetValue();
         dialog.Filter = "Jpeg Files (*.jpg)|*.jpg|Bitmap Files (*.bmp)|*.bmp|Png Files (*.png)|*.png|Tiff Files (*.tif)|*.tif|48bpp Tiff Files (*.tif)|*.tif";
         dialog.FileName = image.FileName;
         if (dialog.ShowDialog((IWin32Window) this) != DialogResult.OK)
@@ -554,7 +555,7 @@ namespace HdrToneMapping
             // JPEG is saved at quality 100.
             parameters.Param[0] = new EncoderParameter(Encoder.Quality, 100L);
             image.Preview.Save(fileName, jpegCodec, parameters);
-            ImageState.Context.SaveFolder.Set(Path.GetDirectoryName(fileName));
+            ImageState.Context.currentPath.SetValue(Path.GetDirectoryName(fileName));
           }
         }
         else if (dialog.FilterIndex == 2)
@@ -564,7 +565,7 @@ namespace HdrToneMapping
           using (new WaitCursorScope(this))
           {
             image.Preview.Save(fileName, ImageFormat.Bmp);
-            ImageState.Context.SaveFolder.Set(Path.GetDirectoryName(fileName));
+            ImageState.Context.currentPath.SetValue(Path.GetDirectoryName(fileName));
           }
         }
         else if (dialog.FilterIndex == 3)
@@ -574,7 +575,7 @@ namespace HdrToneMapping
           using (new WaitCursorScope(this))
           {
             image.Preview.Save(fileName, ImageFormat.Png);
-            ImageState.Context.SaveFolder.Set(Path.GetDirectoryName(fileName));
+            ImageState.Context.currentPath.SetValue(Path.GetDirectoryName(fileName));
           }
         }
         else if (dialog.FilterIndex == 4)
@@ -598,7 +599,7 @@ namespace HdrToneMapping
             parameters.Param[0] = new EncoderParameter(Encoder.Compression, 2L);
             parameters.Param[1] = new EncoderParameter(Encoder.ColorDepth, 24L);
             image.Preview.Save(fileName, tiffCodec, parameters);
-            ImageState.Context.SaveFolder.Set(Path.GetDirectoryName(fileName));
+            ImageState.Context.currentPath.SetValue(Path.GetDirectoryName(fileName));
           }
         }
         else if (dialog.FilterIndex == 5)
@@ -643,7 +644,7 @@ namespace HdrToneMapping
           // three ushorts, in blue, green, red order.
           for (int index = row * width; index < width + row * width; ++index)
           {
-            level = Document.Pixels.Get(index);
+            level = Document.Pixels[index];
             // Luminance is clamped to the black/white window and scaled to 0..256. Example: black
             // 0.1, white 0.9, level 0.5 gives 256*0.4/0.8 = 128.
             if (level >= whitePoint)
@@ -657,19 +658,19 @@ namespace HdrToneMapping
             level *= 256.0;
             // Each channel is level times channel^gamma plus a balance offset of balance*256, then
             // clamped to 0..65535 before the ushort cast, so values never wrap.
-            value = level * Math.Pow((double) data.Blue.Get(index), gamma) + blueOffset;
+            value = level * Math.Pow((double) data.BluePlane[index], gamma) + blueOffset;
             if (value > 65535.0)
               value = 65535.0;
             else if (value < 0.0)
               value = 0.0;
             *pixel++ = (ushort) value;
-            value = level * Math.Pow((double) data.Green.Get(index), gamma) + greenOffset;
+            value = level * Math.Pow((double) data.GreenPlane[index], gamma) + greenOffset;
             if (value > 65535.0)
               value = 65535.0;
             else if (value < 0.0)
               value = 0.0;
             *pixel++ = (ushort) value;
-            value = level * Math.Pow((double) data.Red.Get(index), gamma) + redOffset;
+            value = level * Math.Pow((double) data.RedPlane[index], gamma) + redOffset;
             if (value > 65535.0)
               value = 65535.0;
             else if (value < 0.0)
@@ -831,7 +832,7 @@ namespace HdrToneMapping
 
     private void InfoBoxButton_Click(object sender, EventArgs e)
     {
-      AppHost.InfoBox.Toggle(this, false);
+      AppHost.InfoBox.Toggle(this, false, new PaintEventHandler(HistogramPanel_Paint));
     }
 
     private void ToneMapForm_Activated(object sender, EventArgs e)
@@ -875,6 +876,7 @@ namespace HdrToneMapping
       optionsMenuItem = new ToolStripMenuItem();
       toneMapMenuItem = new ToolStripMenuItem();
       saveResultMenuItem = new ToolStripMenuItem();
+      copyMenuItem = new ToolStripMenuItem();
       tableLayoutPanel2 = new TableLayoutPanel();
       panel1 = new Panel();
       colorSlider = new GradientSlider();
@@ -945,7 +947,7 @@ namespace HdrToneMapping
       toolStrip.Name = "toolStrip1";
       toolStrip.Size = new Size(623, 25);
       toolStrip.TabIndex = 0;
-      toneMapButton.Image = (Image) Properties.Resources.ToneMap;
+      toneMapButton.Image = (Image) hdr.Properties.Resources.chart_curve;
       toneMapButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       toneMapButton.Name = "tonemapButton";
       toneMapButton.Size = new Size(102, 22);
@@ -955,7 +957,7 @@ namespace HdrToneMapping
       undoButton.DropDownItems.AddRange(new ToolStripItem[] {
         test1MenuItem
       });
-      undoButton.Image = (Image) Properties.Resources.Undo;
+      undoButton.Image = (Image) hdr.Properties.Resources.arrow_undo;
       undoButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       undoButton.Name = "undoButton";
       undoButton.Size = new Size(68, 22);
@@ -967,7 +969,7 @@ namespace HdrToneMapping
       redoButton.DropDownItems.AddRange(new ToolStripItem[] {
         test2MenuItem
       });
-      redoButton.Image = (Image) Properties.Resources.Redo;
+      redoButton.Image = (Image) hdr.Properties.Resources.arrow_redo;
       redoButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       redoButton.Name = "redoButton";
       redoButton.Size = new Size(66, 22);
@@ -983,7 +985,7 @@ namespace HdrToneMapping
         cs3MenuItem,
         cs4MenuItem
       });
-      exportButton.Image = (Image) Properties.Resources.Export;
+      exportButton.Image = (Image) hdr.Properties.Resources.picture_go;
       exportButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       exportButton.Name = "toolStripDropDownButton1";
       exportButton.Size = new Size(93, 22);
@@ -997,7 +999,7 @@ namespace HdrToneMapping
       cs3MenuItem.Size = new Size(190, 22);
       cs3MenuItem.Text = "Adobe Photoshop CS3";
       cs3MenuItem.Click += new EventHandler(Cs3MenuItem_Click);
-      saveResultButton.Image = (Image) Properties.Resources.Save;
+      saveResultButton.Image = (Image) hdr.Properties.Resources.disk;
       saveResultButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       saveResultButton.Name = "toolStripButton3";
       saveResultButton.Size = new Size(109, 22);
@@ -1006,7 +1008,7 @@ namespace HdrToneMapping
       toolStripSeparator2.Name = "toolStripSeparator2";
       toolStripSeparator2.Size = new Size(6, 25);
       infoBoxButton.BackgroundImageLayout = ImageLayout.None;
-      infoBoxButton.Image = (Image) Properties.Resources.Info;
+      infoBoxButton.Image = (Image) hdr.Properties.Resources.information;
       infoBoxButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       infoBoxButton.Name = "toolStripButton1";
       infoBoxButton.Size = new Size(130, 22);
@@ -1021,7 +1023,8 @@ namespace HdrToneMapping
       contextMenu.Items.AddRange(new ToolStripItem[] {
         optionsMenuItem,
         toneMapMenuItem,
-        saveResultMenuItem
+        saveResultMenuItem,
+        copyMenuItem
       });
       contextMenu.Name = "contextMenuStrip1";
       contextMenu.Size = new Size(133, 70);
@@ -1037,6 +1040,10 @@ namespace HdrToneMapping
       saveResultMenuItem.Size = new Size(132, 22);
       saveResultMenuItem.Text = "Save Result";
       saveResultMenuItem.Click += new EventHandler(SaveResultMenuItem_Click);
+      copyMenuItem.Name = "copyToolStripMenuItem";
+      copyMenuItem.Size = new Size(132, 22);
+      copyMenuItem.Text = "Copy";
+      copyMenuItem.Click += new EventHandler(CopyMenuItem_Click);
       tableLayoutPanel2.AutoSize = true;
       tableLayoutPanel2.AutoSizeMode = AutoSizeMode.GrowAndShrink;
       tableLayoutPanel2.BackColor = System.Drawing.Color.FromArgb(241, 241, 241);
@@ -1099,7 +1106,7 @@ namespace HdrToneMapping
       blackPointButton.TabIndex = 1;
       blackPointButton.Text = "Black Point";
       blackPointButton.Values.ExtraText = "";
-      blackPointButton.Values.Image = (Image) Properties.Resources.BlackPoint;
+      blackPointButton.Values.Image = (Image) hdr.Properties.Resources.eyedropper_black;
       blackPointButton.Values.Text = "Black Point";
       whitePointButton.Dock = DockStyle.Fill;
       whitePointButton.Enabled = false;
@@ -1109,7 +1116,7 @@ namespace HdrToneMapping
       whitePointButton.TabIndex = 2;
       whitePointButton.Text = "White Point";
       whitePointButton.Values.ExtraText = "";
-      whitePointButton.Values.Image = (Image) Properties.Resources.WhitePoint;
+      whitePointButton.Values.Image = (Image) hdr.Properties.Resources.eyedropper_white;
       whitePointButton.Values.Text = "White Point";
       cs4MenuItem.Name = "toolStripMenuItem1";
       cs4MenuItem.Size = new Size(190, 22);

@@ -112,10 +112,10 @@ namespace Imaging
             {
                 for (int y = 0; y < result.Height; y++)
                 {
-                    result.RedPlane.SetPixel(x, y, RedPlane.GetPixel(x * factor, y * factor));
-                    result.GreenPlane.SetPixel(x, y, GreenPlane.GetPixel(x * factor, y * factor));
-                    result.BluePlane.SetPixel(x, y, this.BluePlane.GetPixel(x * factor, y * factor));
-                    result.AlphaPlane.SetPixel(x, y, this.AlphaPlane.GetPixel(x * factor, y * factor));
+                    result.RedPlane[x, y] = RedPlane[x * factor, y * factor];
+                    result.GreenPlane[x, y] = GreenPlane[x * factor, y * factor];
+                    result.BluePlane[x, y] = this.BluePlane[x * factor, y * factor];
+                    result.AlphaPlane[x, y] = this.AlphaPlane[x * factor, y * factor];
                 }
             }
             return result;
@@ -150,10 +150,10 @@ namespace Imaging
             {
                 for (int y = 0; y < result.Height; y++)
                 {
-                    result.RedPlane.SetPixel(x, y, RedPlane.GetPixel(x * factor, y * factor));
-                    result.GreenPlane.SetPixel(x, y, GreenPlane.GetPixel(x * factor, y * factor));
-                    result.BluePlane.SetPixel(x, y, this.BluePlane.GetPixel(x * factor, y * factor));
-                    result.AlphaPlane.SetPixel(x, y, this.AlphaPlane.GetPixel(x * factor, y * factor));
+                    result.RedPlane[x, y] = RedPlane[x * factor, y * factor];
+                    result.GreenPlane[x, y] = GreenPlane[x * factor, y * factor];
+                    result.BluePlane[x, y] = this.BluePlane[x * factor, y * factor];
+                    result.AlphaPlane[x, y] = this.AlphaPlane[x * factor, y * factor];
                 }
             }
             return result;

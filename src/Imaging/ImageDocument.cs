@@ -18,10 +18,10 @@ namespace Imaging
         private DicomImport.ImageSession session;
         internal ImageBuffer Data;
         internal Core.ImageHistory History;
-        internal JpegTransforms.d Pixels;
-        internal HdrMerge.A LdrHistogram;
+        internal JpegTransforms.FloatImage Pixels;
+        internal HdrMerge.HistogramPanel LdrHistogram;
         internal Bitmap LdrHistogramImage;
-        internal HdrMerge.A HdrHistogram;
+        internal HdrMerge.HistogramPanel HdrHistogram;
         internal Bitmap HdrHistogramImage;
         public Bitmap Preview;
         internal bool KeepPreview;
@@ -71,9 +71,9 @@ namespace Imaging
             History = new Core.ImageHistory();
             adjustments.CachedPreview = null;
             History.Commit(adjustments, true);
-            LdrHistogram = new HdrMerge.A();
+            LdrHistogram = new HdrMerge.HistogramPanel();
             LdrHistogramImage = new Bitmap(256, 100);
-            HdrHistogram = new HdrMerge.A();
+            HdrHistogram = new HdrMerge.HistogramPanel();
             HdrHistogramImage = new Bitmap(256, 100);
         }
 
@@ -92,9 +92,9 @@ namespace Imaging
             // preview reference as well.
             adjustments.CachedPreview = null;
             History.Commit(DicomImport.ParameterSet.Clone(adjustments), true);
-            LdrHistogram = new HdrMerge.A();
+            LdrHistogram = new HdrMerge.HistogramPanel();
             LdrHistogramImage = new Bitmap(256, 100);
-            HdrHistogram = new HdrMerge.A();
+            HdrHistogram = new HdrMerge.HistogramPanel();
             HdrHistogramImage = new Bitmap(256, 100);
         }
 
@@ -102,7 +102,7 @@ namespace Imaging
         {
             if (session != null)
             {
-                session.B(this, msg);
+                session.ShowStatus(this, msg);
             }
         }
         
@@ -169,7 +169,7 @@ namespace Imaging
         {
             if (log != null)
             {
-                log.B(null, "Loading HDR File: " + Path.GetFileName(fileName));
+                log.ShowStatus(null, "Loading HDR File: " + Path.GetFileName(fileName));
             }
 
             ImageDocument image = null;
@@ -178,13 +178,13 @@ namespace Imaging
                 image = new ImageDocument(fileName, log, false);
                 // Data must be set before Pixels and Preview, which take their size from it.
                 image.Data = image.ReadHdr(fileName);
-                image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
                 // Above 1,048,576 pixels (1024 x 1024) the document is replaced by a reduced copy.
                 // The full-size one is disposed only after the copy exists, because the copy is
                 // built from its data.
-                if (image.Data.wy * image.Data.a > 1048576)
+                if (image.Data.Width * image.Data.Height > 1048576)
                 {
                     ImageDocument imageThumbNail = image.CreateThumbnail();
                     if (image != null)
@@ -211,7 +211,7 @@ namespace Imaging
         {
             if (log != null)
             {
-                log.B(null, "Loading EXR File: " + Path.GetFileName(fileName));
+                log.ShowStatus(null, "Loading EXR File: " + Path.GetFileName(fileName));
             }
 
             ImageDocument image = null;
@@ -219,10 +219,10 @@ namespace Imaging
             {
                 image = new ImageDocument(fileName, log, false);
                 image.Data = image.ReadExr(fileName);
-                image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
-                if (image.Data.wy * image.Data.a > 1048576)
+                if (image.Data.Width * image.Data.Height > 1048576)
                 {
                     ImageDocument imageThumbNail = image.CreateThumbnail();
                     if (image != null)
@@ -252,17 +252,17 @@ namespace Imaging
                 {
                     if (fileNames.Length == 1)
                     {
-                        log.B(null, "Loading Single Image File: " + Path.GetFileName(fileNames[0]));
+                        log.ShowStatus(null, "Loading Single Image File: " + Path.GetFileName(fileNames[0]));
                     }
                     else
                     {
                         if (autoAlign)
                         {
-                            log.B(null, "Loading Multiple Image Files. Auto-alignment is Enabled.");
+                            log.ShowStatus(null, "Loading Multiple Image Files. Auto-alignment is Enabled.");
                         }
                         else
                         {
-                            log.B(null, "Loading Multiple Image Files.");
+                            log.ShowStatus(null, "Loading Multiple Image Files.");
                         }
                     }
                 }
@@ -271,10 +271,10 @@ namespace Imaging
                 // path.
                 image = new ImageDocument(BuildName(fileNames), log, false);
                 image.Data = image.MergeLdr(fileNames, autoAlign);
-                image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
-                if (image.Data.wy * image.Data.a > 1048576)
+                if (image.Data.Width * image.Data.Height > 1048576)
                 {
                     ImageDocument imageThumbNail = image.CreateThumbnail();
                     if (image != null)
@@ -304,21 +304,21 @@ namespace Imaging
                 {
                     // For a single file, an options dialog may be shown before loading, depending
                     // on application state.
-                    if (Imaging2.ImageState.Context.b.A())
+                    if (Imaging2.ImageState.Context.promptForSingleRaw.GetValue())
                     {
                         new ToneMapping.OptionsForm(2).ShowDialog();
                     }
                     if (log != null)
                     {
-                        log.B(null, "Loading Single File: " + Path.GetFileName(fileNames[0]));
+                        log.ShowStatus(null, "Loading Single File: " + Path.GetFileName(fileNames[0]));
                     }
 
                     image = new ImageDocument(BuildName(fileNames), log, false);
                     image.Data = image.ReadMdr(fileNames[0]);
-                    image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                    image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                    image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                    image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
-                    if (image.Data.wy * image.Data.a > 1048576)
+                    if (image.Data.Width * image.Data.Height > 1048576)
                     {
                         ImageDocument imageThumbNail = image.CreateThumbnail();
                         if (image != null)
@@ -335,20 +335,20 @@ namespace Imaging
                     {
                         if (autoAlign)
                         {
-                            log.B(null, "Loading Multiple Files. Auto-alignment is Enabled.");
+                            log.ShowStatus(null, "Loading Multiple Files. Auto-alignment is Enabled.");
                         }
                         else
                         {
-                            log.B(null, "Loading Multiple Files.");
+                            log.ShowStatus(null, "Loading Multiple Files.");
                         }
                     }
 
                     image = new ImageDocument(BuildName(fileNames), log, false);
                     image.Data = image.MergeMdr(fileNames, autoAlign);
-                    image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                    image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                    image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                    image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
-                    if (image.Data.wy * image.Data.a > 1048576)
+                    if (image.Data.Width * image.Data.Height > 1048576)
                     {
                         ImageDocument imageThumbNail = image.CreateThumbnail();
                         if (image != null)
@@ -381,13 +381,13 @@ namespace Imaging
             {
                 if (log != null)
                 {
-                    log.B(null, "Loading Dicom File: " + Path.GetFileName(fileName));
+                    log.ShowStatus(null, "Loading Dicom File: " + Path.GetFileName(fileName));
                 }
 
                 image = new ImageDocument(fileName, log, false);
                 image.Data = image.ReadDicom(fileName);
-                image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
                 return image;
             }
@@ -414,9 +414,9 @@ namespace Imaging
                 // Settings is read before any Data call, so a null History here would throw before
                 // anything is allocated.
                 image = new ImageDocument(FileName, null, Settings, true);
-                image.Data = Data.A(maxWidth, maxHeight);
-                image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                image.Data = Data.ScaleToFit(maxWidth, maxHeight);
+                image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
                 return image;
             }
@@ -436,9 +436,9 @@ namespace Imaging
             try
             {
                 image = new ImageDocument(FileName, null, Settings, true);
-                image.Data = Data.A();
-                image.Pixels = new JpegTransforms.d(image.Data.wy, image.Data.a);
-                image.Preview = new Bitmap(image.Data.wy, image.Data.a);
+                image.Data = Data.ReduceForPreview();
+                image.Pixels = new JpegTransforms.FloatImage(image.Data.Width, image.Data.Height);
+                image.Preview = new Bitmap(image.Data.Width, image.Data.Height);
 
                 return image;
             }
@@ -457,7 +457,7 @@ namespace Imaging
             get
             {
                 if (Data == null) return 0;
-                return Data.wy;
+                return Data.Width;
             }
         }
 
@@ -466,7 +466,7 @@ namespace Imaging
             get
             {
                 if (Data == null) return 0;
-                return Data.a;
+                return Data.Height;
             }
         }
 
@@ -545,9 +545,9 @@ namespace Imaging
                     Brush brush = new SolidBrush(System.Drawing.Color.FromArgb(100, 0, 0, 0));
                     // Darkens a 14-pixel strip at the bottom of the preview so the white label
                     // stays readable.
-                    g.FillRectangle(brush, 0, Data.a - 14, Data.wy, Data.a);
+                    g.FillRectangle(brush, 0, Data.Height - 14, Data.Width, Data.Height);
                     brush = new SolidBrush(System.Drawing.Color.FromArgb(150, 255, 255, 255));
-                    g.DrawString("Essential HDR Community Edition Version " + HdrToneMapping.a.A(), font, brush, 0, Data.a - 15);
+                    g.DrawString("Essential HDR Community Edition Version " + HdrToneMapping.VersionInfo.GetVersionString(), font, brush, 0, Data.Height - 15);
                 }
             }
 
@@ -566,7 +566,7 @@ namespace Imaging
         {
             // A Strength value of 30 becomes 1 - 0.30 = 0.70.
             float contraststrength = 1.0f - adjusts.GetParameter("Strength").GetFloatValue();
-            float mid = Data.xe;
+            float mid = Data.Exposure;
             float contrast = adjusts.GetParameter("Lum").GetIntValue();
             // Dividing by Maximum + 2 keeps every ratio below 1 at the slider ends.
             float range = adjusts.GetParameter("Lum").Maximum + 2;
@@ -579,7 +579,7 @@ namespace Imaging
             {
                 if (contrast >= 0)
                 {
-                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.xc) / range);
+                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.Minimum) / range);
                 }
                 else
                 {
@@ -590,7 +590,7 @@ namespace Imaging
             {
                 if (contrast >= 0)
                 {
-                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.xc) / range);
+                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.Minimum) / range);
                 }
                 else
                 {
@@ -601,7 +601,7 @@ namespace Imaging
             }
 
             global::Color.FrameAligner.a(
-                Data.b.qs(), Pixels.qs(), Data.wy, Data.a, Data.xb, Data.xd,
+                Data.AlphaPlane.GetPixelPointer(), Pixels.GetPixelPointer(), Data.Width, Data.Height, Data.Maximum, Data.Gamma,
                 setmid, contraststrength);
             UpdateHistogram();
         }
@@ -611,7 +611,7 @@ namespace Imaging
             // The mid-point calculation must stay identical to ToneMapFtb, so switching operators
             // keeps the same brightness mapping.
             float contraststrength = 1.0f - adjusts.GetParameter("Strength").GetFloatValue();
-            float mid = Data.xe;
+            float mid = Data.Exposure;
             float contrast = adjusts.GetParameter("Lum").GetIntValue();
             float range = adjusts.GetParameter("Lum").Maximum + 2;
 
@@ -620,7 +620,7 @@ namespace Imaging
             {
                 if (contrast >= 0)
                 {
-                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.xc) / range);
+                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.Minimum) / range);
                 }
                 else
                 {
@@ -631,7 +631,7 @@ namespace Imaging
             {
                 if (contrast >= 0)
                 {
-                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.xc) / range);
+                    setmid = Convert.ToSingle(mid - contrast * (mid + Data.Minimum) / range);
                 }
                 else
                 {
@@ -646,7 +646,7 @@ namespace Imaging
 
             global::Color.FrameAligner.agd(
                 username, serialNumber, "",
-                Data.b.qs(), Pixels.qs(), Data.wy, Data.a, Data.xb, Data.xd,
+                Data.AlphaPlane.GetPixelPointer(), Pixels.GetPixelPointer(), Data.Width, Data.Height, Data.Maximum, Data.Gamma,
                 setmid, contraststrength, fillLight);
             UpdateHistogram();
         }
@@ -659,12 +659,12 @@ namespace Imaging
         {
             for (int i = 0; i < 256; i++)
             {
-                LdrHistogram.b[i] = 0;
+                LdrHistogram.Luminance[i] = 0;
             }
             int step = 1;
-            for (int i = 0; i < Data.wy * Data.a; i += step)
+            for (int i = 0; i < Data.Width * Data.Height; i += step)
             {
-                int index = (int)(Pixels.a(i));
+                int index = (int)(Pixels[i]);
                 if (index > 255)
                 {
                     index = 255;
@@ -673,9 +673,9 @@ namespace Imaging
                 {
                     index = 0;
                 }
-                LdrHistogram.b[index]++;
+                LdrHistogram.Luminance[index]++;
             }
-            LdrHistogram.xw(Graphics.FromImage(LdrHistogramImage), new Rectangle(0, 0, 256, 100), false, true);
+            LdrHistogram.DrawHistogram(Graphics.FromImage(LdrHistogramImage), new Rectangle(0, 0, 256, 100), false, true);
         }
 
         /// <summary>
@@ -686,15 +686,15 @@ namespace Imaging
         {
             for (int i = 0; i < 256; i++)
             {
-                HdrHistogram.b[i] = 0;
-                HdrHistogram.xr[i] = 0;
-                HdrHistogram.a[i] = 0;
-                HdrHistogram.B[i] = 0;
+                HdrHistogram.Luminance[i] = 0;
+                HdrHistogram.Red[i] = 0;
+                HdrHistogram.Green[i] = 0;
+                HdrHistogram.Blue[i] = 0;
             }
             int step = 1;
-            for (int i = 0; i < Data.wy * Data.a; i += step)
+            for (int i = 0; i < Data.Width * Data.Height; i += step)
             {
-                int index = (int)(Pixels.a(i));
+                int index = (int)(Pixels[i]);
                 if (index > 255)
                 {
                     index = 255;
@@ -703,11 +703,11 @@ namespace Imaging
                 {
                     index = 0;
                 }
-                HdrHistogram.b[index]++;
+                HdrHistogram.Luminance[index]++;
             }
             BitmapData pData = null;
-            int width = Data.wy;
-            int height = Data.a;
+            int width = Data.Width;
+            int height = Data.Height;
             int offset = 0;
 
             // Locking Preview keeps other code that locks on the same bitmap from using it during
@@ -730,9 +730,9 @@ namespace Imaging
                         {
                             for (int x = 0; x < width; ++x)
                             {
-                                HdrHistogram.xr[p[offset++]] += 1;
-                                HdrHistogram.a[p[offset++]] += 1;
-                                HdrHistogram.B[p[offset++]] += 1;
+                                HdrHistogram.Red[p[offset++]] += 1;
+                                HdrHistogram.Green[p[offset++]] += 1;
+                                HdrHistogram.Blue[p[offset++]] += 1;
                             }
                             offset += nOffset;
                         }
@@ -753,7 +753,7 @@ namespace Imaging
                 }
             }
 
-            HdrHistogram.xw(Graphics.FromImage(HdrHistogramImage), new Rectangle(0, 0, 256, 100), true, false);
+            HdrHistogram.DrawHistogram(Graphics.FromImage(HdrHistogramImage), new Rectangle(0, 0, 256, 100), true, false);
         }
         
         /// <summary>
@@ -812,7 +812,7 @@ namespace Imaging
             {
                 imageData = hdrf.ReadPixels(header.First, header.Second, header.Third, memoryMappedFile, fileName, session);
             }
-            Metadata.d.A(imageData, 22.0);
+            Metadata.HdrMerger.ProcessHdrImage(imageData, 22.0);
             return imageData;
         }
 
@@ -839,7 +839,7 @@ namespace Imaging
                 merger = new HdrMerge.HdrMerger(session);
                 foreach (string fileName in fileNames)
                 {
-                    global::Color.b bmp = new global::Color.b(fileName);
+                    global::Color.Photo bmp = new global::Color.Photo(fileName);
                     merger.AddPhoto(bmp);
                     if (fileNames.Length > 1)
                     {
@@ -880,15 +880,15 @@ namespace Imaging
 
         private ImageBuffer ReadMdr(string fileName)
         {
-            JpegTransforms.a merger = null;
+            JpegTransforms.PhotoStack merger = null;
             ImageBuffer merged = null;
             try
             {
-                merger = new JpegTransforms.a(session);
+                merger = new JpegTransforms.PhotoStack(session);
                 Log("Loading File: " + Path.GetFileName(fileName));
-                merger.A(new Codecs.B(fileName, true));
-                merger.agk();
-                merged = merger.agl();
+                merger.AddPhoto(new Codecs.ImageData(fileName, true));
+                merger.NormalizeExposures();
+                merged = merger.BuildHdrImage();
                 merger.Dispose();
 
                 return merged;
@@ -909,17 +909,17 @@ namespace Imaging
 
         private ImageBuffer ReadDicom(string fileName)
         {
-            JpegTransforms.a merger = null;
+            JpegTransforms.PhotoStack merger = null;
             ImageBuffer merged = null;
             try
             {
-                merger = new JpegTransforms.a(session);
+                merger = new JpegTransforms.PhotoStack(session);
                 Log("Loading File: " + Path.GetFileName(fileName));
                 DicomImport.DicomConverter hdrf = new DicomImport.DicomConverter();
-                JpegTransforms.c stream = hdrf.LoadImage(fileName);
-                merger.A(new Codecs.B(stream));
-                merger.agk();
-                merged = merger.agl();
+                JpegTransforms.ImageFile stream = hdrf.LoadImage(fileName);
+                merger.AddPhoto(new Codecs.ImageData(stream));
+                merger.NormalizeExposures();
+                merged = merger.BuildHdrImage();
                 merger.Dispose();
                 // The converted DICOM stream is released only after the merge has consumed it.
                 stream.Dispose();
@@ -942,32 +942,32 @@ namespace Imaging
 
         private ImageBuffer MergeMdr(string[] fileNames, bool autoAlign)
         {
-            JpegTransforms.a merger = null;
+            JpegTransforms.PhotoStack merger = null;
             ImageBuffer mergedMdr = null;
 
             try
             {
-                merger = new JpegTransforms.a(session);
+                merger = new JpegTransforms.PhotoStack(session);
                 foreach (string fileName in fileNames)
                 {
                     Log("Loading File: " + Path.GetFileName(fileName));
-                    Codecs.B inputBuffer = new Codecs.B(fileName, false);
-                    merger.A(inputBuffer);
+                    Codecs.ImageData inputBuffer = new Codecs.ImageData(fileName, false);
+                    merger.AddPhoto(inputBuffer);
                 }
                 // In the same way as MergeLdr, the first step after adding all inputs runs before
                 // optional alignment.
-                merger.agk();
+                merger.NormalizeExposures();
 
                 if (autoAlign)
                 {
-                    merger.qj();
+                    merger.AlignPhotos();
                 }
 
-                merger.B();
-                merger.b();
+                merger.ComputeBounds();
+                merger.FillSaturatedPixels();
 
                 Log("Merging Started");
-                mergedMdr = merger.A(merger.A());
+                mergedMdr = merger.BuildHdrImageAtEv(merger.ComputeTargetEv());
                 merger.Dispose();
                 return mergedMdr;
             }

@@ -6,10 +6,10 @@ using System.Runtime.InteropServices;
 namespace Imaging2
 {
     /// <summary>
-    /// Offsets 24, 28 and 32 step by 4, so the pointer fields fit only 4-byte pointers, as in a
-    /// 32-bit process; bytes 36 to 39 pad to Size 40.
+    /// Offsets 24, 32 and 40 step by 8, so each pointer field holds an 8-byte pointer of a
+    /// 64-bit process; Size 48.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, Size = 40)]
+    [StructLayout(LayoutKind.Explicit, Size = 48)]
     unsafe internal struct ImageHeader
     {
         [FieldOffset(0)]
@@ -24,9 +24,9 @@ namespace Imaging2
         public Double Scale;
         [FieldOffset(24)]
         public Byte* Buffer;
-        [FieldOffset(28)]
-        public Byte* Palette;
         [FieldOffset(32)]
+        public Byte* Palette;
+        [FieldOffset(40)]
         public Byte* Mask;
     }
 

@@ -16,7 +16,7 @@ namespace JpegTransforms
 	{
 		ImageSession owner;
 
-		private List<IQImage> ImageQ = new List<IQImage>();
+		private List<ImageData> ImageQ = new List<ImageData>();
 
 		private double DynamicRange = 0;
 		private int minx;
@@ -36,15 +36,15 @@ namespace JpegTransforms
 		{
 			if (owner != null)
 			{
-				owner.TextMessage(this, s);
+				owner.ShowStatus(this, s);
 			}
 		}
 
-		internal void AddPhoto(IQImage q)
+		internal void AddPhoto(ImageData q)
 		{
 			// Registration starts as the full frame at the origin, so a photo that is never
 			// aligned still covers its whole image.
-			q.myRegistration = new Rectangle(0, 0, q.Width, q.Height);
+			q.Bounds = new Rectangle(0, 0, q.Width, q.Height);
 			ImageQ.Add(q);
 		}
 
@@ -59,7 +59,7 @@ namespace JpegTransforms
 
 		/// <summary>
 		/// Replaces every weight with a fixed ladder after sorting, so each photo weighs a quarter
-		/// of the one before. The sort order comes from IQImage's own comparison.
+		/// of the one before. The sort order comes from ImageData's own comparison.
 		/// </summary>
 		internal void NormalizeExposures()
 		{
@@ -67,18 +67,18 @@ namespace JpegTransforms
 			usesmoothweights = true;
 			if (usesmoothweights)
 			{
-				foreach (IQImage q in ImageQ)
+				foreach (ImageData q in ImageQ)
 				{
-					q.weight = 1.0 / q.ShutterExposure;
+					q.AverageLevel = 1.0 / q.Shutter;
 				}
 				ImageQ.Sort();
 
 				// The starting weight doubles with each photo. For 3 photos the weights are 0.008,
 				// 0.002 and 0.0005.
 				double k = (1 << ImageQ.Count) * 0.001;
-				foreach (IQImage q in ImageQ)
+				foreach (ImageData q in ImageQ)
 				{
-					q.weight = k;
+					q.AverageLevel = k;
 					k /= 4.0;
 				}
 			}
@@ -89,12 +89,12 @@ namespace JpegTransforms
 				{
 					int i = ImageQ.Count / 2;
 					double k = 0;
-					if (ImageQ[i].weight != 0)
+					if (ImageQ[i].AverageLevel != 0)
 					{
-						k = (1.0 / ImageQ[i].weight) * 0.001;
-						foreach (IQImage q in ImageQ)
+						k = (1.0 / ImageQ[i].AverageLevel) * 0.001;
+						foreach (ImageData q in ImageQ)
 						{
-							q.weight *= k;
+							q.AverageLevel *= k;
 						}
 					}
 				}
@@ -107,8 +107,8 @@ namespace JpegTransforms
 			{
 				// The range is log2 of first over last weight. With the quartering ladder, 3
 				// photos give log2(16) = 4.
-				double lower = ImageQ[0].weight;
-				double upper = ImageQ[ImageQ.Count - 1].weight;
+				double lower = ImageQ[0].AverageLevel;
+				double upper = ImageQ[ImageQ.Count - 1].AverageLevel;
 				if (lower == 0 || upper == 0)
 				{
 					DynamicRange = ImageQ.Count;
@@ -142,41 +142,41 @@ namespace JpegTransforms
 				{
 					SendMessage("Aligning Photo " + photonum++ + " of " + ImageQ.Count);
 
-					ImageQ[i].myRegistration = global::Color.FrameAligner.AlignImages(ImageQ[i + 1].myImage8Bit.GetPixelPointer(), ImageQ[i].myImage8Bit.GetPixelPointer(),
+					ImageQ[i].Bounds = global::Color.FrameAligner.Align(ImageQ[i + 1].DisplayBuffer.GetPixelPointer(), ImageQ[i].DisplayBuffer.GetPixelPointer(),
 						6, ImageQ[i + 1].Width, ImageQ[i + 1].Height);
 					// Offsets accumulate along the chain, so each registration ends up relative to
 					// the middle photo.
-					ImageQ[i].myRegistration.X += ImageQ[i + 1].myRegistration.X;
-					ImageQ[i].myRegistration.Y += ImageQ[i + 1].myRegistration.Y;
+					ImageQ[i].Bounds.X += ImageQ[i + 1].Bounds.X;
+					ImageQ[i].Bounds.Y += ImageQ[i + 1].Bounds.Y;
 
 					// minx/miny grow to the largest offset and maxx/maxy shrink to the nearest
 					// right and bottom edge, which leaves the area all photos share.
-					if (ImageQ[i].myRegistration.X > minx) minx = ImageQ[i].myRegistration.X;
-					if (ImageQ[i].myRegistration.Y > miny) miny = ImageQ[i].myRegistration.Y;
-					if (ImageQ[i].myRegistration.X + ImageQ[i].Width < maxx) maxx = ImageQ[i].myRegistration.X + ImageQ[i].Width;
-					if (ImageQ[i].myRegistration.Y + ImageQ[i].Height < maxy) maxy = ImageQ[i].myRegistration.Y + ImageQ[i].Height;
+					if (ImageQ[i].Bounds.X > minx) minx = ImageQ[i].Bounds.X;
+					if (ImageQ[i].Bounds.Y > miny) miny = ImageQ[i].Bounds.Y;
+					if (ImageQ[i].Bounds.X + ImageQ[i].Width < maxx) maxx = ImageQ[i].Bounds.X + ImageQ[i].Width;
+					if (ImageQ[i].Bounds.Y + ImageQ[i].Height < maxy) maxy = ImageQ[i].Bounds.Y + ImageQ[i].Height;
 
-					ImageQ[i].myRegistration.Width = ImageQ[i].Width;
-					ImageQ[i].myRegistration.Height = ImageQ[i].Height;
+					ImageQ[i].Bounds.Width = ImageQ[i].Width;
+					ImageQ[i].Bounds.Height = ImageQ[i].Height;
 				}
 			}
 			for (int i = b; i < ImageQ.Count-1; i++)
 			{
 				SendMessage("Aligning Photo " + photonum++ + " of " + ImageQ.Count);
 
-				ImageQ[i + 1].myRegistration = global::Color.FrameAligner.AlignImages(ImageQ[i].myImage8Bit.GetPixelPointer(), ImageQ[i + 1].myImage8Bit.GetPixelPointer(),
+				ImageQ[i + 1].Bounds = global::Color.FrameAligner.Align(ImageQ[i].DisplayBuffer.GetPixelPointer(), ImageQ[i + 1].DisplayBuffer.GetPixelPointer(),
 					6, ImageQ[i].Width, ImageQ[i].Height);
 				// Same accumulation and bound update as the downward pass, walking upward.
-				ImageQ[i + 1].myRegistration.X += ImageQ[i].myRegistration.X;
-				ImageQ[i + 1].myRegistration.Y += ImageQ[i].myRegistration.Y;
+				ImageQ[i + 1].Bounds.X += ImageQ[i].Bounds.X;
+				ImageQ[i + 1].Bounds.Y += ImageQ[i].Bounds.Y;
 
-				if (ImageQ[i + 1].myRegistration.X > minx) minx = ImageQ[i + 1].myRegistration.X;
-				if (ImageQ[i + 1].myRegistration.Y > miny) miny = ImageQ[i + 1].myRegistration.Y;
-				if (ImageQ[i + 1].myRegistration.X + ImageQ[i + 1].Width < maxx) maxx = ImageQ[i + 1].myRegistration.X + ImageQ[i + 1].Width;
-				if (ImageQ[i + 1].myRegistration.Y + ImageQ[i + 1].Height < maxy) maxy = ImageQ[i + 1].myRegistration.Y + ImageQ[i + 1].Height;
+				if (ImageQ[i + 1].Bounds.X > minx) minx = ImageQ[i + 1].Bounds.X;
+				if (ImageQ[i + 1].Bounds.Y > miny) miny = ImageQ[i + 1].Bounds.Y;
+				if (ImageQ[i + 1].Bounds.X + ImageQ[i + 1].Width < maxx) maxx = ImageQ[i + 1].Bounds.X + ImageQ[i + 1].Width;
+				if (ImageQ[i + 1].Bounds.Y + ImageQ[i + 1].Height < maxy) maxy = ImageQ[i + 1].Bounds.Y + ImageQ[i + 1].Height;
 
-				ImageQ[i].myRegistration.Width = ImageQ[i].Width;
-				ImageQ[i].myRegistration.Height = ImageQ[i].Height;
+				ImageQ[i].Bounds.Width = ImageQ[i].Width;
+				ImageQ[i].Bounds.Height = ImageQ[i].Height;
 			}
 		}
 
@@ -186,18 +186,18 @@ namespace JpegTransforms
 		/// </summary>
 		internal void ComputeBounds()
 		{
-			foreach (IQImage o in ImageQ)
+			foreach (ImageData o in ImageQ)
 			{
-				if (maxx > o.myRegistration.Width + o.myRegistration.X) maxx = o.myRegistration.Width + o.myRegistration.X;
-				if (maxy > o.myRegistration.Height + o.myRegistration.Y) maxy = o.myRegistration.Height + o.myRegistration.Y;
+				if (maxx > o.Bounds.Width + o.Bounds.X) maxx = o.Bounds.Width + o.Bounds.X;
+				if (maxy > o.Bounds.Height + o.Bounds.Y) maxy = o.Bounds.Height + o.Bounds.Y;
 			}
 			this.Width = maxx - minx;
 			this.Height = maxy - miny;
 
-			foreach (IQImage o in ImageQ)
+			foreach (ImageData o in ImageQ)
 			{
-				o.xInQueueRegion = minx - o.myRegistration.X;
-				o.yInQueueRegion = miny - o.myRegistration.Y;
+				o.Frame = minx - o.Bounds.X;
+				o.Index = miny - o.Bounds.Y;
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace JpegTransforms
 			bool[,]green8bit_clipped = new bool[this.Height, this.Width];
 			bool[,]blue8bit_clipped = new bool[this.Height, this.Width];
 
-			foreach (IQImage o in ImageQ)
+			foreach (ImageData o in ImageQ)
 			{
 				for (int y = 0; y < this.Height; y++)
 				{
@@ -220,28 +220,28 @@ namespace JpegTransforms
 					{
 						// This maps overlap coordinates into this photo's buffer using the photo's
 						// own width and offset. Clipping carries forward in list order.
-						int pos = ((y + o.yInQueueRegion) * o.Width + x + o.xInQueueRegion);
+						int pos = ((y + o.Index) * o.Width + x + o.Frame);
 
 						// compensate for RED
 						if (red8bit_clipped[y, x] == true)
-							o.myImage[pos] = 0xffff;
-						else if (o.myImage[pos] >> 8 > 240)
+							o.RedChannel[pos] = 0xffff;
+						else if (o.RedChannel[pos] >> 8 > 240)
 							red8bit_clipped[y, x] = true;
 
 						// compensate for GREEN
 						if (green8bit_clipped[y, x] == true)
-							o.myImageGreen[pos] = 0xffff;
-						else if (o.myImageGreen[pos] >> 8 > 240)
+							o.GreenChannel[pos] = 0xffff;
+						else if (o.GreenChannel[pos] >> 8 > 240)
 							green8bit_clipped[y, x] = true;
 
 						// compensate for BLUE
 						if (blue8bit_clipped[y, x] == true)
-							o.myImageNormalizedRelToGreen[pos] = 0xffff;
-						else if (o.myImageNormalizedRelToGreen[pos] >> 8 > 240)
+							o.BlueChannel[pos] = 0xffff;
+						else if (o.BlueChannel[pos] >> 8 > 240)
 							blue8bit_clipped[y, x] = true;
 					} // x
 				} // y
-			} // foreach IQImage
+			} // foreach ImageData
 
 			red8bit_clipped = null;
 			green8bit_clipped = null;
@@ -257,33 +257,33 @@ namespace JpegTransforms
 
 			// Uses only the first photo. Width/Height are overwritten with its full size, so the
 			// overlap from ComputeBounds no longer applies.
-			IQImage smallest8bit = ImageQ[0];
+			ImageData smallest8bit = ImageQ[0];
 			this.Height = smallest8bit.Height;
 			this.Width = smallest8bit.Width;
-			UShortBuffer r = smallest8bit.myImage;
-			UShortBuffer g = smallest8bit.myImageGreen;
-			UShortBuffer b = smallest8bit.myImageNormalizedRelToGreen;
+			UShortBuffer r = smallest8bit.RedChannel;
+			UShortBuffer g = smallest8bit.GreenChannel;
+			UShortBuffer b = smallest8bit.BlueChannel;
 			int lcw = smallest8bit.Width, lch = smallest8bit.Height;
 
 			// The scale is weight / 25.6, the same as each header's Scale in BuildHdrImageAtEv.
-			double didx = smallest8bit.weight / 25.6;
+			double didx = smallest8bit.AverageLevel / 25.6;
 
 			ImageBuffer result = new ImageBuffer(lcw,lch);
 			try
 			{
-				fixed (float* hr = &result.R)
+				fixed (float* hr = &result.Minimum)
 				{
-				    fixed (float* hg = &result.G)
+				    fixed (float* hg = &result.Maximum)
 				    {
 				    	global::Metadata.HdrMerger.CreateHdrFromOne16BitPhoto(hr, hg,
 				    		(float)didx, lcw,lch,
 				    		r.GetPixelPointer(), g.GetPixelPointer(), b.GetPixelPointer(),
-				    		result.Z.GetPixelPointer(), result.E.GetPixelPointer(),
-				    		result.H.GetPixelPointer(), result.S.GetPixelPointer());
+				    		result.RedPlane.GetPixelPointer(), result.GreenPlane.GetPixelPointer(),
+				    		result.BluePlane.GetPixelPointer(), result.AlphaPlane.GetPixelPointer());
 				    }
 				}
 
-				global::Metadata.HdrMerger.ProcessHdrImage(result, (double) Imaging2.ImageState.Context.fx.A());
+				global::Metadata.HdrMerger.ProcessHdrImage(result, (double) Imaging2.ImageState.Context.singleRawDynamicRange.GetValue());
 			}
 			catch (Exception exc)
 			{
@@ -319,17 +319,17 @@ namespace JpegTransforms
 				// offset, Height the photo width and Pitch its height.
 				WideImageHeader[] aIQ16bitPacket = new WideImageHeader[ImageQ.Count];
 				int i = 0;
-				foreach (IQImage iq in ImageQ)
+				foreach (ImageData iq in ImageQ)
 				{
 					aIQ16bitPacket[i] = new WideImageHeader();
-					aIQ16bitPacket[i].Format = iq.xInQueueRegion;
-					aIQ16bitPacket[i].Width = iq.yInQueueRegion;
+					aIQ16bitPacket[i].Format = iq.Frame;
+					aIQ16bitPacket[i].Width = iq.Index;
 					aIQ16bitPacket[i].Height = iq.Width;
 					aIQ16bitPacket[i].Pitch = iq.Height;
-					aIQ16bitPacket[i].Scale = iq.weight / 25.6;
-					aIQ16bitPacket[i].Buffer = iq.myImage.GetPixelPointer();
-					aIQ16bitPacket[i].Palette = iq.myImageGreen.GetPixelPointer();
-					aIQ16bitPacket[i].Mask = iq.myImageNormalizedRelToGreen.GetPixelPointer();
+					aIQ16bitPacket[i].Scale = iq.AverageLevel / 25.6;
+					aIQ16bitPacket[i].Buffer = iq.RedChannel.GetPixelPointer();
+					aIQ16bitPacket[i].Palette = iq.GreenChannel.GetPixelPointer();
+					aIQ16bitPacket[i].Mask = iq.BlueChannel.GetPixelPointer();
 					i++;
 				}
 
@@ -337,15 +337,15 @@ namespace JpegTransforms
 				// channel pointers already point to native memory.
 				fixed (WideImageHeader* ptrs = aIQ16bitPacket)
 				{
-				    fixed (float* pHDR_R_C = &result.R)
+				    fixed (float* pHDR_R_C = &result.Minimum)
 				    {
-				        fixed (float* pHDR_G_C = &result.G)
+				        fixed (float* pHDR_G_C = &result.Maximum)
 				        {
 				    		global::Metadata.HdrMerger.Merge16BitPhotos(pHDR_R_C, pHDR_G_C,
 			    				rWidth, rHeight,aIQ16bitPacket.Length,
 			    				ptrs,
-			    				result.Z.GetPixelPointer(), result.E.GetPixelPointer(),
-			    				result.H.GetPixelPointer(), result.S.GetPixelPointer());
+			    				result.RedPlane.GetPixelPointer(), result.GreenPlane.GetPixelPointer(),
+			    				result.BluePlane.GetPixelPointer(), result.AlphaPlane.GetPixelPointer());
 				        }
 				    }
 				}
@@ -366,7 +366,7 @@ namespace JpegTransforms
 		{
 			if (ImageQ != null)
 			{
-				foreach (IQImage p in ImageQ)
+				foreach (ImageData p in ImageQ)
 				{
 					if (p != null) p.Dispose();
 				}

@@ -21,13 +21,13 @@ namespace ToneMapping
 		private void OkClicked(object sender, System.EventArgs e)
 		{
 			this.Confirmed = true;
-			global::Imaging2.ImageState.Context.Settings.SetConfirmOnExit(!this.doNotShowCheckBox.Checked);
+			global::Imaging2.ImageState.Context.promptForPreviewChanged.SetValue(!this.doNotShowCheckBox.Checked);
 			base.Close();
 		}
 		private void CancelClicked(object sender, System.EventArgs e)
 		{
 			this.Confirmed = false;
-			global::Imaging2.ImageState.Context.Settings.SetConfirmOnExit(!this.doNotShowCheckBox.Checked);
+			global::Imaging2.ImageState.Context.promptForPreviewChanged.SetValue(!this.doNotShowCheckBox.Checked);
 			base.Close();
 		}
 		protected override void Dispose(bool disposing)

@@ -242,7 +242,7 @@ namespace ToneMapping
 			// collapseBtn
 			// 
 			this.collapseBtn.ExtraText = "";
-			this.collapseBtn.Image = global::HdrToneMapping.Properties.Resources.up_arrow;
+			this.collapseBtn.Image = global::hdr.Properties.Resources.arrow_out;
 			this.collapseBtn.Style = ComponentFactory.Krypton.Toolkit.PaletteButtonStyle.Gallery;
 			this.collapseBtn.Text = "Hide";
 			this.collapseBtn.ToolTipImage = null;

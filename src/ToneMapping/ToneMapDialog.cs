@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using HdrToneMapping.Properties;
+using hdr.Properties;
 using Imaging;
 using Imaging2;
 using DicomImport;
@@ -70,8 +70,8 @@ namespace ToneMapping
 			
 			// The other Event_FormClosing overload handles a close request from the app host and
 			// closes this form without the confirmation prompt.
-			AppHost.CloseRequested.Subscribe(new Notifier<object>.ValueChangedHandler(Event_FormClosing));
-            AppHost.ParametersChanged.Subscribe(new Notifier<bool>.ValueChangedHandler(OnParametersChanged));
+			AppHost.CloseRequested.Subscribe(new Notifier<object>.Handler(Event_FormClosing));
+            AppHost.ParametersChanged.Subscribe(new Notifier<bool>.Handler(OnParametersChanged));
 		}
 
         void OnParametersChanged(object sender, bool e)
@@ -88,7 +88,7 @@ namespace ToneMapping
         void Event_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
             //如果被调用次数大于2，就弹出保存框
-            if (_autoSave && _calledTimes > kMinCallTimes && ImageState.Context.AskBeforeClose.Get())
+            if (_autoSave && _calledTimes > kMinCallTimes && ImageState.Context.promptForPreviewChanged.GetValue())
             {
                 //提示保存吗
                 ExitConfirmDialog dialog = new ExitConfirmDialog();
@@ -119,7 +119,7 @@ namespace ToneMapping
 		{
             // The single button toggles between the two single-pane layouts, and from a two-pane
             // layout it returns to the one ComputeLayout picked.
-            ImageState.Context.PreviewMode.Set(1);
+            ImageState.Context.previewImageNumber.SetValue(1);
             //效果预览
             #region 效果预览
             if (currentLayout.Equals(SplitLayout.RowsSingle))
@@ -139,7 +139,7 @@ namespace ToneMapping
 
         private void VButton_Click(object sender, System.EventArgs e)
         {
-            ImageState.Context.PreviewMode.Set(2);
+            ImageState.Context.previewImageNumber.SetValue(2);
             //两个视图的调节
             #region 两个视图的调节
             ApplyLayout(SplitLayout.ColumnsTwo);
@@ -148,7 +148,7 @@ namespace ToneMapping
 
         private void HButton_Click(object sender, System.EventArgs e)
         {
-            ImageState.Context.PreviewMode.Set(2);
+            ImageState.Context.previewImageNumber.SetValue(2);
             //两个视图的调节
             #region 两个视图的调节
             ApplyLayout(SplitLayout.RowsTwo);
@@ -277,7 +277,7 @@ namespace ToneMapping
         private void Save_Th_Parms(object sender, System.EventArgs e)
         {
             SaveFileDialog openf = new SaveFileDialog();
-            openf.InitialDirectory = ImageState.Context.LastDirectory.Get();
+            openf.InitialDirectory = ImageState.Context.currentPath.GetValue();
             openf.Filter = _kFilter;
 
             if (openf.ShowDialog(this) == DialogResult.OK)
@@ -293,23 +293,23 @@ namespace ToneMapping
                 ParmsKeeper t_keeper = new ParmsKeeper(System.IO.Path.GetDirectoryName(fName),
                     System.IO.Path.GetFileName(fName));
 
-                ParameterSet p_ = zz_preview.Document.Settings();
+                ParameterSet p_ = zz_preview.Document.Settings;
 
                 //提前设置方便写入
-                t_keeper.AttrCount.Set(2);
+                t_keeper.AttrCount.SetValue(2);
 
-                t_keeper.TmoModelL.Set(p_.GetParameter("TMOIndex").Val());
-                t_keeper.StrengthL.Set(p_.GetParameter("Strength").Val());
-                t_keeper.LuminanceL.Set(p_.GetParameter("Lum").Val());
-                t_keeper.GammaL.Set(p_.GetParameter("Gamma").Val());
-                t_keeper.FILLIGHT_L.Set(p_.GetParameter("FillLight").Val());
+                t_keeper.TmoModelL.SetValue(p_.GetParameter("TMOIndex").GetIntValue());
+                t_keeper.StrengthL.SetValue(p_.GetParameter("Strength").GetIntValue());
+                t_keeper.LuminanceL.SetValue(p_.GetParameter("Lum").GetIntValue());
+                t_keeper.GammaL.SetValue(p_.GetParameter("Gamma").GetIntValue());
+                t_keeper.FILLIGHT_L.SetValue(p_.GetParameter("FillLight").GetIntValue());
 
-                ParameterSet p = zz_preview2.Document.Settings();
-                t_keeper.TmoModelR.Set(p.GetParameter("TMOIndex").Val());
-                t_keeper.StrengthR.Set(p.GetParameter("Strength").Val());
-                t_keeper.LuminanceR.Set(p.GetParameter("Lum").Val());
-                t_keeper.GammaR.Set(p.GetParameter("Gamma").Val());
-                t_keeper.FILLIGHT_R.Set(p.GetParameter("FillLight").Val());
+                ParameterSet p = zz_preview2.Document.Settings;
+                t_keeper.TmoModelR.SetValue(p.GetParameter("TMOIndex").GetIntValue());
+                t_keeper.StrengthR.SetValue(p.GetParameter("Strength").GetIntValue());
+                t_keeper.LuminanceR.SetValue(p.GetParameter("Lum").GetIntValue());
+                t_keeper.GammaR.SetValue(p.GetParameter("Gamma").GetIntValue());
+                t_keeper.FILLIGHT_R.SetValue(p.GetParameter("FillLight").GetIntValue());
 
                 t_keeper.Writeout();
 
@@ -326,39 +326,39 @@ namespace ToneMapping
                 OpenFileDialog openf = new OpenFileDialog();
                 openf.Filter = _kFilter;
                 openf.Multiselect = false;
-                openf.InitialDirectory = ImageState.Context.LastDirectory.Get();
+                openf.InitialDirectory = ImageState.Context.currentPath.GetValue();
 
                 if (openf.ShowDialog(this) == DialogResult.OK)
                 {
-                    // The folder is remembered only on load; Save reads LastDirectory but never
+                    // The folder is remembered only on load; Save reads currentPath but never
                     // updates it.
-                    ImageState.Context.LastDirectory.Set(System.IO.Path.GetDirectoryName(openf.FileNames[0]));
+                    ImageState.Context.currentPath.SetValue(System.IO.Path.GetDirectoryName(openf.FileNames[0]));
 
                     ParmsKeeper t_keeper = new ParmsKeeper(System.IO.Path.GetDirectoryName(openf.FileNames[0]),
                         System.IO.Path.GetFileName(openf.FileNames[0]));
 
                     //------------------------取出来-------------------------
-                    ParameterSet p_ = ParameterSet.Clone(zz_preview.Document.Settings());
+                    ParameterSet p_ = ParameterSet.Clone(zz_preview.Document.Settings);
 
-                    // IsTamped is set on TMOIndex before its value is loaded from the file, in
+                    // NeedsUpdate is set on TMOIndex before its value is loaded from the file, in
                     // both panes.
-                    p_.GetParameter("TMOIndex").IsTamped = true;
-                    p_.GetParameter("TMOIndex").Set(t_keeper.TmoModelL.Val());
-                    p_.GetParameter("Strength").Set(t_keeper.StrengthL.Val());
-                    p_.GetParameter("Lum").Set(t_keeper.LuminanceL.Val());
-                    p_.GetParameter("Gamma").Set(t_keeper.GammaL.Val());
-                    p_.GetParameter("FillLight").Set(t_keeper.FILLIGHT_L.Val());
+                    p_.GetParameter("TMOIndex").NeedsUpdate = true;
+                    p_.GetParameter("TMOIndex").SetValue(t_keeper.TmoModelL.GetValue());
+                    p_.GetParameter("Strength").SetValue(t_keeper.StrengthL.GetValue());
+                    p_.GetParameter("Lum").SetValue(t_keeper.LuminanceL.GetValue());
+                    p_.GetParameter("Gamma").SetValue(t_keeper.GammaL.GetValue());
+                    p_.GetParameter("FillLight").SetValue(t_keeper.FILLIGHT_L.GetValue());
 
                     zz_preview.SetParameters(p_);
 
-                    ParameterSet p = ParameterSet.Clone(zz_preview2.Document.Settings());
+                    ParameterSet p = ParameterSet.Clone(zz_preview2.Document.Settings);
 
-                    p.GetParameter("TMOIndex").IsTamped = true;
-                    p.GetParameter("TMOIndex").Set(t_keeper.TmoModelR.Val());
-                    p.GetParameter("Strength").Set(t_keeper.StrengthR.Val());
-                    p.GetParameter("Lum").Set(t_keeper.LuminanceR.Val());
-                    p.GetParameter("Gamma").Set(t_keeper.GammaR.Val());
-                    p.GetParameter("FillLight").Set(t_keeper.FILLIGHT_R.Val());
+                    p.GetParameter("TMOIndex").NeedsUpdate = true;
+                    p.GetParameter("TMOIndex").SetValue(t_keeper.TmoModelR.GetValue());
+                    p.GetParameter("Strength").SetValue(t_keeper.StrengthR.GetValue());
+                    p.GetParameter("Lum").SetValue(t_keeper.LuminanceR.GetValue());
+                    p.GetParameter("Gamma").SetValue(t_keeper.GammaR.GetValue());
+                    p.GetParameter("FillLight").SetValue(t_keeper.FILLIGHT_R.GetValue());
 
                     zz_preview2.SetParameters(p);
 
@@ -523,7 +523,7 @@ namespace ToneMapping
             // 
             // VButton
             // 
-            this.VButton.Image = ((System.Drawing.Image)(Resources.SplitVertical));
+            this.VButton.Image = ((System.Drawing.Image)(Resources.application_split));
             this.VButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.VButton.Name = "verticleStripButton";
             this.VButton.Size = new System.Drawing.Size(69, 22);
@@ -532,7 +532,7 @@ namespace ToneMapping
             // 
             // HButton
             // 
-            this.HButton.Image = ((System.Drawing.Image)(Resources.SplitHorizontal));
+            this.HButton.Image = ((System.Drawing.Image)(Resources.application_tile_horizontal));
             this.HButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.HButton.Name = "horizontalStripButton";
             this.HButton.Size = new System.Drawing.Size(85, 22);
@@ -541,7 +541,7 @@ namespace ToneMapping
             // 
             // SingleShowButton
             // 
-            this.SingleShowButton.Image = ((System.Drawing.Image)(Resources.SinglePreview));
+            this.SingleShowButton.Image = ((System.Drawing.Image)(Resources.application));
             this.SingleShowButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.SingleShowButton.Name = "singleViewStripButton";
             this.SingleShowButton.Size = new System.Drawing.Size(103, 22);
@@ -558,7 +558,7 @@ namespace ToneMapping
             this.toolStripDropDownButton1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.saveToolStripMenuItem,
             this.loadToolStripMenuItem});
-            this.toolStripDropDownButton1.Image = ((System.Drawing.Image)(Resources.ParameterSetIcon));
+            this.toolStripDropDownButton1.Image = ((System.Drawing.Image)(Resources.control_equalizer_blue));
             this.toolStripDropDownButton1.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toolStripDropDownButton1.Name = "toolStripDropDownButton1";
             this.toolStripDropDownButton1.Size = new System.Drawing.Size(163, 22);

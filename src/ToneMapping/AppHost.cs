@@ -1,0 +1,84 @@
+using System;
+using System.Windows.Forms;
+
+using DicomImport;
+
+namespace ToneMapping
+{
+	/// <summary>
+	/// What the windows of the application share: the events between the tone-map preview and
+	/// the result windows, and the one information toolbox.
+	/// </summary>
+	public static class AppHost
+	{
+		/// <summary>
+		/// Raised by Apply in the preview with the settings to tone-map the result window with.
+		/// </summary>
+		public static readonly Notifier<ParameterSet> ParameterEvents = new Notifier<ParameterSet>();
+
+		/// <summary>
+		/// Raised by the preview each time one of its values changes.
+		/// </summary>
+		public static readonly Notifier<bool> ParametersChanged = new Notifier<bool>();
+
+		/// <summary>
+		/// Raised by the preview after Apply, so its dialog closes without asking.
+		/// </summary>
+		public static readonly Notifier<object> CloseRequested = new Notifier<object>();
+
+		/// <summary>
+		/// The one HistogramToolbox, shown beside the window whose RGB histogram it draws.
+		/// </summary>
+		public static class InfoBox
+		{
+			private static HistogramToolbox toolbox;
+			private static Form owner;
+			private static PaintEventHandler painter;
+
+			/// <summary>
+			/// Shows the toolbox beside the form, drawing with the form's paint handler, or hides it
+			/// when it is shown. With hide set it only hides, and only when it shows that form's
+			/// histogram; a null paint handler keeps the one given before.
+			/// </summary>
+			public static void Toggle(Form form, bool hide, PaintEventHandler paint)
+			{
+				if (hide)
+				{
+					if (toolbox != null && owner == form)
+					{
+						toolbox.Hide();
+						owner = null;
+						painter = null;
+					}
+					return;
+				}
+				if (toolbox == null || toolbox.IsDisposed)
+				{
+					toolbox = new HistogramToolbox();
+					toolbox.HistogramPanel().Paint += new PaintEventHandler(PanelPaint);
+				}
+				if (toolbox.Visible && (owner == form || paint == null))
+				{
+					toolbox.Hide();
+					return;
+				}
+				if (paint != null)
+				{
+					owner = form;
+					painter = paint;
+				}
+				Form main = form.MdiParent != null ? form.MdiParent : form;
+				toolbox.Owner = main;
+				toolbox.Show();
+				toolbox.PositionToForm(main);
+				toolbox.HistogramPanel().Invalidate();
+			}
+
+			private static void PanelPaint(object sender, PaintEventArgs e)
+			{
+				if (painter != null)
+					painter(sender, e);
+			}
+		}
+	}
+}

@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Text;
+using Codecs;
+using Core;
+using DicomImport;
+using Xunit;
+
+namespace HdrToneMapping.Tests
+{
+    [Collection("ImageState")]
+    public class CodecTests : IDisposable
+    {
+        private readonly string directory = Path.Combine(Path.GetTempPath(), "codec-tests-" + Guid.NewGuid().ToString("N"));
+
+        public CodecTests()
+        {
+            Directory.CreateDirectory(directory);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(directory, true);
+        }
+
+        private const string RadianceHeader = "#?RADIANCE\nFORMAT=32-bit_rle_rgbe\n\n-Y 1 +X 2\n";
+
+        // One scanline of two pixels: the start mark, then the red, green, blue and exponent
+        // planes, each a literal block of two bytes. Pixel 0 is pure red, pixel 1 pure green,
+        // both of value 1.0 (mantissa 128, exponent 129).
+        private static readonly byte[] RadianceScanline = { 2, 2, 0, 2, 2, 128, 0, 2, 0, 128, 2, 0, 0, 2, 129, 129 };
+
+        private static byte[] Concat(string header, byte[] data)
+        {
+            byte[] head = Encoding.ASCII.GetBytes(header);
+            byte[] all = new byte[head.Length + data.Length];
+            head.CopyTo(all, 0);
+            data.CopyTo(all, head.Length);
+            return all;
+        }
+
+        private static Imaging.ImageBuffer ReadRadiance(byte[] file)
+        {
+            RadianceCodec codec = new RadianceCodec();
+            Imaging.IndexTriple header = codec.ReadHeader(new MemoryStream(file), null);
+            return codec.ReadPixels(header.First, header.Second, header.Third, new MemoryStream(file), "test.hdr", null);
+        }
+
+        [Fact]
+        public void Radiance_ReadsFileRedIntoBluePlaneAndWritesItBack()
+        {
+            byte[] file = Concat(RadianceHeader, RadianceScanline);
+            Imaging.ImageBuffer image = ReadRadiance(file);
+            Assert.Equal(2, image.Width);
+            Assert.Equal(1, image.Height);
+            // The file's red lands in the blue plane, which renders as byte 2 of a 24bpp pixel:
+            // red. Planes hold channel / luminance, the luminance weighting red by 0.299.
+            Assert.Equal(0.299f, image.AlphaPlane[0], 3);
+            Assert.Equal(1.0f, image.BluePlane[0] * image.AlphaPlane[0], 3);
+            Assert.Equal(0.0f, image.RedPlane[0]);
+            Assert.Equal(0.0f, image.GreenPlane[0]);
+            Assert.Equal(0.587f, image.AlphaPlane[1], 3);
+            Assert.Equal(1.0f, image.GreenPlane[1] * image.AlphaPlane[1], 3);
+            Assert.Equal(0.587f, image.Maximum, 3);
+            Assert.Equal(0.299f, image.Minimum, 3);
+
+            MemoryStream written = new MemoryStream();
+            int offset = new RadianceCodec().WriteImage(image, written, "out.hdr", null);
+            byte[] output = written.ToArray();
+            Imaging.IndexTriple header = new RadianceCodec().ReadHeader(new MemoryStream(output), null);
+            Assert.Equal(2, header.First);
+            Assert.Equal(1, header.Second);
+            Assert.Equal(offset, header.Third);
+            // The blue plane goes back to the file's first (red) plane: a literal block of two.
+            Assert.Equal(2, output[offset + 4]);
+            Assert.InRange(output[offset + 5], 127, 128);
+            Imaging.ImageBuffer reread = ReadRadiance(output);
+            Assert.Equal(1.0f, reread.BluePlane[0] * reread.AlphaPlane[0], 2);
+            Assert.Equal(0.0f, reread.RedPlane[0]);
+            Assert.Equal(1.0f, reread.GreenPlane[1] * reread.AlphaPlane[1], 2);
+            image.Dispose();
+            reread.Dispose();
+        }
+
+        [Fact]
+        public void Radiance_RejectsMissingMarkAndOverlongRun()
+        {
+            Exception noMark = Assert.Throws<Exception>(() => new RadianceCodec().ReadHeader(new MemoryStream(Encoding.ASCII.GetBytes("P6\n2 1\n255\n")), null));
+            Assert.Equal("cannot find file mark #?", noMark.Message);
+
+            // A run of 9 does not fit the 8 bytes of a scanline of 2 pixels.
+            byte[] file = Concat(RadianceHeader, new byte[] { 2, 2, 0, 2, 128 + 9, 7 });
+            Exception error = Assert.Throws<Exception>(() => ReadRadiance(file));
+            Assert.Equal("RGBE file parsing error", error.Message);
+            Assert.Equal("run exceeds scanline length", error.InnerException.InnerException.Message);
+        }
+
+        /// <summary>
+        /// An uncompressed little-endian TIFF of 16-bit RGB pixels, one strip; a DNG (linear raw,
+        /// DNGVersion 1.4, ExposureTime 1/125) when dng is set.
+        /// </summary>
+        private static void WriteTiff(string path, int width, int height, ushort[] rgb, bool dng, ushort orientation)
+        {
+            SortedDictionary<ushort, byte[]> tags = new SortedDictionary<ushort, byte[]>();
+            List<byte> extra = new List<byte>();
+            Func<ushort, ushort, uint, uint, byte[]> entry = (tag, type, count, value) =>
+            {
+                byte[] e = new byte[12];
+                BitConverter.GetBytes(tag).CopyTo(e, 0);
+                BitConverter.GetBytes(type).CopyTo(e, 2);
+                BitConverter.GetBytes(count).CopyTo(e, 4);
+                BitConverter.GetBytes(value).CopyTo(e, 8);
+                return e;
+            };
+            int count = dng ? 13 : 11;
+            uint extraOffset = (uint)(8 + 2 + count * 12 + 4);
+            uint bitsOffset = extraOffset;
+            extra.AddRange(new byte[] { 16, 0, 16, 0, 16, 0 });
+            uint exposureOffset = extraOffset + (uint)extra.Count;
+            extra.AddRange(BitConverter.GetBytes(1u));
+            extra.AddRange(BitConverter.GetBytes(125u));
+            uint dataOffset = extraOffset + (uint)extra.Count;
+            tags[256] = entry(256, 4, 1, (uint)width);
+            tags[257] = entry(257, 4, 1, (uint)height);
+            tags[258] = entry(258, 3, 3, bitsOffset);
+            tags[259] = entry(259, 3, 1, 1);
+            tags[262] = entry(262, 3, 1, dng ? 34892u : 2u);
+            tags[273] = entry(273, 4, 1, dataOffset);
+            tags[274] = entry(274, 3, 1, orientation);
+            tags[277] = entry(277, 3, 1, 3);
+            tags[278] = entry(278, 4, 1, (uint)height);
+            tags[279] = entry(279, 4, 1, (uint)(rgb.Length * 2));
+            tags[284] = entry(284, 3, 1, 1);
+            if (dng)
+            {
+                tags[33434] = entry(33434, 5, 1, exposureOffset);
+                tags[50706] = entry(50706, 1, 4, 0x00000401);
+            }
+            using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+            {
+                writer.Write(new byte[] { 0x49, 0x49, 42, 0 });
+                writer.Write(8u);
+                writer.Write((ushort)tags.Count);
+                foreach (byte[] e in tags.Values)
+                {
+                    writer.Write(e);
+                }
+                writer.Write(0u);
+                writer.Write(extra.ToArray());
+                foreach (ushort sample in rgb)
+                {
+                    writer.Write(sample);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Left half pure red, right half green above and blue below.
+        /// </summary>
+        private static ushort[] Pattern(int width, int height)
+        {
+            ushort[] rgb = new ushort[width * height * 3];
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    int channel = x < width / 2 ? 0 : y < height / 2 ? 1 : 2;
+                    rgb[(y * width + x) * 3 + channel] = (ushort)(40000 - 10000 * channel);
+                }
+            }
+            return rgb;
+        }
+
+        [Fact]
+        public void ImageData_Reads48BitTiffTopDownWithRedInBluePlane()
+        {
+            string path = Path.Combine(directory, "photo.tif");
+            WriteTiff(path, 20, 16, Pattern(20, 16), false, 1);
+            ImageData image = new ImageData(path, false);
+            Assert.Equal(20, image.Width);
+            Assert.Equal(16, image.Height);
+            Assert.Equal(new Rectangle(0, 0, 20, 16), image.Bounds);
+            Assert.Equal(40000, image.BlueChannel[0]);
+            Assert.Equal(0, image.RedChannel[0]);
+            Assert.Equal(30000, image.GreenChannel[19]);
+            int lastRow = 15 * 20;
+            Assert.Equal(20000, image.RedChannel[lastRow + 19]);
+            Assert.Equal(0, image.GreenChannel[lastRow + 19]);
+            image.Dispose();
+        }
+
+        [Fact]
+        public void ImageData_ReadsLinearDngThroughDcraw()
+        {
+            string path = Path.Combine(directory, "photo.dng");
+            WriteTiff(path, 32, 24, Pattern(32, 24), true, 1);
+            ImageData image = new ImageData(path, true);
+            Assert.Equal(32, image.Width);
+            Assert.Equal(24, image.Height);
+            Assert.Equal(125.0, image.Shutter, 6);
+            Assert.Equal(40000, image.BlueChannel[0]);
+            Assert.Equal(0, image.RedChannel[0]);
+            Assert.Equal(30000, image.GreenChannel[31]);
+            Assert.Equal(20000, image.RedChannel[23 * 32 + 31]);
+            image.Dispose();
+
+            // Orientation 6 turns the picture a quarter turn.
+            WriteTiff(path, 32, 24, Pattern(32, 24), true, 6);
+            image = new ImageData(path, true);
+            Assert.Equal(24, image.Width);
+            Assert.Equal(32, image.Height);
+            image.Dispose();
+        }
+
+        [Fact]
+        public void RawConverter_WritesLinearPpmOrNull()
+        {
+            Imaging2.ImageState.Context = new ImageContext(directory, "prefs.xml");
+            string path = Path.Combine(directory, "photo.dng");
+            WriteTiff(path, 32, 24, Pattern(32, 24), true, 1);
+            string ppm = RawConverter.ConvertToPpm(path);
+            byte[] data = File.ReadAllBytes(ppm);
+            File.Delete(ppm);
+            string header = "P6\n32 24\n65535\n";
+            Assert.Equal(header, Encoding.ASCII.GetString(data, 0, header.Length));
+            // Big-endian 16-bit samples: the first pixel is the pattern's red, 40000.
+            Assert.Equal(40000, data[header.Length] * 256 + data[header.Length + 1]);
+
+            string text = Path.Combine(directory, "notes.dng");
+            File.WriteAllText(text, "not a raw photo");
+            Assert.Null(RawConverter.ConvertToPpm(text));
+            Exception error = Assert.Throws<Exception>(() => new ImageData(text, true));
+            Assert.Equal("File open error", error.Message);
+        }
+
+        private string SavePhoto(string name, System.Drawing.Color color, uint exposureDenominator)
+        {
+            string path = Path.Combine(directory, name);
+            using (Bitmap bitmap = new Bitmap(4, 2, PixelFormat.Format24bppRgb))
+            {
+                for (int x = 0; x < 4; x++)
+                {
+                    bitmap.SetPixel(x, 0, color);
+                    bitmap.SetPixel(x, 1, System.Drawing.Color.Blue);
+                }
+                if (exposureDenominator == 0)
+                {
+                    bitmap.Save(path, ImageFormat.Png);
+                    return path;
+                }
+                MemoryStream jpeg = new MemoryStream();
+                bitmap.Save(jpeg, ImageFormat.Jpeg);
+                // An APP1 segment with an EXIF IFD holding only ExposureTime (a rational).
+                MemoryStream exif = new MemoryStream();
+                BinaryWriter writer = new BinaryWriter(exif);
+                writer.Write(Encoding.ASCII.GetBytes("Exif\0\0II*\0"));
+                writer.Write(8u);
+                writer.Write((ushort)1); writer.Write((ushort)34665); writer.Write((ushort)4); writer.Write(1u); writer.Write(26u); writer.Write(0u);
+                writer.Write((ushort)1); writer.Write((ushort)33434); writer.Write((ushort)5); writer.Write(1u); writer.Write(44u); writer.Write(0u);
+                writer.Write(1u); writer.Write(exposureDenominator);
+                byte[] segment = exif.ToArray();
+                byte[] image = jpeg.ToArray();
+                using (FileStream file = File.Create(path))
+                {
+                    file.Write(image, 0, 2);
+                    file.Write(new byte[] { 0xFF, 0xE1, (byte)((segment.Length + 2) >> 8), (byte)(segment.Length + 2) }, 0, 4);
+                    file.Write(segment, 0, segment.Length);
+                    file.Write(image, 2, image.Length - 2);
+                }
+            }
+            return path;
+        }
+
+        [Fact]
+        public void Photo_ReadsPlanesByByteOrderAndExposure()
+        {
+            global::Color.Photo red = new global::Color.Photo(SavePhoto("red.png", System.Drawing.Color.Red, 0));
+            Assert.Equal(4, red.Width);
+            Assert.Equal(2, red.Height);
+            // Red is byte 2 of a 24bpp pixel, so it fills the Blue plane.
+            Assert.Equal(255, red.Blue[0]);
+            Assert.Equal(0, red.Red[0]);
+            Assert.Equal(255, red.Red[4]);
+            // Without EXIF the weight is 0 and the green level stands in for the exposure.
+            Assert.Equal(0.0, red.Weight);
+            global::Color.Photo white = new global::Color.Photo(SavePhoto("white.png", System.Drawing.Color.White, 0));
+            Assert.True(white.ExposureTime > red.ExposureTime);
+            red.Dispose();
+            white.Dispose();
+
+            global::Color.Photo timed = new global::Color.Photo(SavePhoto("timed.jpg", System.Drawing.Color.Gray, 250));
+            Assert.Equal(0.004, timed.ExposureTime, 9);
+            Assert.Equal(250.0, timed.Weight, 6);
+            timed.Dispose();
+        }
+
+        [Fact]
+        public void Photo_SortsHighestWeightFirst()
+        {
+            List<global::Color.Photo> photos = new List<global::Color.Photo>();
+            foreach (uint denominator in new uint[] { 60, 250, 15 })
+            {
+                photos.Add(new global::Color.Photo(SavePhoto(denominator + ".jpg", System.Drawing.Color.Gray, denominator)));
+            }
+            photos.Sort();
+            Assert.Equal(new[] { 250.0, 60.0, 15.0 }, photos.ConvertAll(photo => Math.Round(photo.Weight)));
+            photos.ForEach(photo => photo.Dispose());
+        }
+    }
+}
