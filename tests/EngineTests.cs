@@ -45,9 +45,12 @@ namespace HdrToneMapping.Tests
             return new[] { 0.6 * s, s, 0.8 * s };
         }
 
+        /// <summary>
+        /// Byte 2 of a 24bpp pixel is red, byte 0 blue.
+        /// </summary>
         private static double Luminance(double[] channels)
         {
-            return 0.299 * channels[0] + 0.587 * channels[1] + 0.114 * channels[2];
+            return 0.114 * channels[0] + 0.587 * channels[1] + 0.299 * channels[2];
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Core;
 using DicomImport;
 using JpegTransforms;
+using ToneMapping;
 using Xunit;
 
 namespace HdrToneMapping.Tests

@@ -152,24 +152,32 @@ namespace Color
         }
 
         /// <summary>
-        /// Tone-maps the luminance into the pixel plane as 0..255. Each value goes through a
-        /// curve that is an S in log luminance, centred on mid (mid shows half grey before the
-        /// white is set), with slope gamma x (0.5 + contrastStrength); the result is scaled so
-        /// maximum shows 255. A lower mid shows brighter, a lower contrast strength flatter. A mid
-        /// pushed to or below zero by the brightness offset counts as the smallest positive
-        /// value.
+        /// The key: where mid lies on the x scale of the tone curve below.
+        /// </summary>
+        private const double Key = 0.18;
+
+        /// <summary>
+        /// Tone-maps the luminance into the pixel plane as 0..255. Each value is put on the scale
+        /// x = Key x (L / mid)^c, with c = gamma x (0.5 + contrastStrength), and compressed as
+        /// x (1 + x / w^2) / (1 + x), w being maximum on that scale, so maximum shows white; the
+        /// result is shown through the display gamma 2.2. A lower mid shows brighter, a lower
+        /// contrast strength flatter. A mid pushed to or below zero by the brightness offset
+        /// shows every value but black as white.
         /// </summary>
         internal static unsafe void a(float* luminance, float* pixels, int width, int height, float maximum, float gamma, float mid, float contrastStrength)
         {
             double exponent = gamma * (0.5 + contrastStrength);
-            double middle = mid > 0.0f ? mid : HdrMerge.Tolerances.Epsilon;
-            double white = 1.0 / (1.0 + Math.Pow(middle / maximum, exponent));
+            // The white on the x scale; the curve is worked on L / maximum, so a white that is
+            // out of range still gives 1.
+            double white = mid > 0.0f ? Key * Math.Pow(maximum / mid, exponent) : double.PositiveInfinity;
             for (int pixel = 0; pixel < width * height; pixel++)
             {
                 double value = luminance[pixel];
                 if (value > 0.0)
                 {
-                    pixels[pixel] = (float)(255.0 / (1.0 + Math.Pow(middle / value, exponent)) / white);
+                    double ratio = Math.Pow(value / maximum, exponent);
+                    double compressed = (ratio + ratio * ratio / white) / (1.0 / white + ratio);
+                    pixels[pixel] = (float)(255.0 * Math.Pow(compressed, 1.0 / 2.2));
                 }
                 else
                 {

@@ -25,7 +25,7 @@ namespace Metadata
         /// </summary>
         internal static unsafe void StorePixel(int pixel, double red, double green, double blue, float* redPlane, float* greenPlane, float* bluePlane, float* luminancePlane, ref float minimum, ref float maximum)
         {
-            double luminance = 0.299 * red + 0.587 * green + 0.114 * blue;
+            double luminance = 0.114 * red + 0.587 * green + 0.299 * blue;
             if (luminance != 0.0)
             {
                 double inverse = 1.0 / luminance;
@@ -128,7 +128,7 @@ namespace Metadata
         /// Keeps ev stops below Maximum: darker luminance is lifted to Maximum / 2^ev and Minimum
         /// becomes the lowest luminance left. Then sets the statistics the tone mapping reads,
         /// both on linear luminance: Exposure, the log-average luminance exp(mean(ln L)), and
-        /// Gamma, the contrast exponent 1.5 / spread, the spread being the standard deviation of
+        /// Gamma, the contrast exponent 1.25 / spread, the spread being the standard deviation of
         /// ln L, taken as at least one stop so a flat image is not stretched.
         /// </summary>
         internal static unsafe void ProcessHdrImage(Imaging.ImageBuffer image, double ev)
@@ -156,7 +156,7 @@ namespace Metadata
             double mean = sum / count;
             double spread = Math.Sqrt(Math.Max(squares / count - mean * mean, 0.0));
             image.Exposure = (float)Math.Exp(mean);
-            image.Gamma = (float)(1.5 / Math.Max(spread, Math.Log(2.0)));
+            image.Gamma = (float)(1.25 / Math.Max(spread, Math.Log(2.0)));
         }
     }
 }
