@@ -299,7 +299,7 @@ namespace HdrToneMapping
     {
       ToneMapForm form = ActiveResult();
       if (form != null)
-        AppHost.InfoBox.Toggle(form, false, (PaintEventHandler) null);
+        form.infoBoxButton.PerformClick();
     }
 
     private void About_Click(object sender, EventArgs e)
@@ -323,6 +323,11 @@ namespace HdrToneMapping
         return;
       firstShow = false;
       new LimitedEditionForm().ShowDialog((IWin32Window) this);
+    }
+
+    private void HDRMainForm_MdiChildActivate(object sender, EventArgs e)
+    {
+      UpdateToolbar();
     }
 
     /// <summary>
@@ -350,6 +355,8 @@ namespace HdrToneMapping
           AppHost.InfoBox.Toggle(form, true, (PaintEventHandler) null);
       }
       UpdateToolbar();
+      // Once the window is gone another one may be active.
+      BeginInvoke(new MethodInvoker(UpdateToolbar));
     }
 
     protected override void Dispose(bool disposing)
@@ -545,6 +552,7 @@ namespace HdrToneMapping
       DragEnter += new DragEventHandler(HDRMainForm_DragEnter);
       DragDrop += new DragEventHandler(HDRMainForm_DragDrop);
       Shown += new EventHandler(HDRMainForm_Shown);
+      MdiChildActivate += new EventHandler(HDRMainForm_MdiChildActivate);
       menuStrip.ResumeLayout(false);
       menuStrip.PerformLayout();
       toolStrip.ResumeLayout(false);

@@ -23,11 +23,12 @@ namespace HdrToneMapping
         }
 
         /// <summary>
-        /// Update paints the label before the save, which runs on the UI thread.
+        /// The save runs on the UI thread, so the pending messages are handled first: they map
+        /// the window and paint the label.
         /// </summary>
         private void Progress_Shown(object sender, EventArgs e)
         {
-            this.Update();
+            Application.DoEvents();
             Imaging2.ImageState.Context.Save();
             this.Close();
         }

@@ -56,7 +56,7 @@ namespace HdrToneMapping
     private TableLayoutPanel tableLayoutPanel3;
     private KryptonCheckButton blackPointButton;
     private KryptonCheckButton whitePointButton;
-    private ToolStripButton infoBoxButton;
+    internal ToolStripButton infoBoxButton;
     private ToolStripMenuItem cs4MenuItem;
 
     /// <summary>

@@ -37,8 +37,8 @@ namespace ToneMapping
 
 			/// <summary>
 			/// Shows the toolbox beside the form, drawing with the form's paint handler, or hides it
-			/// when it is shown. With hide set it only hides, and only when it shows that form's
-			/// histogram; a null paint handler keeps the one given before.
+			/// when it shows that form's histogram. With hide set it only hides, and only when it
+			/// shows that form's histogram.
 			/// </summary>
 			public static void Toggle(Form form, bool hide, PaintEventHandler paint)
 			{
@@ -52,25 +52,25 @@ namespace ToneMapping
 					}
 					return;
 				}
-				if (toolbox == null || toolbox.IsDisposed)
-				{
-					toolbox = new HistogramToolbox();
-					toolbox.HistogramPanel().Paint += new PaintEventHandler(PanelPaint);
-				}
-				if (toolbox.Visible && (owner == form || paint == null))
+				if (toolbox != null && toolbox.Visible && owner == form)
 				{
 					toolbox.Hide();
 					return;
 				}
-				if (paint != null)
+				owner = form;
+				painter = paint;
+				if (toolbox == null || toolbox.IsDisposed)
 				{
-					owner = form;
-					painter = paint;
+					// Placed once, as it is built: PositionToForm sizes the box from its own
+					// layout, which it changes.
+					Form main = form.MdiParent != null ? form.MdiParent : form;
+					toolbox = new HistogramToolbox();
+					toolbox.HistogramPanel().Paint += new PaintEventHandler(PanelPaint);
+					toolbox.Owner = main;
+					toolbox.Show();
+					toolbox.PositionToForm(main);
 				}
-				Form main = form.MdiParent != null ? form.MdiParent : form;
-				toolbox.Owner = main;
 				toolbox.Show();
-				toolbox.PositionToForm(main);
 				toolbox.HistogramPanel().Invalidate();
 			}
 
