@@ -12,6 +12,9 @@ using Imaging2;
 using ToneMapping;
 using Xunit;
 
+// The windows and the shared ImageState of the program are used by several test classes.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace HdrToneMapping.Tests
 {
     [Collection("ImageState")]
