@@ -68,14 +68,6 @@ namespace HdrToneMapping
       UpdateToolbar();
     }
 
-    private void ShowError(Exception exception)
-    {
-      string message = exception.Message;
-      if (exception.InnerException != null)
-        message = message + " - " + exception.InnerException.Message;
-      MessageBox.Show(message, "Plese report this bug");
-    }
-
     /// <summary>
     /// A new result window for the request, shown as a child of this window; it starts loading
     /// once shown.
@@ -134,7 +126,7 @@ namespace HdrToneMapping
       }
       catch (Exception ex)
       {
-        ShowError(ex);
+        ToneMapForm.ShowError(ex);
       }
     }
 
@@ -148,7 +140,7 @@ namespace HdrToneMapping
       }
       catch (Exception ex)
       {
-        ShowError(ex);
+        ToneMapForm.ShowError(ex);
       }
     }
 
@@ -162,7 +154,7 @@ namespace HdrToneMapping
       }
       catch (Exception ex)
       {
-        ShowError(ex);
+        ToneMapForm.ShowError(ex);
       }
     }
 
@@ -176,7 +168,7 @@ namespace HdrToneMapping
       }
       catch (Exception ex)
       {
-        ShowError(ex);
+        ToneMapForm.ShowError(ex);
       }
     }
 
@@ -240,7 +232,7 @@ namespace HdrToneMapping
       }
       catch (Exception ex)
       {
-        ShowError(ex);
+        ToneMapForm.ShowError(ex);
       }
     }
 
@@ -279,7 +271,7 @@ namespace HdrToneMapping
       }
       catch (Exception ex)
       {
-        ShowError(ex);
+        ToneMapForm.ShowError(ex);
       }
     }
 
@@ -291,7 +283,7 @@ namespace HdrToneMapping
       }
       catch (Exception ex)
       {
-        ShowError(ex);
+        ToneMapForm.ShowError(ex);
       }
     }
 

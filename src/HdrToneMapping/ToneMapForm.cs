@@ -62,7 +62,7 @@ namespace HdrToneMapping
     /// <summary>
     /// At most three levels of inner exceptions are added to the message, joined with " - ".
     /// </summary>
-    private void ShowError(Exception exception)
+    internal static void ShowError(Exception exception)
     {
       string message = exception.Message;
       if (exception.InnerException != null)

@@ -38,26 +38,9 @@ namespace Metadata
                     {
                         Imaging2.ImageHeader* header = headers + photo;
                         int offset = (y + header->Width) * header->Height + x + header->Format;
-                        byte value = header->Buffer[offset];
-                        double weight = SampleWeight(value);
-                        double radiance = value * header->Scale;
-                        redSum += weight * radiance;
-                        redWeight += weight;
-                        if (radiance > redLargest) redLargest = radiance;
-
-                        value = header->Palette[offset];
-                        weight = SampleWeight(value);
-                        radiance = value * header->Scale;
-                        greenSum += weight * radiance;
-                        greenWeight += weight;
-                        if (radiance > greenLargest) greenLargest = radiance;
-
-                        value = header->Mask[offset];
-                        weight = SampleWeight(value);
-                        radiance = value * header->Scale;
-                        blueSum += weight * radiance;
-                        blueWeight += weight;
-                        if (radiance > blueLargest) blueLargest = radiance;
+                        HdrMerger.AddSample(SampleWeight(header->Buffer[offset]), header->Buffer[offset] * header->Scale, ref redSum, ref redWeight, ref redLargest);
+                        HdrMerger.AddSample(SampleWeight(header->Palette[offset]), header->Palette[offset] * header->Scale, ref greenSum, ref greenWeight, ref greenLargest);
+                        HdrMerger.AddSample(SampleWeight(header->Mask[offset]), header->Mask[offset] * header->Scale, ref blueSum, ref blueWeight, ref blueLargest);
                     }
                     HdrMerger.StorePixel(y * width + x,
                         redWeight > 0.0 ? redSum / redWeight : redLargest,

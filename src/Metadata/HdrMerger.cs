@@ -56,6 +56,17 @@ namespace Metadata
         }
 
         /// <summary>
+        /// Adds one photo's sample to a channel's weighted sum, its total weight and its largest
+        /// radiance.
+        /// </summary>
+        internal static void AddSample(double weight, double radiance, ref double sum, ref double weightSum, ref double largest)
+        {
+            sum += weight * radiance;
+            weightSum += weight;
+            if (radiance > largest) largest = radiance;
+        }
+
+        /// <summary>
         /// Each output pixel of the width x height crop is the weighted mean over the photos of
         /// value x Scale. A header gives the crop's x offset in Format, its y offset in Width, the
         /// photo's width in Height and its height in Pitch. Where every photo is black or blown
@@ -76,26 +87,9 @@ namespace Metadata
                     {
                         Core.WideImageHeader* header = headers + photo;
                         int offset = (y + header->Width) * header->Height + x + header->Format;
-                        UInt16 value = header->Buffer[offset];
-                        double weight = SampleWeight(value);
-                        double radiance = value * header->Scale;
-                        redSum += weight * radiance;
-                        redWeight += weight;
-                        if (radiance > redLargest) redLargest = radiance;
-
-                        value = header->Palette[offset];
-                        weight = SampleWeight(value);
-                        radiance = value * header->Scale;
-                        greenSum += weight * radiance;
-                        greenWeight += weight;
-                        if (radiance > greenLargest) greenLargest = radiance;
-
-                        value = header->Mask[offset];
-                        weight = SampleWeight(value);
-                        radiance = value * header->Scale;
-                        blueSum += weight * radiance;
-                        blueWeight += weight;
-                        if (radiance > blueLargest) blueLargest = radiance;
+                        AddSample(SampleWeight(header->Buffer[offset]), header->Buffer[offset] * header->Scale, ref redSum, ref redWeight, ref redLargest);
+                        AddSample(SampleWeight(header->Palette[offset]), header->Palette[offset] * header->Scale, ref greenSum, ref greenWeight, ref greenLargest);
+                        AddSample(SampleWeight(header->Mask[offset]), header->Mask[offset] * header->Scale, ref blueSum, ref blueWeight, ref blueLargest);
                     }
                     StorePixel(y * width + x,
                         redWeight > 0.0 ? redSum / redWeight : redLargest,

@@ -141,22 +141,6 @@ namespace ToneMapping
 		/// <summary>
 		/// At most three levels of inner exceptions are added to the message, joined with " - ".
 		/// </summary>
-		private void ShowError(Exception exception)
-		{
-			string message = exception.Message;
-			if (exception.InnerException != null)
-			{
-				message = message + " - " + exception.InnerException.Message;
-				if (exception.InnerException.InnerException != null)
-				{
-					message = message + " - " + exception.InnerException.InnerException.Message;
-					if (exception.InnerException.InnerException.InnerException != null)
-						message = message + " - " + exception.InnerException.InnerException.InnerException.Message;
-				}
-			}
-			MessageBox.Show(message, "Plese report this bug");
-		}
-
 		private void ToneMap()
 		{
 			try
@@ -170,7 +154,7 @@ namespace ToneMapping
 			}
 			catch (Exception ex)
 			{
-				ShowError(ex);
+				HdrToneMapping.ToneMapForm.ShowError(ex);
 			}
 			this.pictureBox.Invalidate();
 		}
