@@ -109,6 +109,17 @@ namespace HdrToneMapping.Tests
         }
 
         [Fact]
+        public void Progress_SavesPreferencesThenEndsTheRun()
+        {
+            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
+            Imaging2.ImageState.Context.brightness.SetValue(7);
+
+            Application.Run(new Progress());
+
+            Assert.Equal(7, new ImageContext(directory, FileName).brightness.GetValue());
+        }
+
+        [Fact]
         public void OptionsForm_CancelLeavesPreferences()
         {
             Imaging2.ImageState.Context = new ImageContext(directory, FileName);
