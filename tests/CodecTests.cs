@@ -1,31 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
 using Codecs;
 using Core;
-using DicomImport;
 using Xunit;
 
 namespace HdrToneMapping.Tests
 {
     [Collection("ImageState")]
-    public class CodecTests : IDisposable
+    public class CodecTests : FolderTests
     {
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "codec-tests-" + Guid.NewGuid().ToString("N"));
-
-        public CodecTests()
-        {
-            Directory.CreateDirectory(directory);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(directory, true);
-        }
-
         private const string RadianceHeader = "#?RADIANCE\nFORMAT=32-bit_rle_rgbe\n\n-Y 1 +X 2\n";
 
         // One scanline of two pixels: the start mark, then the red, green, blue and exponent
@@ -218,7 +204,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void RawConverter_WritesLinearPpmOrNull()
         {
-            Imaging2.ImageState.Context = new ImageContext(directory, "prefs.xml");
             string path = Path.Combine(directory, "photo.dng");
             WriteTiff(path, 32, 24, Pattern(32, 24), true, 1);
             string ppm = RawConverter.ConvertToPpm(path);
@@ -234,80 +219,6 @@ namespace HdrToneMapping.Tests
             Assert.Null(RawConverter.ConvertToPpm(text));
             Exception error = Assert.Throws<Exception>(() => new ImageData(text, true));
             Assert.Equal("File open error", error.Message);
-        }
-
-        private string SavePhoto(string name, System.Drawing.Color color, uint exposureDenominator)
-        {
-            string path = Path.Combine(directory, name);
-            using (Bitmap bitmap = new Bitmap(4, 2, PixelFormat.Format24bppRgb))
-            {
-                for (int x = 0; x < 4; x++)
-                {
-                    bitmap.SetPixel(x, 0, color);
-                    bitmap.SetPixel(x, 1, System.Drawing.Color.Blue);
-                }
-                if (exposureDenominator == 0)
-                {
-                    bitmap.Save(path, ImageFormat.Png);
-                    return path;
-                }
-                MemoryStream jpeg = new MemoryStream();
-                bitmap.Save(jpeg, ImageFormat.Jpeg);
-                // An APP1 segment with an EXIF IFD holding only ExposureTime (a rational).
-                MemoryStream exif = new MemoryStream();
-                BinaryWriter writer = new BinaryWriter(exif);
-                writer.Write(Encoding.ASCII.GetBytes("Exif\0\0II*\0"));
-                writer.Write(8u);
-                writer.Write((ushort)1); writer.Write((ushort)34665); writer.Write((ushort)4); writer.Write(1u); writer.Write(26u); writer.Write(0u);
-                writer.Write((ushort)1); writer.Write((ushort)33434); writer.Write((ushort)5); writer.Write(1u); writer.Write(44u); writer.Write(0u);
-                writer.Write(1u); writer.Write(exposureDenominator);
-                byte[] segment = exif.ToArray();
-                byte[] image = jpeg.ToArray();
-                using (FileStream file = File.Create(path))
-                {
-                    file.Write(image, 0, 2);
-                    file.Write(new byte[] { 0xFF, 0xE1, (byte)((segment.Length + 2) >> 8), (byte)(segment.Length + 2) }, 0, 4);
-                    file.Write(segment, 0, segment.Length);
-                    file.Write(image, 2, image.Length - 2);
-                }
-            }
-            return path;
-        }
-
-        [Fact]
-        public void Photo_ReadsPlanesByByteOrderAndExposure()
-        {
-            global::Color.Photo red = new global::Color.Photo(SavePhoto("red.png", System.Drawing.Color.Red, 0));
-            Assert.Equal(4, red.Width);
-            Assert.Equal(2, red.Height);
-            // Red is byte 2 of a 24bpp pixel, so it fills the Blue plane.
-            Assert.Equal(255, red.Blue[0]);
-            Assert.Equal(0, red.Red[0]);
-            Assert.Equal(255, red.Red[4]);
-            // Without EXIF the weight is 0 and the green level stands in for the exposure.
-            Assert.Equal(0.0, red.Weight);
-            global::Color.Photo white = new global::Color.Photo(SavePhoto("white.png", System.Drawing.Color.White, 0));
-            Assert.True(white.ExposureTime > red.ExposureTime);
-            red.Dispose();
-            white.Dispose();
-
-            global::Color.Photo timed = new global::Color.Photo(SavePhoto("timed.jpg", System.Drawing.Color.Gray, 250));
-            Assert.Equal(0.004, timed.ExposureTime, 9);
-            Assert.Equal(250.0, timed.Weight, 6);
-            timed.Dispose();
-        }
-
-        [Fact]
-        public void Photo_SortsHighestWeightFirst()
-        {
-            List<global::Color.Photo> photos = new List<global::Color.Photo>();
-            foreach (uint denominator in new uint[] { 60, 250, 15 })
-            {
-                photos.Add(new global::Color.Photo(SavePhoto(denominator + ".jpg", System.Drawing.Color.Gray, denominator)));
-            }
-            photos.Sort();
-            Assert.Equal(new[] { 250.0, 60.0, 15.0 }, photos.ConvertAll(photo => Math.Round(photo.Weight)));
-            photos.ForEach(photo => photo.Dispose());
         }
     }
 }

@@ -6,7 +6,8 @@ using Xunit;
 
 namespace HdrToneMapping.Tests
 {
-    public class DicomTests
+    [Collection("ImageState")]
+    public class DicomTests : FolderTests
     {
         private const string ImplicitVrLittleEndian = "1.2.840.10008.1.2";
         private const string ExplicitVrLittleEndian = "1.2.840.10008.1.2.1";
@@ -19,52 +20,37 @@ namespace HdrToneMapping.Tests
             {
                 gradient[i] = (ushort)(i * 5000);
             }
-            string path = WriteDicom(ImplicitVrLittleEndian, 3, 4, gradient);
-            try
+            JpegTransforms.ImageFile image = new DicomConverter().LoadImage(WriteDicom(ImplicitVrLittleEndian, 3, 4, gradient));
+            digimed.dom.iod.CRImageIOD iod = (digimed.dom.iod.CRImageIOD)image.Definition;
+            Assert.Equal(3, iod.imagePixel.rows);
+            Assert.Equal(4, iod.imagePixel.columns);
+            Assert.Equal(16, iod.imagePixel.bitsAllocated);
+            Assert.Equal(16, iod.imagePixel.bitsStored);
+            Assert.Equal("Doe^Jane", iod.patient.patientName);
+            Assert.Null(iod.patient.patientID);
+            Assert.Equal(-1, iod.winCenter);
+            for (int i = 0; i < gradient.Length; i++)
             {
-                JpegTransforms.ImageFile image = new DicomConverter().LoadImage(path);
-                digimed.dom.iod.CRImageIOD iod = (digimed.dom.iod.CRImageIOD)image.Definition;
-                Assert.Equal(3, iod.imagePixel.rows);
-                Assert.Equal(4, iod.imagePixel.columns);
-                Assert.Equal(16, iod.imagePixel.bitsAllocated);
-                Assert.Equal(16, iod.imagePixel.bitsStored);
-                Assert.Equal("Doe^Jane", iod.patient.patientName);
-                Assert.Null(iod.patient.patientID);
-                Assert.Equal(-1, iod.winCenter);
-                for (int i = 0; i < gradient.Length; i++)
-                {
-                    Assert.Equal(gradient[i], image.Stream[2 * i] + 256 * image.Stream[2 * i + 1]);
-                }
-                image.Dispose();
+                Assert.Equal(gradient[i], image.Stream[2 * i] + 256 * image.Stream[2 * i + 1]);
             }
-            finally
-            {
-                File.Delete(path);
-            }
+            image.Dispose();
         }
 
         [Fact]
         public void LoadImage_RefusesOtherTransferSyntax()
         {
             string path = WriteDicom(ExplicitVrLittleEndian, 2, 2, new ushort[4]);
-            try
-            {
-                NotImplementedException e = Assert.Throws<NotImplementedException>(() => new DicomConverter().LoadImage(path));
-                Assert.Equal("This is a proof of concept prototype. I can only accept non-compressed image format, not including [Explicit Vr Little Endian]", e.Message);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            NotImplementedException e = Assert.Throws<NotImplementedException>(() => new DicomConverter().LoadImage(path));
+            Assert.Equal("This is a proof of concept prototype. I can only accept non-compressed image format, not including [Explicit Vr Little Endian]", e.Message);
         }
 
         /// <summary>
         /// A part 10 file: preamble, DICM, the transfer syntax in the explicit-VR meta group, then a
         /// CR data set (one 16-bit sample per pixel) in that transfer syntax.
         /// </summary>
-        private static string WriteDicom(string transferSyntax, ushort rows, ushort columns, ushort[] pixels)
+        private string WriteDicom(string transferSyntax, ushort rows, ushort columns, ushort[] pixels)
         {
-            string path = Path.GetTempFileName();
+            string path = Path.Combine(directory, "image.dcm");
             bool explicitVr = transferSyntax != ImplicitVrLittleEndian;
             byte[] pixelData = new byte[pixels.Length * 2];
             Buffer.BlockCopy(pixels, 0, pixelData, 0, pixelData.Length);

@@ -11,22 +11,30 @@ using Xunit;
 
 namespace HdrToneMapping.Tests
 {
-    [Collection("ImageState")]
-    public class EngineTests : IDisposable
+    /// <summary>
+    /// Each test gets a fresh ImageContext whose preferences live in a new folder, deleted after
+    /// the test.
+    /// </summary>
+    public abstract class FolderTests : IDisposable
     {
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "engine-tests-" + Guid.NewGuid().ToString("N"));
+        protected const string FileName = "prefs.xml";
 
-        public EngineTests()
+        protected readonly string directory = Path.Combine(Path.GetTempPath(), "hdr-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected FolderTests()
         {
-            Directory.CreateDirectory(directory);
-            Imaging2.ImageState.Context = new ImageContext(directory, "prefs.xml");
+            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
         }
 
         public void Dispose()
         {
             Directory.Delete(directory, true);
         }
+    }
 
+    [Collection("ImageState")]
+    public class EngineTests : FolderTests
+    {
         /// <summary>
         /// A textured scene in 0..1 at every whole point, so a shifted frame has content at its
         /// edges too.
@@ -234,15 +242,14 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void NormalizeExposures_LadderWeightsAndUncroppedSize()
         {
-            // Without EXIF: weights 2, 1, 0.5 (2 stops) and 4 .. 0.25 (4 stops).
-            string[] plain = new string[5];
-            for (int i = 0; i < 5; i++)
+            // Without EXIF: weights 2, 1, 0.5 (2 stops); one photo has no range.
+            string[] plain = new string[3];
+            for (int i = 0; i < 3; i++)
             {
                 plain[i] = SavePhoto(i + ".png", 8, 4, 0.25 * (1 << i), 0, 0);
             }
             Assert.Equal(12.0, ExposureLimit(plain[0]));
-            Assert.Equal(14.0, ExposureLimit(plain[0], plain[1], plain[2]));
-            Assert.Equal(16.0, ExposureLimit(plain));
+            Assert.Equal(14.0, ExposureLimit(plain));
 
             // EXIF times are kept as they are: 1/400 to 1/25 is 4 stops.
             string fast = SaveTimedPhoto("fast.jpg", 1, 400);

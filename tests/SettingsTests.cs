@@ -10,24 +10,11 @@ using Xunit;
 namespace HdrToneMapping.Tests
 {
     [Collection("ImageState")]
-    public class SettingsTests : IDisposable
+    public class SettingsTests : FolderTests
     {
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "settings-tests-" + Guid.NewGuid().ToString("N"));
-
-        private const string FileName = "prefs.xml";
-
-        public void Dispose()
-        {
-            if (Directory.Exists(directory))
-            {
-                Directory.Delete(directory, true);
-            }
-        }
-
         [Fact]
         public void SettingsFile_RoundTripsTypedValues()
         {
-            Directory.CreateDirectory(directory);
             string path = Path.Combine(directory, FileName);
             SettingsFile file = new SettingsFile(path);
             file.A("General", "Count", -12);
@@ -48,7 +35,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void SettingsFile_MissingOrUnreadableFileStartsEmpty()
         {
-            Directory.CreateDirectory(directory);
             string missing = Path.Combine(directory, "missing.xml");
             Assert.Null(new SettingsFile(missing).agf("General", "CurrentPath"));
 
@@ -94,7 +80,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void OptionsForm_ChangedOptionSurvivesRestart()
         {
-            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
             using (OptionsForm form = new OptionsForm(2))
             {
                 form.Show();
@@ -111,7 +96,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void Progress_SavesPreferencesThenEndsTheRun()
         {
-            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
             Imaging2.ImageState.Context.brightness.SetValue(7);
 
             Application.Run(new Progress());
@@ -122,7 +106,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void OptionsForm_CancelLeavesPreferences()
         {
-            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
             using (OptionsForm form = new OptionsForm())
             {
                 form.Show();
@@ -137,7 +120,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void Parameters_TakeDefaultsFromPreferencesWithinTheirRanges()
         {
-            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
             Imaging2.ImageState.Context.brightness.SetValue(-7);
             Imaging2.ImageState.Context.toneMappingOperator.SetValue(1);
 
@@ -170,7 +152,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void ImageHistory_UndoAndRedoSteps()
         {
-            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
             ImageHistory history = new ImageHistory();
             for (int i = 1; i <= 4; i++)
             {
@@ -197,7 +178,6 @@ namespace HdrToneMapping.Tests
         [Fact]
         public void ImageHistory_CommitClearsRedoOnlyForANewStep()
         {
-            Imaging2.ImageState.Context = new ImageContext(directory, FileName);
             ImageHistory history = new ImageHistory();
             history.Commit(Step(10), true);
             history.Commit(Step(20), true);

@@ -11,39 +11,22 @@ namespace Core
     internal static class A
     {
         /// <summary>
-        /// Fills the memory status block from /proc/meminfo: Start is the total physical memory
-        /// in bytes, End the available physical memory, Slot the percentage in use. Returns
-        /// false when the total is not found.
+        /// Puts the total physical memory in bytes, read from /proc/meminfo, in the Start field
+        /// of the memory status block. Returns false when the total is not found.
         /// </summary>
         internal static bool ow(ref HdrMerge.NativeTypes.TimingBlock status)
         {
-            ulong total = 0UL;
-            ulong available = 0UL;
             foreach (string line in File.ReadAllLines("/proc/meminfo"))
             {
                 // Lines read "MemTotal:       16318436 kB".
                 string[] parts = line.Split(new char[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length < 2)
+                if (parts.Length >= 2 && parts[0] == "MemTotal")
                 {
-                    continue;
-                }
-                if (parts[0] == "MemTotal")
-                {
-                    total = ulong.Parse(parts[1]) * 1024UL;
-                }
-                else if (parts[0] == "MemAvailable")
-                {
-                    available = ulong.Parse(parts[1]) * 1024UL;
+                    status.Start = ulong.Parse(parts[1]) * 1024UL;
+                    return true;
                 }
             }
-            if (total == 0UL)
-            {
-                return false;
-            }
-            status.Start = total;
-            status.End = available;
-            status.Slot = (uint)(100UL - available * 100UL / total);
-            return true;
+            return false;
         }
 
         /// <summary>

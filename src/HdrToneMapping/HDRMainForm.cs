@@ -21,7 +21,6 @@ namespace HdrToneMapping
     private const string LdrFilter = "8-bit Photos (*.jpg;*.jpeg;*.png;*.bmp;*.tif;*.tiff)|*.jpg;*.jpeg;*.png;*.bmp;*.tif;*.tiff";
     private const string MdrFilter = "16-bit TIFF and Raw Photos|*.tif;*.tiff;*.dng;*.crw;*.cr2;*.nef;*.orf;*.arw;*.pef;*.raf;*.rw2;*.srw;*.mrw;*.dcr;*.kdc;*.erf;*.3fr;*.mos;*.x3f|All Files (*.*)|*.*";
     private const string DicomFilter = "DICOM Files (*.dcm)|*.dcm|All Files (*.*)|*.*";
-    private bool firstShow = true;
     private IContainer components;
     private KryptonManager kryptonManager;
     private MenuStrip menuStrip;
@@ -93,21 +92,31 @@ namespace HdrToneMapping
     }
 
     /// <summary>
-    /// The chosen files, or null when the dialog is cancelled; the dialog starts in the current
-    /// path and the folder of the choice becomes the current path.
+    /// Opens the files chosen in an open dialog as one request of the kind (an HDR choice is
+    /// HDR or EXR by its extension); the dialog starts in the current path and the folder of the
+    /// choice becomes the current path.
     /// </summary>
-    private string[] ChooseFiles(string title, string filter, bool multiselect)
+    private void ChooseAndOpen(string title, string filter, ImageKind kind, bool multiselect)
     {
-      using (OpenFileDialog dialog = new OpenFileDialog())
+      try
       {
-        dialog.Title = title;
-        dialog.Filter = filter;
-        dialog.Multiselect = multiselect;
-        dialog.InitialDirectory = ImageState.Context.currentPath.GetValue();
-        if (dialog.ShowDialog((IWin32Window) this) != DialogResult.OK)
-          return (string[]) null;
-        ImageState.Context.currentPath.SetValue(Path.GetDirectoryName(dialog.FileNames[0]));
-        return dialog.FileNames;
+        using (OpenFileDialog dialog = new OpenFileDialog())
+        {
+          dialog.Title = title;
+          dialog.Filter = filter;
+          dialog.Multiselect = multiselect;
+          dialog.InitialDirectory = ImageState.Context.currentPath.GetValue();
+          if (dialog.ShowDialog((IWin32Window) this) != DialogResult.OK)
+            return;
+          ImageState.Context.currentPath.SetValue(Path.GetDirectoryName(dialog.FileName));
+          if (kind == ImageKind.HDR)
+            kind = HdrKind(dialog.FileName);
+          OpenImage(kind, dialog.FileNames, autoAlignMenuItem.Checked);
+        }
+      }
+      catch (Exception ex)
+      {
+        ToneMapForm.ShowError(ex);
       }
     }
 
@@ -118,58 +127,22 @@ namespace HdrToneMapping
 
     private void OpenHdr_Click(object sender, EventArgs e)
     {
-      try
-      {
-        string[] files = ChooseFiles("Open HDR Image", HdrFilter, false);
-        if (files != null)
-          OpenImage(HdrKind(files[0]), files, false);
-      }
-      catch (Exception ex)
-      {
-        ToneMapForm.ShowError(ex);
-      }
+      ChooseAndOpen("Open HDR Image", HdrFilter, ImageKind.HDR, false);
     }
 
     private void OpenLdr_Click(object sender, EventArgs e)
     {
-      try
-      {
-        string[] files = ChooseFiles("Open Bracketed 8-bit Photos", LdrFilter, true);
-        if (files != null)
-          OpenImage(ImageKind.LDR, files, autoAlignMenuItem.Checked);
-      }
-      catch (Exception ex)
-      {
-        ToneMapForm.ShowError(ex);
-      }
+      ChooseAndOpen("Open Bracketed 8-bit Photos", LdrFilter, ImageKind.LDR, true);
     }
 
     private void OpenMdr_Click(object sender, EventArgs e)
     {
-      try
-      {
-        string[] files = ChooseFiles("Open 16-bit TIFF or Raw Photos", MdrFilter, true);
-        if (files != null)
-          OpenImage(ImageKind.MDR, files, autoAlignMenuItem.Checked);
-      }
-      catch (Exception ex)
-      {
-        ToneMapForm.ShowError(ex);
-      }
+      ChooseAndOpen("Open 16-bit TIFF or Raw Photos", MdrFilter, ImageKind.MDR, true);
     }
 
     private void OpenDicom_Click(object sender, EventArgs e)
     {
-      try
-      {
-        string[] files = ChooseFiles("Open DICOM Image", DicomFilter, false);
-        if (files != null)
-          OpenImage(ImageKind.DICOM, files, false);
-      }
-      catch (Exception ex)
-      {
-        ToneMapForm.ShowError(ex);
-      }
+      ChooseAndOpen("Open DICOM Image", DicomFilter, ImageKind.DICOM, false);
     }
 
     private void HDRMainForm_DragEnter(object sender, DragEventArgs e)
@@ -311,9 +284,6 @@ namespace HdrToneMapping
 
     private void HDRMainForm_Shown(object sender, EventArgs e)
     {
-      if (!firstShow)
-        return;
-      firstShow = false;
       new LimitedEditionForm().ShowDialog((IWin32Window) this);
     }
 
@@ -529,7 +499,6 @@ namespace HdrToneMapping
       optionsButton.Name = "optionsButton";
       optionsButton.Text = "Options";
       optionsButton.Click += new EventHandler(Options_Click);
-      AllowDrop = true;
       AutoScaleDimensions = new SizeF(6f, 13f);
       AutoScaleMode = AutoScaleMode.Font;
       ClientSize = new Size(1024, 720);
@@ -541,8 +510,6 @@ namespace HdrToneMapping
       StartPosition = FormStartPosition.CenterScreen;
       Text = "HDR Tone Mapping";
       WindowState = FormWindowState.Maximized;
-      DragEnter += new DragEventHandler(HDRMainForm_DragEnter);
-      DragDrop += new DragEventHandler(HDRMainForm_DragDrop);
       Shown += new EventHandler(HDRMainForm_Shown);
       MdiChildActivate += new EventHandler(HDRMainForm_MdiChildActivate);
       menuStrip.ResumeLayout(false);

@@ -34,7 +34,6 @@ namespace HdrToneMapping
 
     public ImageCanvas()
     {
-      DoubleBuffered = true;
       SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
       session = new ImageSession(this);
     }
@@ -50,10 +49,13 @@ namespace HdrToneMapping
     }
 
     /// <summary>
-    /// Shows the bitmap; a picture of another size than the last one is fitted anew.
+    /// Shows the bitmap, which the canvas then owns: the one shown before is disposed. A picture
+    /// of another size than the last one is fitted anew.
     /// </summary>
     public void SetImage(Bitmap bitmap)
     {
+      if (image != null)
+        image.Dispose();
       image = bitmap;
       if (image != null && image.Size != imageSize)
       {
@@ -87,11 +89,7 @@ namespace HdrToneMapping
     public void Release()
     {
       session.Release();
-      if (image != null)
-      {
-        image.Dispose();
-        image = null;
-      }
+      SetImage((Bitmap) null);
       placeholder = null;
     }
 
@@ -148,7 +146,7 @@ namespace HdrToneMapping
       if (!interactive || image == null || e.Delta == 0)
         return;
       bool zoomIn = e.Delta > 0;
-      if (ImageState.Context != null && ImageState.Context.enableInvertMouseZoom.GetValue())
+      if (ImageState.Context.enableInvertMouseZoom.GetValue())
         zoomIn = !zoomIn;
       float factor = zoomIn ? ZoomStep : 1f / ZoomStep;
       float current = CurrentZoom();

@@ -27,8 +27,7 @@ namespace JpegTransforms
 
 		/// <summary>
 		/// Returns the lines "W: ", "H: ", "Flip: " and "Shutter: " (seconds). W and H are the
-		/// decoded size; when dcraw turns the picture a quarter turn they are given before the
-		/// turn and Flip is 4, the swap bit of dcraw's flip, else Flip is 0.
+		/// size dcraw decodes to, already turned as the camera asks, so Flip is 0.
 		/// </summary>
 		internal static string ReadHeader(string path)
 		{
@@ -43,17 +42,16 @@ namespace JpegTransforms
 					throw new Exception("dcraw cannot read " + path + ": " + errors.Trim());
 				}
 			}
-			int imageWidth = 0, imageHeight = 0, outputWidth = 0, outputHeight = 0;
+			int width = 0, height = 0;
 			double shutter = 0.0;
 			foreach (string line in output.Split('\n'))
 			{
-				if (line.StartsWith("Image size:"))
+				if (line.StartsWith("Output size:"))
 				{
-					ParseSize(line, out imageWidth, out imageHeight);
-				}
-				else if (line.StartsWith("Output size:"))
-				{
-					ParseSize(line, out outputWidth, out outputHeight);
+					// "Output size: W x H"
+					string[] size = line.Substring(12).Split('x');
+					width = int.Parse(size[0].Trim(), CultureInfo.InvariantCulture);
+					height = int.Parse(size[1].Trim(), CultureInfo.InvariantCulture);
 				}
 				else if (line.StartsWith("Shutter:"))
 				{
@@ -69,23 +67,12 @@ namespace JpegTransforms
 					}
 				}
 			}
-			bool turned = outputWidth == imageHeight && outputHeight == imageWidth && imageWidth != imageHeight;
 			StringBuilder header = new StringBuilder();
-			header.Append("W: ").Append(turned ? outputHeight : outputWidth).Append('\n');
-			header.Append("H: ").Append(turned ? outputWidth : outputHeight).Append('\n');
-			header.Append("Flip: ").Append(turned ? 4 : 0).Append('\n');
+			header.Append("W: ").Append(width).Append('\n');
+			header.Append("H: ").Append(height).Append('\n');
+			header.Append("Flip: 0\n");
 			header.Append("Shutter: ").Append(shutter).Append('\n');
 			return header.ToString();
-		}
-
-		/// <summary>
-		/// Reads "Label: W x H".
-		/// </summary>
-		private static void ParseSize(string line, out int width, out int height)
-		{
-			string[] parts = line.Substring(line.IndexOf(':') + 1).Split('x');
-			width = int.Parse(parts[0].Trim(), CultureInfo.InvariantCulture);
-			height = int.Parse(parts[1].Trim(), CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

@@ -106,14 +106,6 @@ namespace ToneMapping
 			context.singleRawDynamicRange.SetValue((int)this.dynamicRangeUpDown.Value);
 			context.rawInterpolationQuality.SetValue((int)this.interpolationUpDown.Value);
 			context.Save();
-			this.DialogResult = DialogResult.OK;
-			this.Close();
-		}
-
-		private void CancelClicked(object sender, EventArgs e)
-		{
-			this.DialogResult = DialogResult.Cancel;
-			this.Close();
 		}
 
 		protected override void Dispose(bool disposing)
@@ -435,6 +427,7 @@ namespace ToneMapping
 			this.okButton.Size = new Size(90, 25);
 			this.okButton.TabIndex = 1;
 			this.okButton.Text = "OK";
+			this.okButton.DialogResult = DialogResult.OK;
 			this.okButton.Click += new EventHandler(this.OkClicked);
 			// 
 			// cancelButton
@@ -444,7 +437,7 @@ namespace ToneMapping
 			this.cancelButton.Size = new Size(90, 25);
 			this.cancelButton.TabIndex = 2;
 			this.cancelButton.Text = "Cancel";
-			this.cancelButton.Click += new EventHandler(this.CancelClicked);
+			this.cancelButton.DialogResult = DialogResult.Cancel;
 			// 
 			// OptionsForm
 			// 

@@ -22,10 +22,6 @@ namespace MyDICOM
         private static readonly string[] TEXT_VRS = { "AE", "AS", "CS", "DA", "DS", "DT", "IS", "LO", "LT", "PN", "SH", "ST", "TM", "UC", "UI", "UR", "UT" };
         private static readonly Encoding LATIN1 = Encoding.GetEncoding("ISO-8859-1");
 
-        public DICOMFile()
-        {
-        }
-
         public MetaData MetaData { get; private set; }
 
         public DataSet DataSet { get; private set; }

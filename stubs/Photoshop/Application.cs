@@ -8,8 +8,8 @@ namespace Photoshop
     internal static class TiffCheck
     {
         /// <summary>
-        /// Reads the TIFF header and the first directory's size and bit depth; throws when the file
-        /// is not a TIFF or ends early.
+        /// Reads the TIFF header and the first directory's image size; throws when the file is not
+        /// a TIFF or ends early.
         /// </summary>
         internal static void Open(string argHost, string argFile)
         {
@@ -23,7 +23,6 @@ namespace Photoshop
             int lCount = (int)Read(lBytes, lDirectory, 2, lMotorola);
             uint lWidth = 0;
             uint lHeight = 0;
-            uint lBits = 1;
             for (int i = 0; i < lCount; i++)
             {
                 int lEntry = lDirectory + 2 + i * 12;
@@ -35,16 +34,12 @@ namespace Photoshop
                     lWidth = lValue;
                 else if (lTag == 257)
                     lHeight = lValue;
-                else if (lTag == 258 && Read(lBytes, lEntry + 4, 4, lMotorola) <= 2)
-                    lBits = lValue;
-                else if (lTag == 258)
-                    lBits = Read(lBytes, (int)Read(lBytes, lEntry + 8, 4, lMotorola), 2, lMotorola);
             }
             if (lWidth == 0 || lHeight == 0)
             {
                 throw new InvalidDataException(argFile + " holds no image.");
             }
-            Console.WriteLine(argHost + " opened " + argFile + ": " + lWidth + " x " + lHeight + ", " + lBits + " bits per sample");
+            Console.WriteLine(argHost + " opened " + argFile + ": " + lWidth + " x " + lHeight);
         }
 
         private static uint Read(byte[] argBytes, int argOffset, int argSize, bool argMotorola)
