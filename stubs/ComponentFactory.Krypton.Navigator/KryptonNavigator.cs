@@ -11,16 +11,7 @@ namespace ComponentFactory.Krypton.Navigator
     public class KryptonNavigator : TabControl, ISupportInitialize
     {
         private readonly NavigatorBar bar;
-        private readonly NavigatorButton button = new NavigatorButton();
-        private readonly NavigatorHeader header = new NavigatorHeader();
         private readonly KryptonPageCollection pages;
-        private readonly PaletteNavigator overrideFocus = new PaletteNavigator();
-        private readonly PaletteNavigator stateCommon = new PaletteNavigator();
-        private readonly PaletteNavigator stateDisabled = new PaletteNavigator();
-        private readonly PaletteNavigator stateNormal = new PaletteNavigator();
-        private readonly PaletteNavigator statePressed = new PaletteNavigator();
-        private readonly PaletteNavigator stateSelected = new PaletteNavigator();
-        private readonly PaletteNavigator stateTracking = new PaletteNavigator();
 
         public KryptonNavigator()
         {
@@ -33,55 +24,28 @@ namespace ComponentFactory.Krypton.Navigator
             get { return bar; }
         }
 
-        public NavigatorButton Button
-        {
-            get { return button; }
-        }
+        public NavigatorButton Button { get; } = new NavigatorButton();
 
-        public NavigatorHeader Header
-        {
-            get { return header; }
-        }
+        public NavigatorHeader Header { get; } = new NavigatorHeader();
 
         public KryptonPageCollection Pages
         {
             get { return pages; }
         }
 
-        public PaletteNavigator OverrideFocus
-        {
-            get { return overrideFocus; }
-        }
+        public PaletteNavigator OverrideFocus { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateCommon
-        {
-            get { return stateCommon; }
-        }
+        public PaletteNavigator StateCommon { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateDisabled
-        {
-            get { return stateDisabled; }
-        }
+        public PaletteNavigator StateDisabled { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateNormal
-        {
-            get { return stateNormal; }
-        }
+        public PaletteNavigator StateNormal { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StatePressed
-        {
-            get { return statePressed; }
-        }
+        public PaletteNavigator StatePressed { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateSelected
-        {
-            get { return stateSelected; }
-        }
+        public PaletteNavigator StateSelected { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateTracking
-        {
-            get { return stateTracking; }
-        }
+        public PaletteNavigator StateTracking { get; } = new PaletteNavigator();
 
         /// <summary>
         /// The tab control has no settings that wait for the end of initialization.
@@ -143,48 +107,24 @@ namespace ComponentFactory.Krypton.Navigator
 
     public class NavigatorButton
     {
-        private readonly ButtonSpecAny closeButton = new ButtonSpecAny();
-        private readonly ButtonSpecAny contextButton = new ButtonSpecAny();
-        private readonly ButtonSpecAny nextButton = new ButtonSpecAny();
-        private readonly ButtonSpecAny previousButton = new ButtonSpecAny();
 
-        public ButtonSpecAny CloseButton
-        {
-            get { return closeButton; }
-        }
+        public ButtonSpecAny CloseButton { get; } = new ButtonSpecAny();
 
-        public ButtonSpecAny ContextButton
-        {
-            get { return contextButton; }
-        }
+        public ButtonSpecAny ContextButton { get; } = new ButtonSpecAny();
 
-        public ButtonSpecAny NextButton
-        {
-            get { return nextButton; }
-        }
+        public ButtonSpecAny NextButton { get; } = new ButtonSpecAny();
 
-        public ButtonSpecAny PreviousButton
-        {
-            get { return previousButton; }
-        }
+        public ButtonSpecAny PreviousButton { get; } = new ButtonSpecAny();
 
         public ButtonDisplay CloseButtonDisplay { get; set; }
     }
 
     public class NavigatorHeader
     {
-        private readonly HeaderValues headerValuesPrimary = new HeaderValues();
-        private readonly HeaderValues headerValuesSecondary = new HeaderValues();
 
-        public HeaderValues HeaderValuesPrimary
-        {
-            get { return headerValuesPrimary; }
-        }
+        public HeaderValues HeaderValuesPrimary { get; } = new HeaderValues();
 
-        public HeaderValues HeaderValuesSecondary
-        {
-            get { return headerValuesSecondary; }
-        }
+        public HeaderValues HeaderValuesSecondary { get; } = new HeaderValues();
     }
 
     public class HeaderValues
@@ -196,22 +136,14 @@ namespace ComponentFactory.Krypton.Navigator
 
     public class PaletteNavigator
     {
-        private readonly PaletteRibbonTab ribbonTab = new PaletteRibbonTab();
 
-        public PaletteRibbonTab RibbonTab
-        {
-            get { return ribbonTab; }
-        }
+        public PaletteRibbonTab RibbonTab { get; } = new PaletteRibbonTab();
     }
 
     public class PaletteRibbonTab
     {
-        private readonly PaletteRibbonDouble tabDraw = new PaletteRibbonDouble();
 
-        public PaletteRibbonDouble TabDraw
-        {
-            get { return tabDraw; }
-        }
+        public PaletteRibbonDouble TabDraw { get; } = new PaletteRibbonDouble();
     }
 
     public class PaletteRibbonDouble

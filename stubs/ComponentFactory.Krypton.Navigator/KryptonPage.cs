@@ -7,51 +7,23 @@ namespace ComponentFactory.Krypton.Navigator
 {
     public class KryptonPage : TabPage, ISupportInitialize
     {
-        private readonly PaletteNavigator overrideFocus = new PaletteNavigator();
-        private readonly PaletteNavigator stateCommon = new PaletteNavigator();
-        private readonly PaletteNavigator stateDisabled = new PaletteNavigator();
-        private readonly PaletteNavigator stateNormal = new PaletteNavigator();
-        private readonly PaletteNavigator statePressed = new PaletteNavigator();
-        private readonly PaletteNavigator stateSelected = new PaletteNavigator();
-        private readonly PaletteNavigator stateTracking = new PaletteNavigator();
 
         public string ToolTipTitle { get; set; }
         public string UniqueName { get; set; }
 
-        public PaletteNavigator OverrideFocus
-        {
-            get { return overrideFocus; }
-        }
+        public PaletteNavigator OverrideFocus { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateCommon
-        {
-            get { return stateCommon; }
-        }
+        public PaletteNavigator StateCommon { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateDisabled
-        {
-            get { return stateDisabled; }
-        }
+        public PaletteNavigator StateDisabled { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateNormal
-        {
-            get { return stateNormal; }
-        }
+        public PaletteNavigator StateNormal { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StatePressed
-        {
-            get { return statePressed; }
-        }
+        public PaletteNavigator StatePressed { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateSelected
-        {
-            get { return stateSelected; }
-        }
+        public PaletteNavigator StateSelected { get; } = new PaletteNavigator();
 
-        public PaletteNavigator StateTracking
-        {
-            get { return stateTracking; }
-        }
+        public PaletteNavigator StateTracking { get; } = new PaletteNavigator();
 
         /// <summary>
         /// The page has no settings that wait for the end of initialization.

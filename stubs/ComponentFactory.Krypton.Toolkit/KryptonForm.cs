@@ -7,8 +7,6 @@ namespace ComponentFactory.Krypton.Toolkit
 {
     public class KryptonForm : Form
     {
-        private readonly PaletteForm stateCommon = new PaletteForm();
-        private readonly PaletteForm stateActive = new PaletteForm();
         private readonly ButtonSpecFormCollection buttonSpecs;
 
         public KryptonForm()
@@ -16,15 +14,9 @@ namespace ComponentFactory.Krypton.Toolkit
             buttonSpecs = new ButtonSpecFormCollection(this);
         }
 
-        public PaletteForm StateCommon
-        {
-            get { return stateCommon; }
-        }
+        public PaletteForm StateCommon { get; } = new PaletteForm();
 
-        public PaletteForm StateActive
-        {
-            get { return stateActive; }
-        }
+        public PaletteForm StateActive { get; } = new PaletteForm();
 
         public ButtonSpecFormCollection ButtonSpecs
         {

@@ -48,16 +48,12 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class ButtonValues : LabelValues
     {
-        private readonly ButtonImageStates imageStates = new ButtonImageStates();
 
         internal ButtonValues(ButtonBase owner) : base(owner)
         {
         }
 
-        public ButtonImageStates ImageStates
-        {
-            get { return imageStates; }
-        }
+        public ButtonImageStates ImageStates { get; } = new ButtonImageStates();
     }
 
     public class ButtonImageStates
