@@ -30,6 +30,7 @@ namespace HdrToneMapping.Tests
 
         public void Dispose()
         {
+            closer.Stop();
             Directory.Delete(directory, true);
         }
 
@@ -72,11 +73,11 @@ namespace HdrToneMapping.Tests
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
         }
 
-        [Fact]
-        public void MainWindow_OpensHdrFileIntoToneMappedResultWindow()
+        /// <summary>
+        /// Shows the main window and closes each start form it shows, counting them.
+        /// </summary>
+        private HDRMainForm ShowMainWindow()
         {
-            int startForms = 0;
-            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
             closer.Interval = 50;
             closer.Tick += delegate
             {
@@ -91,18 +92,42 @@ namespace HdrToneMapping.Tests
             };
             closer.Start();
             HDRMainForm main = new HDRMainForm();
+            main.Show();
+            Pump(() => startForms > 0);
+            return main;
+        }
+
+        private int startForms;
+        private readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+
+        private static ImageCanvas CanvasOf(ToneMapForm form)
+        {
+            return (ImageCanvas) typeof(ToneMapForm).GetField("canvas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        /// <summary>
+        /// Opens the Radiance file in a result window and waits for its first tone-mapping run.
+        /// </summary>
+        private static ToneMapForm OpenHdr(HDRMainForm main, string path)
+        {
+            LoadRequest job = new LoadRequest();
+            job.Kind = ImageKind.HDR;
+            job.FileName = path;
+            ToneMapForm form = main.OpenImage(job);
+            Pump(() => CanvasOf(form).GetImage() != null);
+            return form;
+        }
+
+        [Fact]
+        public void MainWindow_OpensHdrFileIntoToneMappedResultWindow()
+        {
+            HDRMainForm main = ShowMainWindow();
             try
             {
-                main.Show();
-                Pump(() => startForms > 0);
                 Assert.Equal(new[] { "&File", "&Tools", "&Help" }, new[] { main.MainMenuStrip.Items[0].Text, main.MainMenuStrip.Items[1].Text, main.MainMenuStrip.Items[2].Text });
 
-                LoadRequest job = new LoadRequest();
-                job.Kind = ImageKind.HDR;
-                job.FileName = WriteRedAndGrey();
-                ToneMapForm form = main.OpenImage(job);
-                ImageCanvas canvas = (ImageCanvas) typeof(ToneMapForm).GetField("canvas", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-                Pump(() => canvas.GetImage() != null);
+                ToneMapForm form = OpenHdr(main, WriteRedAndGrey());
+                ImageCanvas canvas = CanvasOf(form);
 
                 Assert.Same(main, form.MdiParent);
                 Assert.Equal(32, form.Document.Width);
@@ -117,7 +142,6 @@ namespace HdrToneMapping.Tests
             }
             finally
             {
-                closer.Stop();
                 main.Close();
                 main.Dispose();
             }
@@ -220,6 +244,40 @@ namespace HdrToneMapping.Tests
             finally
             {
                 owner.Close();
+            }
+
+            // A result window's box repaints with the histogram of each new run.
+            HDRMainForm main = ShowMainWindow();
+            try
+            {
+                ToneMapForm form = OpenHdr(main, WriteRedAndGrey());
+                form.infoBoxButton.PerformClick();
+                int repainted = 0;
+                ((HistogramToolbox) FindToolbox()).HistogramPanel().Paint += delegate { repainted++; };
+                Pump(() => repainted > 0);
+                Bitmap before = (Bitmap) form.Document.HdrHistogramImage.Clone();
+                repainted = 0;
+                ParameterSet darker = ParameterSet.Clone(form.Document.Settings);
+                darker.GetParameter("Lum").SetValue(-30);
+                darker.GetParameter("Lum").NeedsUpdate = true;
+                Call(form, "RunToneMapping", new SettingsRequest(darker, true));
+                Pump(() => CanvasOf(form).GetImage() != null && repainted > 0);
+                Assert.True(repainted > 0, "repainted");
+                int changed = 0;
+                for (int x = 0; x < 256; x++)
+                {
+                    for (int y = 0; y < 100; y++)
+                    {
+                        if (before.GetPixel(x, y) != form.Document.HdrHistogramImage.GetPixel(x, y))
+                            changed++;
+                    }
+                }
+                Assert.True(changed > 0, "changed");
+            }
+            finally
+            {
+                main.Close();
+                main.Dispose();
             }
         }
 

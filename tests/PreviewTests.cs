@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Core;
 using DicomImport;
@@ -169,6 +170,51 @@ namespace HdrToneMapping.Tests
                 Assert.Equal(new[] { "changed", "apply", "close" }, events.ToArray());
                 Assert.Equal(70, applied.GetParameter("Strength").GetIntValue());
                 Assert.Same(form, ((Control)applySender).FindForm());
+            }
+        }
+
+        [Fact]
+        public void Dialog_AsksBeforeClosingOnlyAfterAChange()
+        {
+            int asked = 0;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
+            answer.Interval = 50;
+            answer.Tick += delegate
+            {
+                foreach (Form open in new System.Collections.ArrayList(Application.OpenForms))
+                {
+                    if (open is ExitConfirmDialog && open.Visible)
+                    {
+                        asked++;
+                        open.Close();
+                    }
+                }
+            };
+            answer.Start();
+            try
+            {
+                foreach (bool change in new[] { false, true })
+                {
+                    using (ToneMapDialog dialog = new ToneMapDialog())
+                    {
+                        dialog.ComputeLayout(16, 16);
+                        dialog.ApplyResults(LoadGradient(), LoadGradient(), 2);
+                        dialog.Show();
+                        if (change)
+                        {
+                            object pane = typeof(ToneMapDialog).GetField("zz_preview", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                            typeof(ToneMapPreview).GetMethod("ChangeValue", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pane, new object[] { "Lum", 15 });
+                        }
+                        dialog.Close();
+                        // Asked and not confirmed, the dialog stays open.
+                        Assert.Equal(change ? 1 : 0, asked);
+                        Assert.Equal(change, dialog.Visible);
+                    }
+                }
+            }
+            finally
+            {
+                answer.Stop();
             }
         }
 

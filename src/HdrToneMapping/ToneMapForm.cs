@@ -328,6 +328,7 @@ namespace HdrToneMapping
         // The canvas gets a clone, so the document keeps its own Preview; that Preview is still
         // used by saving and by the clipboard.
         canvas.SetImage((Bitmap) Document.Preview.Clone());
+        AppHost.InfoBox.Repaint(this);
         // Ticks are 100 ns, so dividing by 100000 gives hundredths of a second; elapsed/100.0
         // turns that into seconds. Example: 2.5 s = 25,000,000 ticks gives 250 and then 2.5.
         int elapsed = (int) ((DateTime.Now.Ticks - startTime.Ticks) / 100000L);

@@ -74,6 +74,15 @@ namespace ToneMapping
 				toolbox.HistogramPanel().Invalidate();
 			}
 
+			/// <summary>
+			/// Repaints the histogram when the toolbox shows that form's histogram.
+			/// </summary>
+			public static void Repaint(Form form)
+			{
+				if (toolbox != null && toolbox.Visible && owner == form)
+					toolbox.HistogramPanel().Invalidate();
+			}
+
 			private static void PanelPaint(object sender, PaintEventArgs e)
 			{
 				if (painter != null)

@@ -74,7 +74,7 @@ namespace ToneMapping
 		/// <summary>
 		/// Shows the thumbnail document and tone-maps it with its own settings. Its settings may
 		/// come from a document already tone-mapped, with their update flags cleared, so TMOIndex
-		/// is flagged to make the operator run.
+		/// is flagged to make the operator run. Raises AppHost.ParametersChanged, as SetParameters does.
 		/// </summary>
 		public void LoadDocument(ImageDocument doc)
 		{
@@ -84,6 +84,7 @@ namespace ToneMapping
 			ShowValues();
 			this.pictureBox.Image = doc.Preview;
 			ToneMap();
+			AppHost.ParametersChanged.Notify(this, true);
 		}
 
 		/// <summary>
