@@ -18,22 +18,8 @@ using Xunit;
 namespace HdrToneMapping.Tests
 {
     [Collection("ImageState")]
-    public class MainWindowTests : IDisposable
+    public class MainWindowTests : FolderTests
     {
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "main-window-tests-" + Guid.NewGuid().ToString("N"));
-
-        public MainWindowTests()
-        {
-            Directory.CreateDirectory(directory);
-            ImageState.Context = new ImageContext(directory, "prefs.xml");
-        }
-
-        public void Dispose()
-        {
-            closer.Stop();
-            Directory.Delete(directory, true);
-        }
-
         /// <summary>
         /// A 32x16 Radiance file: the left half pure red, the right half grey.
         /// </summary>
@@ -74,10 +60,11 @@ namespace HdrToneMapping.Tests
         }
 
         /// <summary>
-        /// Shows the main window and closes each start form it shows, counting them.
+        /// Shows the main window and, until it closes, closes each start form it shows, counting them.
         /// </summary>
         private HDRMainForm ShowMainWindow()
         {
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
             closer.Interval = 50;
             closer.Tick += delegate
             {
@@ -92,13 +79,13 @@ namespace HdrToneMapping.Tests
             };
             closer.Start();
             HDRMainForm main = new HDRMainForm();
+            main.FormClosed += delegate { closer.Stop(); };
             main.Show();
             Pump(() => startForms > 0);
             return main;
         }
 
         private int startForms;
-        private readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
 
         private static ImageCanvas CanvasOf(ToneMapForm form)
         {

@@ -13,21 +13,8 @@ using Xunit;
 namespace HdrToneMapping.Tests
 {
     [Collection("ImageState")]
-    public class PreviewTests : IDisposable
+    public class PreviewTests : FolderTests
     {
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "preview-tests-" + Guid.NewGuid().ToString("N"));
-
-        public PreviewTests()
-        {
-            Directory.CreateDirectory(directory);
-            ImageState.Context = new ImageContext(directory, "prefs.xml");
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(directory, true);
-        }
-
         /// <summary>
         /// A 16x16 grey HDR image whose luminance doubles every 16 pixels, loaded as the program
         /// loads a .hdr file.
