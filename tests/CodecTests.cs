@@ -179,6 +179,19 @@ namespace HdrToneMapping.Tests
         }
 
         [Fact]
+        public unsafe void Buffers_SecondDisposeFreesNothing()
+        {
+            DicomImport.UShortBuffer channel = new DicomImport.UShortBuffer(4, 4);
+            channel.Dispose();
+            Assert.True(channel.GetPixelPointer() == null);
+            channel.Dispose();
+            Imaging.ByteBuffer display = new Imaging.ByteBuffer(4, 4);
+            display.Dispose();
+            Assert.True(display.GetPixelPointer() == null);
+            display.Dispose();
+        }
+
+        [Fact]
         public void ImageData_ReadsLinearDngThroughDcraw()
         {
             string path = Path.Combine(directory, "photo.dng");
@@ -198,6 +211,19 @@ namespace HdrToneMapping.Tests
             image = new ImageData(path, true);
             Assert.Equal(24, image.Width);
             Assert.Equal(32, image.Height);
+            image.Dispose();
+
+            // An exposure time of 1/0 is one the header reader cannot take, so the photo loads
+            // through the converter; its average level is the mean of the 8-bit display levels:
+            // a quarter of the pixels at 30000 >> 8 = 117.
+            WriteTiff(path, 32, 24, Pattern(32, 24), true, 1);
+            byte[] file = File.ReadAllBytes(path);
+            BitConverter.GetBytes(0u).CopyTo(file, 8 + 2 + 13 * 12 + 4 + 6 + 4);
+            File.WriteAllBytes(path, file);
+            image = new ImageData(path, true);
+            Assert.Equal(0.0, image.Shutter);
+            Assert.Equal(30000, image.GreenChannel[31]);
+            Assert.Equal((1.0 + 117 * 32 * 24 / 4) / (32 * 24), image.AverageLevel, 6);
             image.Dispose();
         }
 

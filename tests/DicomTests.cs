@@ -42,13 +42,17 @@ namespace HdrToneMapping.Tests
             string path = WriteDicom(ExplicitVrLittleEndian, 2, 2, new ushort[4]);
             NotImplementedException e = Assert.Throws<NotImplementedException>(() => new DicomConverter().LoadImage(path));
             Assert.Equal("This is a proof of concept prototype. I can only accept non-compressed image format, not including [Explicit Vr Little Endian]", e.Message);
+
+            path = WriteDicom(ImplicitVrLittleEndian, 2, 2, new ushort[4], "CT");
+            e = Assert.Throws<NotImplementedException>(() => new DicomConverter().LoadImage(path));
+            Assert.Equal("This is a proof of concept prototype. I can only read CR images.", e.Message);
         }
 
         /// <summary>
         /// A part 10 file: preamble, DICM, the transfer syntax in the explicit-VR meta group, then a
-        /// CR data set (one 16-bit sample per pixel) in that transfer syntax.
+        /// data set of the modality (one 16-bit sample per pixel) in that transfer syntax.
         /// </summary>
-        private string WriteDicom(string transferSyntax, ushort rows, ushort columns, ushort[] pixels)
+        private string WriteDicom(string transferSyntax, ushort rows, ushort columns, ushort[] pixels, string modality = "CR")
         {
             string path = Path.Combine(directory, "image.dcm");
             bool explicitVr = transferSyntax != ImplicitVrLittleEndian;
@@ -59,7 +63,7 @@ namespace HdrToneMapping.Tests
                 writer.Write(new byte[128]);
                 writer.Write(Encoding.ASCII.GetBytes("DICM"));
                 WriteElement(writer, 0x0002, 0x0010, "UI", true, Encoding.ASCII.GetBytes(transferSyntax + "\0"));
-                WriteElement(writer, 0x0008, 0x0060, "CS", explicitVr, Encoding.ASCII.GetBytes("CR"));
+                WriteElement(writer, 0x0008, 0x0060, "CS", explicitVr, Encoding.ASCII.GetBytes(modality));
                 WriteElement(writer, 0x0010, 0x0010, "PN", explicitVr, Encoding.ASCII.GetBytes("Doe^Jane"));
                 WriteElement(writer, 0x0028, 0x0002, "US", explicitVr, BitConverter.GetBytes((ushort)1));
                 WriteElement(writer, 0x0028, 0x0010, "US", explicitVr, BitConverter.GetBytes(rows));

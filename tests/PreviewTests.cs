@@ -79,6 +79,8 @@ namespace HdrToneMapping.Tests
             Assert.Equal("FTB:  C30  B-5  CS100", set.ToString());
             set.GetParameter("TMOIndex").SetValue(1);
             Assert.Equal("DR:  D30  B-5  CS100  SBU25", set.ToString());
+            // Missing parameters are left out of the label.
+            Assert.Equal("", new ParameterSet().ToString());
         }
 
         [Fact]

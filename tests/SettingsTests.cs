@@ -173,6 +173,9 @@ namespace HdrToneMapping.Tests
             history.RedoSteps(0);
             Assert.Equal(10, history.Current.GetParameter("Strength").GetIntValue());
             Assert.Equal(3, history.RedoCount());
+
+            // A history that never had a step disposes without a current preview.
+            new ImageHistory().Dispose();
         }
 
         [Fact]

@@ -154,19 +154,20 @@ namespace Codecs
                             {
                                 this.AverageLevel = 128.0;
                             }
+                            loaded = true;
                         }
                     }
-                    loaded = true;
                 }
                 catch (Exception)
                 { }
             }
             if (loaded == false)
             {
+                string convertedFile = null;
                 try
                 {
                     Dispose();
-                    string convertedFile = RawConverter.ConvertToPpm(this.FilePath);
+                    convertedFile = RawConverter.ConvertToPpm(this.FilePath);
                     if (convertedFile == null)
                     {
                         throw (new Exception("camera raw file conversion failed."));
@@ -218,11 +219,14 @@ namespace Codecs
                                 }
                         }
                     }
+                    AverageLevel /= Width * Height;
                     System.IO.File.Delete(convertedFile);
                  
                 }
                 catch (System.Exception)
                 {
+                    if (convertedFile != null)
+                        System.IO.File.Delete(convertedFile);
                     throw (new System.Exception("File open error"));
                 }
             }
@@ -261,7 +265,7 @@ namespace Codecs
                     }
                 }
             }
-            this.AverageLevel = 32767;
+            this.AverageLevel = 128.0;
         }
         public int CompareTo(
             ImageData other)

@@ -61,7 +61,7 @@ namespace Core
         {
             get
             {
-                if (current.CachedPreview == null)
+                if (current == null || current.CachedPreview == null)
                     return null;
                 if (!(current.CachedPreview is System.Drawing.Bitmap))
                     return null;

@@ -133,7 +133,12 @@ namespace Core
 									{
 										throw new System.Exception("run exceeds scanline length");
 									}
-									reader.Read(scanline, position, count);
+									byte[] literal = reader.ReadBytes(count);
+									if (literal.Length < count)
+									{
+										throw new EndOfStreamException();
+									}
+									literal.CopyTo(scanline, position);
 									position += count;
 								}
 							}

@@ -31,7 +31,7 @@ namespace DicomImport
                 throw new NotImplementedException("This is a proof of concept prototype. I can only accept non-compressed image format, not including ["
                     + lReadSyntax + "]");
             }
-            if (lCR_EXAM.Equals("CR_") == false)
+            if (lCR_EXAM.Equals("CR"))
             {
                 System.Collections.IEnumerator enumerator = lDICOMFile.DataSet.GetEnumerator();
                 while (enumerator.MoveNext())

@@ -65,7 +65,7 @@ namespace DicomImport
         {
             string result = "";
             bool ftb = false;
-            if (parameters["TMOIndex"] != null)
+            if (parameters.ContainsKey("TMOIndex") && parameters["TMOIndex"] != null)
             {
                 if (parameters["TMOIndex"].GetIntValue() == 0)
                 {
@@ -77,7 +77,7 @@ namespace DicomImport
                     result += "DR:";
                 }
             }
-            if (parameters["Strength"] != null)
+            if (parameters.ContainsKey("Strength") && parameters["Strength"] != null)
             {
                 if (ftb)
                 {
@@ -88,15 +88,15 @@ namespace DicomImport
                     result += "  D" + parameters["Strength"].GetIntValue();
                 }
             }
-            if (parameters["Lum"] != null)
+            if (parameters.ContainsKey("Lum") && parameters["Lum"] != null)
             {
                 result += "  B" + parameters["Lum"].GetIntValue();
             }
-            if (parameters["Gamma"] != null)
+            if (parameters.ContainsKey("Gamma") && parameters["Gamma"] != null)
             {
                 result += "  CS" + parameters["Gamma"].GetIntValue();
             }
-            if (parameters["FillLight"] != null && !ftb)
+            if (parameters.ContainsKey("FillLight") && parameters["FillLight"] != null && !ftb)
             {
                 result += "  SBU" + parameters["FillLight"].GetIntValue();
             }

@@ -41,9 +41,14 @@ namespace DicomImport
 			 return Width * Height ;
 		}
 
-		public void Dispose()
+		public unsafe void Dispose()
 		{
-			NativeMemory.FreeMemory(nativeHandle, byteLength);
+			if (nativeHandle != IntPtr.Zero)
+			{
+				NativeMemory.FreeMemory(nativeHandle, byteLength);
+				nativeHandle = IntPtr.Zero;
+				pixelPointer = null;
+			}
 		}
 
 		public unsafe UInt16 this[int arrayIndex]

@@ -40,9 +40,14 @@ namespace Imaging
 			 return Width * Height ;
 		}
 
-		public void Dispose()
+		public unsafe void Dispose()
 		{
-			NativeMemory.FreeMemory(nativeHandle, byteLength);
+			if (nativeHandle != IntPtr.Zero)
+			{
+				NativeMemory.FreeMemory(nativeHandle, byteLength);
+				nativeHandle = IntPtr.Zero;
+				pixelPointer = null;
+			}
 		}
 
 		public unsafe byte this[int arrayIndex]

@@ -306,7 +306,10 @@ namespace Imaging
                     // on application state.
                     if (Imaging2.ImageState.Context.promptForSingleRaw.GetValue())
                     {
-                        new ToneMapping.OptionsForm(2).ShowDialog();
+                        using (ToneMapping.OptionsForm options = new ToneMapping.OptionsForm(2))
+                        {
+                            options.ShowDialog();
+                        }
                     }
                     if (log != null)
                     {
@@ -546,8 +549,11 @@ namespace Imaging
                     // Darkens a 14-pixel strip at the bottom of the preview so the white label
                     // stays readable.
                     g.FillRectangle(brush, 0, Data.Height - 14, Data.Width, Data.Height);
+                    brush.Dispose();
                     brush = new SolidBrush(System.Drawing.Color.FromArgb(150, 255, 255, 255));
                     g.DrawString("Essential HDR Community Edition Version " + HdrToneMapping.VersionInfo.GetVersionString(), font, brush, 0, Data.Height - 15);
+                    brush.Dispose();
+                    font.Dispose();
                 }
             }
 
@@ -675,7 +681,10 @@ namespace Imaging
                 }
                 LdrHistogram.Luminance[index]++;
             }
-            LdrHistogram.DrawHistogram(Graphics.FromImage(LdrHistogramImage), new Rectangle(0, 0, 256, 100), false, true);
+            using (Graphics g = Graphics.FromImage(LdrHistogramImage))
+            {
+                LdrHistogram.DrawHistogram(g, new Rectangle(0, 0, 256, 100), false, true);
+            }
         }
 
         /// <summary>
@@ -753,7 +762,10 @@ namespace Imaging
                 }
             }
 
-            HdrHistogram.DrawHistogram(Graphics.FromImage(HdrHistogramImage), new Rectangle(0, 0, 256, 100), true, false);
+            using (Graphics g = Graphics.FromImage(HdrHistogramImage))
+            {
+                HdrHistogram.DrawHistogram(g, new Rectangle(0, 0, 256, 100), true, false);
+            }
         }
         
         /// <summary>
@@ -911,12 +923,13 @@ namespace Imaging
         {
             JpegTransforms.PhotoStack merger = null;
             ImageBuffer merged = null;
+            JpegTransforms.ImageFile stream = null;
             try
             {
                 merger = new JpegTransforms.PhotoStack(session);
                 Log("Loading File: " + Path.GetFileName(fileName));
                 DicomImport.DicomConverter hdrf = new DicomImport.DicomConverter();
-                JpegTransforms.ImageFile stream = hdrf.LoadImage(fileName);
+                stream = hdrf.LoadImage(fileName);
                 merger.AddPhoto(new Codecs.ImageData(stream));
                 merger.NormalizeExposures();
                 merged = merger.BuildHdrImage();
@@ -931,6 +944,10 @@ namespace Imaging
                 if (merged != null)
                 {
                     merged.Dispose();
+                }
+                if (stream != null)
+                {
+                    stream.Dispose();
                 }
                 if (merger != null)
                 {

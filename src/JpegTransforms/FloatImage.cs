@@ -20,7 +20,7 @@ namespace JpegTransforms
 		{
 			// The base constructor calls this before any derived constructor body runs, so an
 			// override may rely only on Width and Height.
-			byteLength = (UInt64) (Width * Height * 4);
+			byteLength = (UInt64) Width * (UInt64) Height * 4;
 			nativeHandle = NativeMemory.AllocateMemory(byteLength);
 			pixelPointer = (float*)nativeHandle.ToPointer();
 		}

@@ -175,8 +175,8 @@ namespace JpegTransforms
 				if (ImageQ[i + 1].Bounds.X + ImageQ[i + 1].Width < maxx) maxx = ImageQ[i + 1].Bounds.X + ImageQ[i + 1].Width;
 				if (ImageQ[i + 1].Bounds.Y + ImageQ[i + 1].Height < maxy) maxy = ImageQ[i + 1].Bounds.Y + ImageQ[i + 1].Height;
 
-				ImageQ[i].Bounds.Width = ImageQ[i].Width;
-				ImageQ[i].Bounds.Height = ImageQ[i].Height;
+				ImageQ[i + 1].Bounds.Width = ImageQ[i + 1].Width;
+				ImageQ[i + 1].Bounds.Height = ImageQ[i + 1].Height;
 			}
 		}
 

@@ -24,7 +24,7 @@ namespace Metadata
 			this.Width = Width;
 			this.Height = Height;
 
-			totalBytes = (UInt64) (Width * Height * 4);
+			totalBytes = (UInt64) Width * (UInt64) Height * 4;
 
 			UInt64 i = 0;
 
