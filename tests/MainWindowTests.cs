@@ -268,6 +268,24 @@ namespace HdrToneMapping.Tests
             }
         }
 
+        [Fact]
+        public void Histogram_OfOnlyBlackAndWhiteDrawsTheirBarsAndOutlines()
+        {
+            HistogramPanel histogram = new HistogramPanel();
+            histogram.Luminance[0] = histogram.Red[0] = histogram.Green[0] = histogram.Blue[0] = 10;
+            histogram.Luminance[255] = histogram.Red[255] = histogram.Green[255] = histogram.Blue[255] = 10;
+            using (Bitmap image = new Bitmap(256, 100))
+            {
+                using (Graphics graphics = Graphics.FromImage(image))
+                {
+                    histogram.DrawHistogram(graphics, new Rectangle(0, 0, 256, 100), true, true);
+                }
+                // The bar of bin 0 and the outline from bin 0 to bin 1 rise over the background.
+                Assert.NotEqual(image.GetPixel(128, 50), image.GetPixel(0, 50));
+                Assert.NotEqual(image.GetPixel(128, 50), image.GetPixel(1, 50));
+            }
+        }
+
         private static Form FindToolbox()
         {
             foreach (Form open in Application.OpenForms)

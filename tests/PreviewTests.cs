@@ -208,6 +208,43 @@ namespace HdrToneMapping.Tests
         }
 
         [Fact]
+        public void Dialog_ShortcutKeyOnAPaneAppliesTheFirstPane()
+        {
+            int applied = 0;
+            Notifier<ParameterSet>.Handler apply = (sender, set) => applied++;
+            AppHost.ParameterEvents.Subscribe(apply);
+            using (ToneMapDialog dialog = new ToneMapDialog())
+            {
+                dialog.ComputeLayout(16, 16);
+                dialog.ApplyResults(LoadGradient(), LoadGradient(), 2);
+                dialog.Show();
+                Control pane = (Control) typeof(ToneMapDialog).GetField("zz_preview2", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                object[] message = { Message.Create(pane.Handle, 0x0100, (IntPtr) Keys.Enter, IntPtr.Zero) };
+                typeof(Control).GetMethod("ProcessKeyMessage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pane, message);
+                Assert.Equal(1, applied);
+                Assert.False(dialog.Visible);
+            }
+        }
+
+        [Fact]
+        public void Slider_ThumbsTogetherAt255StillMove()
+        {
+            using (GradientSlider slider = new GradientSlider())
+            {
+                slider.Width = 300;
+                slider.lowerPosition = 255;
+                // The bar starts at 22 and the arrows 4 pixels left of their position, 18 below the top.
+                foreach (string mouse in new[] { "OnMouseDown", "OnMouseMove", "OnMouseUp" })
+                {
+                    MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, mouse == "OnMouseDown" ? 22 + 255 : 22 + 100, 20, 0);
+                    typeof(Control).GetMethod(mouse, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(slider, new object[] { at });
+                }
+                Assert.Equal(100, slider.lowerPosition);
+                Assert.Equal(255, slider.upperPosition);
+            }
+        }
+
+        [Fact]
         public void ComputeLayout_PicksLayoutsBySideRatio()
         {
             using (ImageDocument first = LoadGradient())

@@ -21,8 +21,7 @@ namespace HdrMerge
             graphics.Clear(System.Drawing.Color.White);
             int peak = 0;
             // Only bins 2 to 252 set the vertical scale, so spikes at the clipped ends cannot
-            // flatten the rest. If all of those bins are zero, peak stays 0 and the heights become
-            // infinite or NaN.
+            // flatten the rest. If all of those bins are zero, the scale is that of a peak of 1.
             for (int i = 2; i < 253; i++)
             {
                 if (peak < Luminance[i])
@@ -42,9 +41,13 @@ namespace HdrMerge
                     peak = this.Blue[i];
                 }
             }
+            if (peak == 0)
+            {
+                peak = 1;
+            }
             // Bins taller than peak would overshoot the rectangle, so the clip cuts them at the
             // top.
-            graphics.Clip = new System.Drawing.Region(bounds);
+            graphics.SetClip(bounds);
             graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             // Each series is drawn in the next colour along: luminance in red, red in green, green
             // in dark blue, blue in black.
@@ -53,7 +56,10 @@ namespace HdrMerge
             System.Drawing.Color greenLineColor = blueColor;
             System.Drawing.Color blueLineColor = blackColor;
             System.Drawing.Color fillColor = this.backgroundColor;
-            graphics.FillRectangle(new System.Drawing.SolidBrush(fillColor), bounds);
+            using (System.Drawing.SolidBrush fill = new System.Drawing.SolidBrush(fillColor))
+            {
+                graphics.FillRectangle(fill, bounds);
+            }
             System.Drawing.Pen pen = new System.Drawing.Pen(luminanceLineColor, 1);
             if (showColors)
             {
@@ -91,7 +97,7 @@ namespace HdrMerge
             {
                 if (showColors)
                 {
-                    pen = new System.Drawing.Pen(luminanceLineColor, 1);
+                    pen.Color = luminanceLineColor;
                     for (int i = 0; i < 256; i++)
                     {
                         graphics.DrawLine(pen, bounds.X + i, bounds.Bottom, bounds.X + i, bounds.Bottom - Luminance[i] / 1f * bounds.Height / peak);
@@ -122,6 +128,7 @@ namespace HdrMerge
                 pen.Color = System.Drawing.Color.Black;
                 graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
             }
+            pen.Dispose();
         }
     }
 }

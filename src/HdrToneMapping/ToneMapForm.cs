@@ -307,6 +307,7 @@ namespace HdrToneMapping
       catch (Exception ex)
       {
         ShowError(ex);
+        e.Result = ex;
       }
     }
 
@@ -332,7 +333,7 @@ namespace HdrToneMapping
         // Ticks are 100 ns, so dividing by 100000 gives hundredths of a second; elapsed/100.0
         // turns that into seconds. Example: 2.5 s = 25,000,000 ticks gives 250 and then 2.5.
         int elapsed = (int) ((DateTime.Now.Ticks - startTime.Ticks) / 100000L);
-        timeSpentLabel.Text = "    Tone Mapping completed in " + (elapsed / 100.0).ToString() + " seconds";
+        timeSpentLabel.Text = e.Result != null ? "    Tone Mapping failed" : "    Tone Mapping completed in " + (elapsed / 100.0).ToString() + " seconds";
         toolStrip.Enabled = true;
         bool canUndo = Document.History.UndoCount() > 0;
         undoButton.Enabled = canUndo;
@@ -506,6 +507,7 @@ namespace HdrToneMapping
         toneMapDialog.ApplyResults(current, alternative, ImageState.Context.previewImageNumber.GetValue());
         toneMapDialog.WindowState = FormWindowState.Maximized;
         toneMapDialog.ShowDialog();
+        toneMapDialog.Dispose();
       }
       catch (Exception ex)
       {
@@ -621,10 +623,11 @@ namespace HdrToneMapping
 
     private unsafe void Save48BitTiff(string fileName)
     {
+      uint tiff = 0;
       try
       {
         ImageBuffer data = Document.Data;
-        uint tiff = TiffWriter.Create(data.Width, data.Height);
+        tiff = TiffWriter.Create(data.Width, data.Height);
         int width = data.Width;
         int height = data.Height;
         double gamma = Document.Gamma;
@@ -680,11 +683,14 @@ namespace HdrToneMapping
           }
         }
         TiffWriter.Save(fileName, tiff);
-        TiffWriter.Free(tiff);
       }
       catch (Exception ex)
       {
         ShowError(ex);
+      }
+      finally
+      {
+        TiffWriter.Free(tiff);
       }
     }
 

@@ -60,7 +60,7 @@ namespace ToneMapping
 			// here must be mirrored in OnSliderMouseDown.
 			x = (client.Right - barWidth) / 2;
 			y = 2;
-			graphics.DrawRectangle(new System.Drawing.Pen(System.Drawing.Brushes.Gray), x - 1, y - 1, barWidth + 1, barHeight + 1);
+			graphics.DrawRectangle(System.Drawing.Pens.Gray, x - 1, y - 1, barWidth + 1, barHeight + 1);
 
 			switch (modeValue)
 			{
@@ -140,8 +140,8 @@ namespace ToneMapping
 					this.trackingOffset = e.X - lowerPositionValue;
 				}
 				// Checked after the lower thumb, so when both arrows overlap the upper thumb wins
-				// and can be dragged away from the lower one.
-				if (showUpperThumbValue && e.X >= left + upperPositionValue && e.X < left + upperPositionValue + 9)
+				// and can be dragged away from the lower one, unless it stands at 255 and cannot.
+				if (showUpperThumbValue && e.X >= left + upperPositionValue && e.X < left + upperPositionValue + 9 && (trackedThumb == 0 || upperPositionValue < 255))
 				{
 					trackedThumb = 2;
 					this.trackingOffset = e.X - upperPositionValue;

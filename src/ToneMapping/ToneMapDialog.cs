@@ -96,6 +96,7 @@ namespace ToneMapping
 
                 if (!dialog.Confirmed)
                     e.Cancel = true;
+                dialog.Dispose();
             }
         }
 
@@ -365,8 +366,9 @@ namespace ToneMapping
                 }
 
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                HdrToneMapping.ToneMapForm.ShowError(ex);
             }
         }
 
@@ -594,6 +596,7 @@ namespace ToneMapping
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Form_Closed);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Event_FormClosing);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Event_PreviewKeyPress);
+            this.KeyPreview = true;
             this.toolStripContainer1.ContentPanel.ResumeLayout(false);
             this.toolStripContainer1.TopToolStripPanel.ResumeLayout(false);
             this.toolStripContainer1.TopToolStripPanel.PerformLayout();
