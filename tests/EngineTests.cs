@@ -335,7 +335,7 @@ namespace HdrToneMapping.Tests
             float[] pixels = new float[luminance.Length];
             fixed (float* source = luminance, target = pixels)
             {
-                global::Color.FrameAligner.a(source, target, luminance.Length, 1, maximum, gamma, mid, contrastStrength);
+                global::Color.FrameAligner.ToneMapFtb(source, target, luminance.Length, 1, maximum, gamma, mid, contrastStrength);
             }
             return pixels;
         }
@@ -380,7 +380,7 @@ namespace HdrToneMapping.Tests
                     data.GreenPlane[i] = 1f;
                     data.BluePlane[i] = 0.25f;
                 }
-                Codecs.a.A(gamma, preview, data, pixels, grey, black, white, r, g, b);
+                Codecs.PreviewRenderer.Render(gamma, preview, data, pixels, grey, black, white, r, g, b);
                 BitmapData bits = preview.LockBits(new Rectangle(0, 0, 3, 1), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
                 byte[] bytes = new byte[9];
                 for (int i = 0; i < 9; i++)

@@ -17,34 +17,34 @@ namespace HdrToneMapping.Tests
         {
             string path = Path.Combine(directory, FileName);
             SettingsFile file = new SettingsFile(path);
-            file.A("General", "Count", -12);
-            file.A("General", "Flag", true);
-            file.A("Paths", "Folder", "/tmp/a b");
-            file.A();
+            file.SetValue("General", "Count", -12);
+            file.SetValue("General", "Flag", true);
+            file.SetValue("Paths", "Folder", "/tmp/a b");
+            file.Save();
 
             SettingsFile reread = new SettingsFile(path);
-            Assert.Equal(-12, reread.a("General", "Count"));
-            Assert.Equal(true, reread.agg("General", "Flag"));
-            Assert.Equal("/tmp/a b", reread.agf("Paths", "Folder"));
-            Assert.Null(reread.a("General", "Absent"));
-            Assert.Null(reread.agg("Absent", "Flag"));
+            Assert.Equal(-12, reread.GetInt("General", "Count"));
+            Assert.Equal(true, reread.GetBool("General", "Flag"));
+            Assert.Equal("/tmp/a b", reread.GetString("Paths", "Folder"));
+            Assert.Null(reread.GetInt("General", "Absent"));
+            Assert.Null(reread.GetBool("Absent", "Flag"));
             // A value that does not read as the type asked for counts as absent.
-            Assert.Null(reread.a("Paths", "Folder"));
+            Assert.Null(reread.GetInt("Paths", "Folder"));
         }
 
         [Fact]
         public void SettingsFile_MissingOrUnreadableFileStartsEmpty()
         {
             string missing = Path.Combine(directory, "missing.xml");
-            Assert.Null(new SettingsFile(missing).agf("General", "CurrentPath"));
+            Assert.Null(new SettingsFile(missing).GetString("General", "CurrentPath"));
 
             string broken = Path.Combine(directory, "broken.xml");
             File.WriteAllText(broken, "<Preferences><General><CurrentPath>x");
             SettingsFile file = new SettingsFile(broken);
-            Assert.Null(file.agf("General", "CurrentPath"));
-            file.A("General", "CurrentPath", "y");
-            file.A();
-            Assert.Equal("y", new SettingsFile(broken).agf("General", "CurrentPath"));
+            Assert.Null(file.GetString("General", "CurrentPath"));
+            file.SetValue("General", "CurrentPath", "y");
+            file.Save();
+            Assert.Equal("y", new SettingsFile(broken).GetString("General", "CurrentPath"));
         }
 
         [Fact]
@@ -71,10 +71,10 @@ namespace HdrToneMapping.Tests
             foreach (string key in keys)
             {
                 string[] parts = key.Split('/');
-                Assert.True(file.agf(parts[0], parts[1]) != null, key + " missing");
+                Assert.True(file.GetString(parts[0], parts[1]) != null, key + " missing");
             }
-            Assert.Equal("42", file.agf("ToneMapping", "StrengthOrContrast"));
-            Assert.Equal("8", file.agf("Advanced", "SingleRawImageDynRange"));
+            Assert.Equal("42", file.GetString("ToneMapping", "StrengthOrContrast"));
+            Assert.Equal("8", file.GetString("Advanced", "SingleRawImageDynRange"));
         }
 
         [Fact]

@@ -164,7 +164,7 @@ namespace Color
         /// contrast strength flatter. A mid pushed to or below zero by the brightness offset
         /// shows every value but black as white.
         /// </summary>
-        internal static unsafe void a(float* luminance, float* pixels, int width, int height, float maximum, float gamma, float mid, float contrastStrength)
+        internal static unsafe void ToneMapFtb(float* luminance, float* pixels, int width, int height, float maximum, float gamma, float mid, float contrastStrength)
         {
             double exponent = gamma * (0.5 + contrastStrength);
             // The white on the x scale; the curve is worked on L / maximum, so a white that is
@@ -190,7 +190,7 @@ namespace Color
         /// The DR operator with fill light, done by the licensed outside engine, which checks
         /// the user name, serial number and licence file it is handed.
         /// </summary>
-        internal static unsafe void agd(string userName, string serialNumber, string licenseFile, float* luminance, float* pixels, int width, int height, float maximum, float gamma, float mid, float contrastStrength, float fillLight)
+        internal static unsafe void ToneMapDr(string userName, string serialNumber, string licenseFile, float* luminance, float* pixels, int width, int height, float maximum, float gamma, float mid, float contrastStrength, float fillLight)
         {
             DrEngine.DrToneMapper.Run(userName, serialNumber, licenseFile, luminance, pixels, width, height, maximum, gamma, mid, contrastStrength, fillLight);
         }

@@ -13,7 +13,7 @@ namespace Color {
 
 		public void SetValue(string value)
 		{
-			this.settingsFile.A(this.section, this.key, value);
+			this.settingsFile.SetValue(this.section, this.key, value);
 		}
 
 		/// <summary>
@@ -22,7 +22,7 @@ namespace Color {
 		/// </summary>
 		public string GetValue()
 		{
-			object obj = this.settingsFile.agf(this.section, this.key);
+			object obj = this.settingsFile.GetString(this.section, this.key);
 			if (obj == null)
 			{
 				return this.defaultValue;

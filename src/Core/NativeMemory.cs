@@ -11,10 +11,10 @@ namespace Core
             status = default(HdrMerge.NativeTypes.TimingBlock);
             // The structure size must be filled in before the call, or the query fails.
             status.Frame = (uint)sizeof(HdrMerge.NativeTypes.TimingBlock);
-            bool success = Core.A.ow(ref status);
+            bool success = Core.MemoryStatus.Query(ref status);
             if (!success)
             {
-                Core.A.ow("GlobalMemoryStatusEx");
+                Core.MemoryStatus.ThrowLastError("GlobalMemoryStatusEx");
             }
             return status.Start;
         }
@@ -23,7 +23,7 @@ namespace Core
         {
             // Commits read-write pages (MEM_COMMIT, PAGE_READWRITE). A zero result throws instead
             // of returning.
-            nint result = Imaging.b.A(IntPtr.Zero, new UIntPtr(byteCount), 4096u, 4u);
+            nint result = Imaging.MemoryPrimitives.Allocate(IntPtr.Zero, new UIntPtr(byteCount), 4096u, 4u);
 
             if (result == IntPtr.Zero)
             {
@@ -43,7 +43,7 @@ namespace Core
         public static void FreeMemory(nint memory, ulong byteCount)
         {
             // Release requires size zero, and it frees the whole allocation that starts at memory.
-            bool success = Imaging.b.A(memory, System.UIntPtr.Zero, 32768u);
+            bool success = Imaging.MemoryPrimitives.Free(memory, System.UIntPtr.Zero, 32768u);
             if (!success)
             {
                 int error = Marshal.GetLastWin32Error();
@@ -79,7 +79,7 @@ namespace Core
                 throw new InvalidOperationException("May not specify a page to be write-only");
             }
 
-            Imaging.b.A(base_address, new System.UIntPtr(memoryRegionLength), flag, out unused);
+            Imaging.MemoryPrimitives.Protect(base_address, new System.UIntPtr(memoryRegionLength), flag, out unused);
         }
 
         public static unsafe void CopyMemory(System.IntPtr destination, System.IntPtr source, ulong length)
@@ -89,7 +89,7 @@ namespace Core
 
         public static unsafe void CopyMemory(void* destination, void* source, ulong length)
         {
-            Imaging.b.A(destination, source, new System.UIntPtr(length));
+            Imaging.MemoryPrimitives.Copy(destination, source, new System.UIntPtr(length));
         }
 
         public static unsafe void ZeroMemory(System.IntPtr destination, ulong length)
@@ -99,7 +99,7 @@ namespace Core
 
         public static unsafe void ZeroMemory(void* destination, ulong length)
         {
-            Imaging.b.A(destination, 0, new System.UIntPtr(length));
+            Imaging.MemoryPrimitives.Fill(destination, 0, new System.UIntPtr(length));
         }
     }
 }

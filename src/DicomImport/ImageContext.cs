@@ -14,7 +14,7 @@ namespace DicomImport {
 	{
 		public void Save()
 		{
-			this.settingsFile.A();
+			this.settingsFile.Save();
 		}
 
 		/// <summary>

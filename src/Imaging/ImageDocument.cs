@@ -532,7 +532,7 @@ namespace Imaging
             GreenBalance = channel_g;
             BlueBalance = channel_b;
             // The last flag is true when the integer Gamma value is 0.
-            Codecs.a.A(Gamma, Preview, Data, Pixels,
+            Codecs.PreviewRenderer.Render(Gamma, Preview, Data, Pixels,
                 adjusts.GetParameter("Gamma").GetIntValue() == 0,
                 BlackPoint, WhitePoint,
                 channel_r, channel_g, channel_b);
@@ -606,7 +606,7 @@ namespace Imaging
                 }
             }
 
-            global::Color.FrameAligner.a(
+            global::Color.FrameAligner.ToneMapFtb(
                 Data.AlphaPlane.GetPixelPointer(), Pixels.GetPixelPointer(), Data.Width, Data.Height, Data.Maximum, Data.Gamma,
                 setmid, contraststrength);
             UpdateHistogram();
@@ -650,7 +650,7 @@ namespace Imaging
             string username = "test";
             string serialNumber = "YOUR-SERIAL-NUMBER";
 
-            global::Color.FrameAligner.agd(
+            global::Color.FrameAligner.ToneMapDr(
                 username, serialNumber, "",
                 Data.AlphaPlane.GetPixelPointer(), Pixels.GetPixelPointer(), Data.Width, Data.Height, Data.Maximum, Data.Gamma,
                 setmid, contraststrength, fillLight);

@@ -13,7 +13,7 @@ namespace JpegTransforms {
 
 		public void SetValue(bool value)
 		{
-			this.settingsFile.A(this.section, this.key, value);
+			this.settingsFile.SetValue(this.section, this.key, value);
 		}
 
 		/// <summary>
@@ -22,7 +22,7 @@ namespace JpegTransforms {
 		/// </summary>
 		public bool GetValue()
 		{
-			object obj = this.settingsFile.agg(this.section, this.key);
+			object obj = this.settingsFile.GetBool(this.section, this.key);
 			if (obj == null)
 			{
 				return this.defaultValue;

@@ -7,7 +7,7 @@ namespace JpegTransforms {
 	/// The XML preferences file behind every setting: one element per section under the root,
 	/// one element per key under its section, the value as the key's text. The getters return
 	/// null for an absent key, and for a value that does not read as the type asked for, so the
-	/// setting falls back to its default. A missing or unreadable file starts empty; A() writes
+	/// setting falls back to its default. A missing or unreadable file starts empty; Save writes
 	/// the whole file.
 	/// </summary>
 	public class SettingsFile
@@ -32,9 +32,9 @@ namespace JpegTransforms {
 			}
 		}
 
-		public int? a(string section, string key)
+		public int? GetInt(string section, string key)
 		{
-			string text = this.agf(section, key);
+			string text = this.GetString(section, key);
 			int value;
 			if (text == null || !int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
 			{
@@ -43,9 +43,9 @@ namespace JpegTransforms {
 			return value;
 		}
 
-		public bool? agg(string section, string key)
+		public bool? GetBool(string section, string key)
 		{
-			string text = this.agf(section, key);
+			string text = this.GetString(section, key);
 			bool value;
 			if (text == null || !bool.TryParse(text, out value))
 			{
@@ -54,7 +54,7 @@ namespace JpegTransforms {
 			return value;
 		}
 
-		public string agf(string section, string key)
+		public string GetString(string section, string key)
 		{
 			lock (this.document)
 			{
@@ -72,17 +72,17 @@ namespace JpegTransforms {
 			}
 		}
 
-		public void A(string section, string key, int value)
+		public void SetValue(string section, string key, int value)
 		{
-			this.A(section, key, XmlConvert.ToString(value));
+			this.SetValue(section, key, XmlConvert.ToString(value));
 		}
 
-		public void A(string section, string key, bool value)
+		public void SetValue(string section, string key, bool value)
 		{
-			this.A(section, key, XmlConvert.ToString(value));
+			this.SetValue(section, key, XmlConvert.ToString(value));
 		}
 
-		public void A(string section, string key, string value)
+		public void SetValue(string section, string key, string value)
 		{
 			lock (this.document)
 			{
@@ -105,7 +105,7 @@ namespace JpegTransforms {
 		/// <summary>
 		/// Writes every section and key to the path given at construction.
 		/// </summary>
-		public void A()
+		public void Save()
 		{
 			lock (this.document)
 			{

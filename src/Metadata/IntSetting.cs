@@ -13,12 +13,12 @@ namespace Metadata {
 
 		public void SetValue(int value)
 		{
-			this.settingsFile.A(this.section, this.key, value);
+			this.settingsFile.SetValue(this.section, this.key, value);
 		}
 
 		public int GetValue()
 		{
-			object obj = this.settingsFile.a(this.section, this.key);
+			object obj = this.settingsFile.GetInt(this.section, this.key);
 			if (obj == null)
 			{
 				return this.defaultValue;

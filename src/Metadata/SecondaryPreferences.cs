@@ -38,7 +38,7 @@ namespace Metadata {
 
 		public void Save()
 		{
-			this.settingsFile.A();
+			this.settingsFile.Save();
 		}
 
 		/// <summary>

@@ -59,7 +59,7 @@ namespace ToneMapping
 
 		public void Writeout()
 		{
-			this.settingsFile.A();
+			this.settingsFile.Save();
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Codecs
     /// Renders a tone-mapped image into its 24bpp preview, the 8-bit twin of
     /// ToneMapForm.Save48BitTiff.
     /// </summary>
-    static class a
+    static class PreviewRenderer
     {
         /// <summary>
         /// Each tone-mapped level (0..255) is clamped to the black/white window and scaled to
@@ -16,7 +16,7 @@ namespace Codecs
         /// clamped to 0..255. The red plane goes to byte 0 of the pixel, green to byte 1 and blue
         /// to byte 2. With grey set, every channel is the level plus its balance.
         /// </summary>
-        internal static unsafe void A(float gamma, Bitmap preview, Imaging.ImageBuffer data, JpegTransforms.FloatImage pixels, bool grey, float black, float white, float r, float g, float b)
+        internal static unsafe void Render(float gamma, Bitmap preview, Imaging.ImageBuffer data, JpegTransforms.FloatImage pixels, bool grey, float black, float white, float r, float g, float b)
         {
             int width = data.Width;
             int height = data.Height;

@@ -8,23 +8,23 @@ namespace Imaging
     /// Blocks come from the process heap (Marshal.AllocHGlobal); fill and protection go to
     /// libc's memset and mprotect.
     /// </summary>
-    internal static class b
+    internal static class MemoryPrimitives
     {
         /// <summary>
         /// Allocates byteCount zeroed bytes. The address, allocation type and protection are
         /// those of a committed read-write block; the heap gives nothing else.
         /// </summary>
-        internal static unsafe IntPtr A(IntPtr address, UIntPtr byteCount, uint allocationType, uint protection)
+        internal static unsafe IntPtr Allocate(IntPtr address, UIntPtr byteCount, uint allocationType, uint protection)
         {
             IntPtr result = Marshal.AllocHGlobal(new IntPtr((long)byteCount.ToUInt64()));
-            A(result.ToPointer(), 0, byteCount);
+            Fill(result.ToPointer(), 0, byteCount);
             return result;
         }
 
         /// <summary>
         /// Frees the whole block that starts at memory, whatever byteCount says.
         /// </summary>
-        internal static bool A(IntPtr memory, UIntPtr byteCount, uint freeType)
+        internal static bool Free(IntPtr memory, UIntPtr byteCount, uint freeType)
         {
             Marshal.FreeHGlobal(memory);
             return true;
@@ -34,7 +34,7 @@ namespace Imaging
         /// Sets the protection of every page holding a byte of the range: 4 read-write, 2
         /// read-only, 1 no access. The old protection is not known here and is given as 0.
         /// </summary>
-        internal static bool A(IntPtr address, UIntPtr length, uint protection, out uint oldProtection)
+        internal static bool Protect(IntPtr address, UIntPtr length, uint protection, out uint oldProtection)
         {
             oldProtection = 0u;
             long pageSize = Environment.SystemPageSize;
@@ -44,12 +44,12 @@ namespace Imaging
             return mprotect(new IntPtr(start), new UIntPtr((ulong)(end - start)), flags) == 0;
         }
 
-        internal static unsafe void A(void* destination, void* source, UIntPtr length)
+        internal static unsafe void Copy(void* destination, void* source, UIntPtr length)
         {
             Buffer.MemoryCopy(source, destination, length.ToUInt64(), length.ToUInt64());
         }
 
-        internal static unsafe void A(void* destination, byte fill, UIntPtr length)
+        internal static unsafe void Fill(void* destination, byte fill, UIntPtr length)
         {
             memset(new IntPtr(destination), fill, length);
         }

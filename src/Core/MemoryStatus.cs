@@ -8,13 +8,13 @@ namespace Core
     /// <summary>
     /// Memory status and error helpers behind NativeMemory.
     /// </summary>
-    internal static class A
+    internal static class MemoryStatus
     {
         /// <summary>
         /// Puts the total physical memory in bytes, read from /proc/meminfo, in the Start field
         /// of the memory status block. Returns false when the total is not found.
         /// </summary>
-        internal static bool ow(ref HdrMerge.NativeTypes.TimingBlock status)
+        internal static bool Query(ref HdrMerge.NativeTypes.TimingBlock status)
         {
             foreach (string line in File.ReadAllLines("/proc/meminfo"))
             {
@@ -32,7 +32,7 @@ namespace Core
         /// <summary>
         /// Raises the last system error as the failure of the named call.
         /// </summary>
-        internal static void ow(string name)
+        internal static void ThrowLastError(string name)
         {
             throw new Win32Exception(Marshal.GetLastWin32Error(), name + " failed");
         }
