@@ -17,7 +17,7 @@ namespace Codecs
         internal int Height;
         internal double Shutter;
         internal System.Drawing.Rectangle Bounds;
-        internal int Frame;
+        internal int OffsetX;
         public void Dispose()
         {
             if (RedChannel != null) RedChannel.Dispose();
@@ -31,7 +31,7 @@ namespace Codecs
             DisplayBuffer = null;
             GC.Collect();
         }
-        internal int Index;
+        internal int OffsetY;
         internal unsafe ImageData(string fileName, bool quickLoad)
         {
             this.FilePath = fileName;

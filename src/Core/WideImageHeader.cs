@@ -13,20 +13,20 @@ namespace Core
     unsafe internal struct WideImageHeader
     {
         [FieldOffset(0)]
-        public Int32 Format;
+        public Int32 OffsetX;
         [FieldOffset(4)]
-        public Int32 Width;
+        public Int32 OffsetY;
         [FieldOffset(8)]
-        public Int32 Height;
+        public Int32 Width;
         [FieldOffset(12)]
-        public Int32 Pitch;
+        public Int32 Height;
         [FieldOffset(16)]
-        public Double Scale;
+        public Double Weight;
         [FieldOffset(24)]
-        public UInt16* Buffer;
+        public UInt16* Red;
         [FieldOffset(32)]
-        public UInt16* Palette;
+        public UInt16* Green;
         [FieldOffset(40)]
-        public UInt16* Mask;
+        public UInt16* Blue;
     }
 }

@@ -378,14 +378,14 @@ namespace HdrMerge
                 foreach (var photo in photos)
                 {
                     headers[index] = new Imaging2.ImageHeader();
-                    headers[index].Format = photo.OffsetX;
-                    headers[index].Width = photo.OffsetY;
-                    headers[index].Height = photo.Width;
-                    headers[index].Pitch = photo.Height;
-                    headers[index].Scale = photo.Weight;
-                    headers[index].Buffer = photo.Red.GetPixelPointer();
-                    headers[index].Palette = photo.Green.GetPixelPointer();
-                    headers[index].Mask = photo.Blue.GetPixelPointer();
+                    headers[index].OffsetX = photo.OffsetX;
+                    headers[index].OffsetY = photo.OffsetY;
+                    headers[index].Width = photo.Width;
+                    headers[index].Height = photo.Height;
+                    headers[index].Weight = photo.Weight;
+                    headers[index].Red = photo.Red.GetPixelPointer();
+                    headers[index].Green = photo.Green.GetPixelPointer();
+                    headers[index].Blue = photo.Blue.GetPixelPointer();
 
                     index++;
                 }

@@ -13,21 +13,21 @@ namespace Imaging2
     unsafe internal struct ImageHeader
     {
         [FieldOffset(0)]
-        public Int32 Format;
+        public Int32 OffsetX;
         [FieldOffset(4)]
-        public Int32 Width;
+        public Int32 OffsetY;
         [FieldOffset(8)]
-        public Int32 Height;
+        public Int32 Width;
         [FieldOffset(12)]
-        public Int32 Pitch;
+        public Int32 Height;
         [FieldOffset(16)]
-        public Double Scale;
+        public Double Weight;
         [FieldOffset(24)]
-        public Byte* Buffer;
+        public Byte* Red;
         [FieldOffset(32)]
-        public Byte* Palette;
+        public Byte* Green;
         [FieldOffset(40)]
-        public Byte* Mask;
+        public Byte* Blue;
     }
 
     /// <summary>

@@ -196,8 +196,8 @@ namespace JpegTransforms
 
 			foreach (ImageData o in ImageQ)
 			{
-				o.Frame = minx - o.Bounds.X;
-				o.Index = miny - o.Bounds.Y;
+				o.OffsetX = minx - o.Bounds.X;
+				o.OffsetY = miny - o.Bounds.Y;
 			}
 		}
 
@@ -220,7 +220,7 @@ namespace JpegTransforms
 					{
 						// This maps overlap coordinates into this photo's buffer using the photo's
 						// own width and offset. Clipping carries forward in list order.
-						int pos = ((y + o.Index) * o.Width + x + o.Frame);
+						int pos = ((y + o.OffsetY) * o.Width + x + o.OffsetX);
 
 						// compensate for RED
 						if (red8bit_clipped[y, x] == true)
@@ -265,18 +265,18 @@ namespace JpegTransforms
 			UShortBuffer b = smallest8bit.BlueChannel;
 			int lcw = smallest8bit.Width, lch = smallest8bit.Height;
 
-			// The scale is weight / 25.6, the same as each header's Scale in BuildHdrImageAtEv.
-			double didx = smallest8bit.AverageLevel / 25.6;
+			// The scale is weight / 25.6, the same as each header's Weight in BuildHdrImageAtEv.
+			double scale = smallest8bit.AverageLevel / 25.6;
 
 			ImageBuffer result = new ImageBuffer(lcw,lch);
 			try
 			{
-				fixed (float* hr = &result.Minimum)
+				fixed (float* minPointer = &result.Minimum)
 				{
-				    fixed (float* hg = &result.Maximum)
+				    fixed (float* maxPointer = &result.Maximum)
 				    {
-				    	global::Metadata.HdrMerger.CreateHdrFromOne16BitPhoto(hr, hg,
-				    		(float)didx, lcw,lch,
+				    	global::Metadata.HdrMerger.CreateHdrFromOne16BitPhoto(minPointer, maxPointer,
+				    		(float)scale, lcw,lch,
 				    		r.GetPixelPointer(), g.GetPixelPointer(), b.GetPixelPointer(),
 				    		result.RedPlane.GetPixelPointer(), result.GreenPlane.GetPixelPointer(),
 				    		result.BluePlane.GetPixelPointer(), result.AlphaPlane.GetPixelPointer());
@@ -297,8 +297,8 @@ namespace JpegTransforms
 		/// <summary>
 		/// Creates the HDR synthesis based on the aligned images.
 		/// </summary>
-		/// <param name="percent">The percent.</param>
-		internal unsafe ImageBuffer BuildHdrImageAtEv(double percent)
+		/// <param name="ev">The target EV: the stops kept below the maximum.</param>
+		internal unsafe ImageBuffer BuildHdrImageAtEv(double ev)
 		{
 			int sz = ImageQ.Count;
 			// An empty stack yields a 0×0 image and never calls the native merger.
@@ -315,21 +315,19 @@ namespace JpegTransforms
 
 			try
 			{
-				// Header fields are filled by position: Format gets the x offset, Width the y
-				// offset, Height the photo width and Pitch its height.
 				WideImageHeader[] aIQ16bitPacket = new WideImageHeader[ImageQ.Count];
 				int i = 0;
 				foreach (ImageData iq in ImageQ)
 				{
 					aIQ16bitPacket[i] = new WideImageHeader();
-					aIQ16bitPacket[i].Format = iq.Frame;
-					aIQ16bitPacket[i].Width = iq.Index;
-					aIQ16bitPacket[i].Height = iq.Width;
-					aIQ16bitPacket[i].Pitch = iq.Height;
-					aIQ16bitPacket[i].Scale = iq.AverageLevel / 25.6;
-					aIQ16bitPacket[i].Buffer = iq.RedChannel.GetPixelPointer();
-					aIQ16bitPacket[i].Palette = iq.GreenChannel.GetPixelPointer();
-					aIQ16bitPacket[i].Mask = iq.BlueChannel.GetPixelPointer();
+					aIQ16bitPacket[i].OffsetX = iq.OffsetX;
+					aIQ16bitPacket[i].OffsetY = iq.OffsetY;
+					aIQ16bitPacket[i].Width = iq.Width;
+					aIQ16bitPacket[i].Height = iq.Height;
+					aIQ16bitPacket[i].Weight = iq.AverageLevel / 25.6;
+					aIQ16bitPacket[i].Red = iq.RedChannel.GetPixelPointer();
+					aIQ16bitPacket[i].Green = iq.GreenChannel.GetPixelPointer();
+					aIQ16bitPacket[i].Blue = iq.BlueChannel.GetPixelPointer();
 					i++;
 				}
 
@@ -337,11 +335,11 @@ namespace JpegTransforms
 				// channel pointers already point to native memory.
 				fixed (WideImageHeader* ptrs = aIQ16bitPacket)
 				{
-				    fixed (float* pHDR_R_C = &result.Minimum)
+				    fixed (float* minPointer = &result.Minimum)
 				    {
-				        fixed (float* pHDR_G_C = &result.Maximum)
+				        fixed (float* maxPointer = &result.Maximum)
 				        {
-				    		global::Metadata.HdrMerger.Merge16BitPhotos(pHDR_R_C, pHDR_G_C,
+				    		global::Metadata.HdrMerger.Merge16BitPhotos(minPointer, maxPointer,
 			    				rWidth, rHeight,aIQ16bitPacket.Length,
 			    				ptrs,
 			    				result.RedPlane.GetPixelPointer(), result.GreenPlane.GetPixelPointer(),
@@ -350,7 +348,7 @@ namespace JpegTransforms
 				    }
 				}
 
-				global::Metadata.HdrMerger.ProcessHdrImage(result, percent);
+				global::Metadata.HdrMerger.ProcessHdrImage(result, ev);
 			}
 			catch (Exception exc)
 			{

@@ -18,10 +18,9 @@ namespace Metadata
 
         /// <summary>
         /// Each output pixel of the width x height crop is the weighted mean over the photos of
-        /// value x Scale. A header gives the crop's x offset in Format, its y offset in Width, the
-        /// photo's width in Height and its height in Pitch, and the red, green and blue planes in
-        /// Buffer, Palette and Mask. Where every photo is black or blown out in a channel, the
-        /// largest value x Scale stands in.
+        /// value x Weight. A header gives the crop's offset in the photo, the photo's size, and its
+        /// red, green and blue planes. Where every photo is black or blown out in a channel, the
+        /// largest value x Weight stands in.
         /// </summary>
         internal static unsafe void Merge(float* minimum, float* maximum, int width, int height, int count, Imaging2.ImageHeader* headers, float* red, float* green, float* blue, float* luminance)
         {
@@ -37,10 +36,10 @@ namespace Metadata
                     for (int photo = 0; photo < count; photo++)
                     {
                         Imaging2.ImageHeader* header = headers + photo;
-                        int offset = (y + header->Width) * header->Height + x + header->Format;
-                        HdrMerger.AddSample(SampleWeight(header->Buffer[offset]), header->Buffer[offset] * header->Scale, ref redSum, ref redWeight, ref redLargest);
-                        HdrMerger.AddSample(SampleWeight(header->Palette[offset]), header->Palette[offset] * header->Scale, ref greenSum, ref greenWeight, ref greenLargest);
-                        HdrMerger.AddSample(SampleWeight(header->Mask[offset]), header->Mask[offset] * header->Scale, ref blueSum, ref blueWeight, ref blueLargest);
+                        int offset = (y + header->OffsetY) * header->Width + x + header->OffsetX;
+                        HdrMerger.AddSample(SampleWeight(header->Red[offset]), header->Red[offset] * header->Weight, ref redSum, ref redWeight, ref redLargest);
+                        HdrMerger.AddSample(SampleWeight(header->Green[offset]), header->Green[offset] * header->Weight, ref greenSum, ref greenWeight, ref greenLargest);
+                        HdrMerger.AddSample(SampleWeight(header->Blue[offset]), header->Blue[offset] * header->Weight, ref blueSum, ref blueWeight, ref blueLargest);
                     }
                     HdrMerger.StorePixel(y * width + x,
                         redWeight > 0.0 ? redSum / redWeight : redLargest,

@@ -68,9 +68,9 @@ namespace Metadata
 
         /// <summary>
         /// Each output pixel of the width x height crop is the weighted mean over the photos of
-        /// value x Scale. A header gives the crop's x offset in Format, its y offset in Width, the
-        /// photo's width in Height and its height in Pitch. Where every photo is black or blown
-        /// out in a channel, the largest value x Scale stands in.
+        /// value x Weight. A header gives the crop's offset in the photo and the photo's size.
+        /// Where every photo is black or blown out in a channel, the largest value x Weight stands
+        /// in.
         /// </summary>
         internal static unsafe void Merge16BitPhotos(float* minimum, float* maximum, int width, int height, int count, Core.WideImageHeader* headers, float* red, float* green, float* blue, float* luminance)
         {
@@ -86,10 +86,10 @@ namespace Metadata
                     for (int photo = 0; photo < count; photo++)
                     {
                         Core.WideImageHeader* header = headers + photo;
-                        int offset = (y + header->Width) * header->Height + x + header->Format;
-                        AddSample(SampleWeight(header->Buffer[offset]), header->Buffer[offset] * header->Scale, ref redSum, ref redWeight, ref redLargest);
-                        AddSample(SampleWeight(header->Palette[offset]), header->Palette[offset] * header->Scale, ref greenSum, ref greenWeight, ref greenLargest);
-                        AddSample(SampleWeight(header->Mask[offset]), header->Mask[offset] * header->Scale, ref blueSum, ref blueWeight, ref blueLargest);
+                        int offset = (y + header->OffsetY) * header->Width + x + header->OffsetX;
+                        AddSample(SampleWeight(header->Red[offset]), header->Red[offset] * header->Weight, ref redSum, ref redWeight, ref redLargest);
+                        AddSample(SampleWeight(header->Green[offset]), header->Green[offset] * header->Weight, ref greenSum, ref greenWeight, ref greenLargest);
+                        AddSample(SampleWeight(header->Blue[offset]), header->Blue[offset] * header->Weight, ref blueSum, ref blueWeight, ref blueLargest);
                     }
                     StorePixel(y * width + x,
                         redWeight > 0.0 ? redSum / redWeight : redLargest,
