@@ -20,22 +20,22 @@ namespace Core
 
         public static Parameter CreateStrength()
         {
-            return new Parameter("Strength", Imaging2.ImageState.Context.strengthOrContrast.GetValue(), Imaging2.ImageState.Context.DefaultPreviewSizeA, Imaging2.ImageState.Context.SpareIntA);
+            return new Parameter("Strength", Imaging2.ImageState.Context.strengthOrContrast.GetValue(), Imaging2.ImageState.Context.MaximumStrength, Imaging2.ImageState.Context.MinimumStrength);
         }
 
         public static Parameter CreateGamma()
         {
-            return new Parameter("Gamma", Imaging2.ImageState.Context.saturation.GetValue(), Imaging2.ImageState.Context.DefaultValueC, Imaging2.ImageState.Context.SpareIntB);
+            return new Parameter("Gamma", Imaging2.ImageState.Context.saturation.GetValue(), Imaging2.ImageState.Context.MaximumGamma, Imaging2.ImageState.Context.MinimumGamma);
         }
 
         public static Parameter CreateLum()
         {
-            return new Parameter("Lum", Imaging2.ImageState.Context.brightness.GetValue(), Imaging2.ImageState.Context.DefaultValueB, Imaging2.ImageState.Context.DefaultOffsetA);
+            return new Parameter("Lum", Imaging2.ImageState.Context.brightness.GetValue(), Imaging2.ImageState.Context.MaximumLum, Imaging2.ImageState.Context.MinimumLum);
         }
 
         public static Parameter CreateFillLight()
         {
-            return new Parameter("FillLight", Imaging2.ImageState.Context.fillLight.GetValue(), Imaging2.ImageState.Context.DefaultValueD, Imaging2.ImageState.Context.SpareIntC);
+            return new Parameter("FillLight", Imaging2.ImageState.Context.fillLight.GetValue(), Imaging2.ImageState.Context.MaximumFillLight, Imaging2.ImageState.Context.MinimumFillLight);
         }
 
         public static Parameter CreateBlackPoint()

@@ -64,15 +64,15 @@ namespace DicomImport {
 		{
 		}
 
-		public readonly int DefaultPreviewSizeA = 100;
+		public readonly int MaximumStrength = 100;
 
-		public readonly int DefaultOffsetA = -30;
+		public readonly int MinimumLum = -30;
 
-		public readonly int DefaultValueB = 30;
+		public readonly int MaximumLum = 30;
 
-		public readonly int DefaultValueC = 100;
+		public readonly int MaximumGamma = 100;
 
-		public readonly int DefaultValueD = 100;
+		public readonly int MaximumFillLight = 100;
 
 		public readonly int DefaultCountA = 3;
 
@@ -108,17 +108,17 @@ namespace DicomImport {
 
 		public IntSetting toneMappingOperator;
 
-		public readonly int SpareIntA;
+		public readonly int MinimumStrength;
 
 		public IntSetting strengthOrContrast;
 
 		public IntSetting brightness;
 
-		public readonly int SpareIntB;
+		public readonly int MinimumGamma;
 
 		public IntSetting saturation;
 
-		public readonly int SpareIntC;
+		public readonly int MinimumFillLight;
 
 		public IntSetting fillLight;
 

@@ -71,17 +71,17 @@ namespace ToneMapping
 			this.previewImageNumberUpDown.Value = context.previewImageNumber.GetValue();
 			this.operatorComboBox.SelectedIndex = context.toneMappingOperator.GetValue();
 			// The limits are those Parameter gives the same values in a result window.
-			this.strengthUpDown.Minimum = context.SpareIntA;
-			this.strengthUpDown.Maximum = context.DefaultPreviewSizeA;
+			this.strengthUpDown.Minimum = context.MinimumStrength;
+			this.strengthUpDown.Maximum = context.MaximumStrength;
 			this.strengthUpDown.Value = context.strengthOrContrast.GetValue();
-			this.brightnessUpDown.Minimum = context.DefaultOffsetA;
-			this.brightnessUpDown.Maximum = context.DefaultValueB;
+			this.brightnessUpDown.Minimum = context.MinimumLum;
+			this.brightnessUpDown.Maximum = context.MaximumLum;
 			this.brightnessUpDown.Value = context.brightness.GetValue();
-			this.saturationUpDown.Minimum = context.SpareIntB;
-			this.saturationUpDown.Maximum = context.DefaultValueC;
+			this.saturationUpDown.Minimum = context.MinimumGamma;
+			this.saturationUpDown.Maximum = context.MaximumGamma;
 			this.saturationUpDown.Value = context.saturation.GetValue();
-			this.fillLightUpDown.Minimum = context.SpareIntC;
-			this.fillLightUpDown.Maximum = context.DefaultValueD;
+			this.fillLightUpDown.Minimum = context.MinimumFillLight;
+			this.fillLightUpDown.Maximum = context.MaximumFillLight;
 			this.fillLightUpDown.Value = context.fillLight.GetValue();
 			this.promptForSingleRawCheckBox.Checked = context.promptForSingleRaw.GetValue();
 			this.dynamicRangeUpDown.Value = context.singleRawDynamicRange.GetValue();
