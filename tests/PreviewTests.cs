@@ -48,18 +48,18 @@ namespace HdrToneMapping.Tests
             keeper.StrengthL.SetValue(30);
             keeper.LuminanceL.SetValue(-12);
             keeper.GammaL.SetValue(75);
-            keeper.FILLIGHT_L.SetValue(5);
+            keeper.FillLightL.SetValue(5);
             keeper.TmoModelR.SetValue(1);
             keeper.StrengthR.SetValue(80);
             keeper.LuminanceR.SetValue(25);
             keeper.GammaR.SetValue(40);
-            keeper.FILLIGHT_R.SetValue(60);
+            keeper.FillLightR.SetValue(60);
             keeper.Writeout();
 
             ParmsKeeper reread = new ParmsKeeper(directory, "both.wps");
             Assert.Equal(2, reread.AttrCount.GetValue());
-            Assert.Equal(new[] { 0, 30, -12, 75, 5 }, new[] { reread.TmoModelL.GetValue(), reread.StrengthL.GetValue(), reread.LuminanceL.GetValue(), reread.GammaL.GetValue(), reread.FILLIGHT_L.GetValue() });
-            Assert.Equal(new[] { 1, 80, 25, 40, 60 }, new[] { reread.TmoModelR.GetValue(), reread.StrengthR.GetValue(), reread.LuminanceR.GetValue(), reread.GammaR.GetValue(), reread.FILLIGHT_R.GetValue() });
+            Assert.Equal(new[] { 0, 30, -12, 75, 5 }, new[] { reread.TmoModelL.GetValue(), reread.StrengthL.GetValue(), reread.LuminanceL.GetValue(), reread.GammaL.GetValue(), reread.FillLightL.GetValue() });
+            Assert.Equal(new[] { 1, 80, 25, 40, 60 }, new[] { reread.TmoModelR.GetValue(), reread.StrengthR.GetValue(), reread.LuminanceR.GetValue(), reread.GammaR.GetValue(), reread.FillLightR.GetValue() });
         }
 
         [Fact]

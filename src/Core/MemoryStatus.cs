@@ -11,8 +11,8 @@ namespace Core
     internal static class MemoryStatus
     {
         /// <summary>
-        /// Puts the total physical memory in bytes, read from /proc/meminfo, in the Start field
-        /// of the memory status block. Returns false when the total is not found.
+        /// Puts the total physical memory in bytes, read from /proc/meminfo, in the memory status
+        /// block. Returns false when the total is not found.
         /// </summary>
         internal static bool Query(ref HdrMerge.NativeTypes.TimingBlock status)
         {
@@ -22,7 +22,7 @@ namespace Core
                 string[] parts = line.Split(new char[] { ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length >= 2 && parts[0] == "MemTotal")
                 {
-                    status.Start = ulong.Parse(parts[1]) * 1024UL;
+                    status.TotalPhysicalMemory = ulong.Parse(parts[1]) * 1024UL;
                     return true;
                 }
             }

@@ -10,13 +10,13 @@ namespace Core
             HdrMerge.NativeTypes.TimingBlock status;
             status = default(HdrMerge.NativeTypes.TimingBlock);
             // The structure size must be filled in before the call, or the query fails.
-            status.Frame = (uint)sizeof(HdrMerge.NativeTypes.TimingBlock);
+            status.Length = (uint)sizeof(HdrMerge.NativeTypes.TimingBlock);
             bool success = Core.MemoryStatus.Query(ref status);
             if (!success)
             {
                 Core.MemoryStatus.ThrowLastError("GlobalMemoryStatusEx");
             }
-            return status.Start;
+            return status.TotalPhysicalMemory;
         }
 
         public static nint AllocateMemory(ulong byteCount)

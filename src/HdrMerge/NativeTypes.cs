@@ -157,9 +157,9 @@ namespace HdrMerge
         [StructLayout(LayoutKind.Sequential)]
         internal struct TimingBlock
         {
-            internal UInt32 Frame;
+            internal UInt32 Length;
             internal UInt32 Slot;
-            internal UInt64 Start;
+            internal UInt64 TotalPhysicalMemory;
             internal UInt64 End;
             internal UInt64 Elapsed;
             internal UInt64 Delta;

@@ -488,7 +488,7 @@ namespace Imaging
         public void ApplySettings(Imaging2.SettingsRequest parameters)
         {
             DicomImport.ParameterSet adjusts = parameters.Settings;
-            bool append = parameters.Force;
+            bool append = parameters.Append;
             if (adjusts.GetParameter("TMOIndex").NeedsUpdate || adjusts.GetParameter("Strength").NeedsUpdate
                 || adjusts.GetParameter("Lum").NeedsUpdate || adjusts.GetParameter("FillLight").NeedsUpdate)
             {
@@ -811,18 +811,18 @@ namespace Imaging
         {
             IndexTriple header = null;
             ImageBuffer imageData = null;
-            Core.RadianceCodec hdrf = new Core.RadianceCodec();
-            using (FileStream memoryMappedFile = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            Core.RadianceCodec codec = new Core.RadianceCodec();
+            using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
                 // The header is read on its own stream. The pixels are read on a new stream that
                 // starts again at the beginning of the file, using the dimensions and values from
                 // the header.
-                header = hdrf.ReadHeader(memoryMappedFile, session);
+                header = codec.ReadHeader(stream, session);
             }
 
-            using (FileStream memoryMappedFile = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
-                imageData = hdrf.ReadPixels(header.First, header.Second, header.Third, memoryMappedFile, fileName, session);
+                imageData = codec.ReadPixels(header.First, header.Second, header.Third, stream, fileName, session);
             }
             Metadata.HdrMerger.ProcessHdrImage(imageData, 22.0);
             return imageData;
@@ -835,10 +835,10 @@ namespace Imaging
 
         internal void SaveImage(string filename)
         {
-            Core.RadianceCodec hdrf = new Core.RadianceCodec();
+            Core.RadianceCodec codec = new Core.RadianceCodec();
             using (FileStream fstream = new FileStream(filename, FileMode.Create))
             {
-                hdrf.WriteImage(Data, fstream, filename, session);
+                codec.WriteImage(Data, fstream, filename, session);
             }
         }
 
@@ -923,19 +923,19 @@ namespace Imaging
         {
             JpegTransforms.PhotoStack merger = null;
             ImageBuffer merged = null;
-            JpegTransforms.ImageFile stream = null;
+            JpegTransforms.ImageFile imageFile = null;
             try
             {
                 merger = new JpegTransforms.PhotoStack(session);
                 Log("Loading File: " + Path.GetFileName(fileName));
-                DicomImport.DicomConverter hdrf = new DicomImport.DicomConverter();
-                stream = hdrf.LoadImage(fileName);
-                merger.AddPhoto(new Codecs.ImageData(stream));
+                DicomImport.DicomConverter converter = new DicomImport.DicomConverter();
+                imageFile = converter.LoadImage(fileName);
+                merger.AddPhoto(new Codecs.ImageData(imageFile));
                 merger.NormalizeExposures();
                 merged = merger.BuildHdrImage();
                 merger.Dispose();
-                // The converted DICOM stream is released only after the merge has consumed it.
-                stream.Dispose();
+                // The converted DICOM file is released only after the merge has consumed it.
+                imageFile.Dispose();
 
                 return merged;
             }
@@ -945,9 +945,9 @@ namespace Imaging
                 {
                     merged.Dispose();
                 }
-                if (stream != null)
+                if (imageFile != null)
                 {
-                    stream.Dispose();
+                    imageFile.Dispose();
                 }
                 if (merger != null)
                 {

@@ -23,7 +23,7 @@ namespace ToneMapping
 
 		public IntSetting GammaL;
 
-		public IntSetting FILLIGHT_L;
+		public IntSetting FillLightL;
 
 		public IntSetting TmoModelR;
 
@@ -33,7 +33,7 @@ namespace ToneMapping
 
 		public IntSetting GammaR;
 
-		public IntSetting FILLIGHT_R;
+		public IntSetting FillLightR;
 
 		private SettingsFile settingsFile;
 
@@ -49,12 +49,12 @@ namespace ToneMapping
 			this.StrengthL = new IntSetting("Left", "StrengthOrContrast", ImageContext.DefaultStrengthOrContrast, this.settingsFile);
 			this.LuminanceL = new IntSetting("Left", "Brightness", ImageContext.DefaultBrightness, this.settingsFile);
 			this.GammaL = new IntSetting("Left", "Saturation", ImageContext.DefaultSaturation, this.settingsFile);
-			this.FILLIGHT_L = new IntSetting("Left", "FillLight", ImageContext.DefaultFillLight, this.settingsFile);
+			this.FillLightL = new IntSetting("Left", "FillLight", ImageContext.DefaultFillLight, this.settingsFile);
 			this.TmoModelR = new IntSetting("Right", "ToneMappingOperator", 1 - ImageContext.DefaultToneMappingOperator, this.settingsFile);
 			this.StrengthR = new IntSetting("Right", "StrengthOrContrast", ImageContext.DefaultStrengthOrContrast, this.settingsFile);
 			this.LuminanceR = new IntSetting("Right", "Brightness", ImageContext.DefaultBrightness, this.settingsFile);
 			this.GammaR = new IntSetting("Right", "Saturation", ImageContext.DefaultSaturation, this.settingsFile);
-			this.FILLIGHT_R = new IntSetting("Right", "FillLight", ImageContext.DefaultFillLight, this.settingsFile);
+			this.FillLightR = new IntSetting("Right", "FillLight", ImageContext.DefaultFillLight, this.settingsFile);
 		}
 
 		public void Writeout()

@@ -158,12 +158,12 @@ namespace ToneMapping
 
 		
 		/// <summary>
-		/// tstInt 1 selects the single-pane layout and any other value the two-pane layout; the
+		/// previewImageNumber 1 selects the single-pane layout and any other value the two-pane layout; the
 		/// layout is applied before the documents load into the panes.
 		/// </summary>
-		public void ApplyResults(ImageDocument first, ImageDocument second, int tstInt)
+		public void ApplyResults(ImageDocument first, ImageDocument second, int previewImageNumber)
 		{
-			if(tstInt == 1)
+			if(previewImageNumber == 1)
 				ApplyLayout(_orginalLayout);
 			else
 				ApplyLayout(_twolayout);
@@ -303,14 +303,14 @@ namespace ToneMapping
                 t_keeper.StrengthL.SetValue(p_.GetParameter("Strength").GetIntValue());
                 t_keeper.LuminanceL.SetValue(p_.GetParameter("Lum").GetIntValue());
                 t_keeper.GammaL.SetValue(p_.GetParameter("Gamma").GetIntValue());
-                t_keeper.FILLIGHT_L.SetValue(p_.GetParameter("FillLight").GetIntValue());
+                t_keeper.FillLightL.SetValue(p_.GetParameter("FillLight").GetIntValue());
 
                 ParameterSet p = zz_preview2.Document.Settings;
                 t_keeper.TmoModelR.SetValue(p.GetParameter("TMOIndex").GetIntValue());
                 t_keeper.StrengthR.SetValue(p.GetParameter("Strength").GetIntValue());
                 t_keeper.LuminanceR.SetValue(p.GetParameter("Lum").GetIntValue());
                 t_keeper.GammaR.SetValue(p.GetParameter("Gamma").GetIntValue());
-                t_keeper.FILLIGHT_R.SetValue(p.GetParameter("FillLight").GetIntValue());
+                t_keeper.FillLightR.SetValue(p.GetParameter("FillLight").GetIntValue());
 
                 t_keeper.Writeout();
 
@@ -348,7 +348,7 @@ namespace ToneMapping
                     p_.GetParameter("Strength").SetValue(t_keeper.StrengthL.GetValue());
                     p_.GetParameter("Lum").SetValue(t_keeper.LuminanceL.GetValue());
                     p_.GetParameter("Gamma").SetValue(t_keeper.GammaL.GetValue());
-                    p_.GetParameter("FillLight").SetValue(t_keeper.FILLIGHT_L.GetValue());
+                    p_.GetParameter("FillLight").SetValue(t_keeper.FillLightL.GetValue());
 
                     zz_preview.SetParameters(p_);
 
@@ -359,7 +359,7 @@ namespace ToneMapping
                     p.GetParameter("Strength").SetValue(t_keeper.StrengthR.GetValue());
                     p.GetParameter("Lum").SetValue(t_keeper.LuminanceR.GetValue());
                     p.GetParameter("Gamma").SetValue(t_keeper.GammaR.GetValue());
-                    p.GetParameter("FillLight").SetValue(t_keeper.FILLIGHT_R.GetValue());
+                    p.GetParameter("FillLight").SetValue(t_keeper.FillLightR.GetValue());
 
                     zz_preview2.SetParameters(p);
 
