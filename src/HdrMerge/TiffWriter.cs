@@ -15,7 +15,6 @@ namespace HdrMerge
 	{
 		private const int FIF_UNKNOWN = -1;
 		private const int FIF_TIFF = 18;
-		private const int FIT_RGB16 = 9;
 
 		private static readonly Dictionary<uint, IntPtr> bitmaps = new Dictionary<uint, IntPtr>();
 		private static uint lastHandle;
@@ -118,7 +117,7 @@ namespace HdrMerge
 		/// </summary>
 		internal static uint Create(int width, int height)
 		{
-			return Register(FreeImage_AllocateT(FIT_RGB16, width, height, 48, 0, 0, 0));
+			return Register(FreeImage_AllocateT((int)Imaging.ImageType.FIT_RGB16, width, height, 48, 0, 0, 0));
 		}
 
 		internal static void Save(string fileName, uint handle)

@@ -140,7 +140,8 @@ namespace ToneMapping
 		}
 
 		/// <summary>
-		/// At most three levels of inner exceptions are added to the message, joined with " - ".
+		/// Tone-maps the thumbnail with the shown values; an error is shown through
+		/// ToneMapForm.ShowError.
 		/// </summary>
 		private void ToneMap()
 		{
