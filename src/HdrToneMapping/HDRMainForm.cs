@@ -106,7 +106,7 @@ namespace HdrToneMapping
           dialog.Filter = filter;
           dialog.Multiselect = multiselect;
           dialog.InitialDirectory = ImageState.Context.currentPath.GetValue();
-          if (dialog.ShowDialog((IWin32Window) this) != DialogResult.OK)
+          if (dialog.ShowDialog(this) != DialogResult.OK)
             return;
           ImageState.Context.currentPath.SetValue(Path.GetDirectoryName(dialog.FileName));
           if (kind == ImageKind.HDR)
@@ -216,7 +216,7 @@ namespace HdrToneMapping
     {
       ToneMapForm form = ActiveMdiChild as ToneMapForm;
       if (form == null || form.isClosing)
-        return (ToneMapForm) null;
+        return null;
       return form;
     }
 
@@ -232,7 +232,7 @@ namespace HdrToneMapping
           dialog.Filter = "Radiance HDR Files (*.hdr)|*.hdr";
           dialog.InitialDirectory = ImageState.Context.currentPath.GetValue();
           dialog.FileName = Path.GetFileNameWithoutExtension(form.Document.FileName) + ".hdr";
-          if (dialog.ShowDialog((IWin32Window) this) != DialogResult.OK)
+          if (dialog.ShowDialog(this) != DialogResult.OK)
             return;
           string fileName = dialog.FileName;
           if (!fileName.ToLower().EndsWith(".hdr"))
@@ -284,7 +284,7 @@ namespace HdrToneMapping
 
     private void HDRMainForm_Shown(object sender, EventArgs e)
     {
-      new LimitedEditionForm().ShowDialog((IWin32Window) this);
+      new LimitedEditionForm().ShowDialog(this);
     }
 
     private void HDRMainForm_MdiChildActivate(object sender, EventArgs e)
@@ -314,7 +314,7 @@ namespace HdrToneMapping
       {
         ToneMapForm form = child as ToneMapForm;
         if (form != null && form.isClosing)
-          AppHost.InfoBox.Toggle(form, true, (PaintEventHandler) null);
+          AppHost.InfoBox.Toggle(form, true, null);
       }
       UpdateToolbar();
       // Once the window is gone another one may be active.
@@ -386,20 +386,20 @@ namespace HdrToneMapping
       });
       fileMenu.Name = "fileMenu";
       fileMenu.Text = "&File";
-      openHdrMenuItem.Image = (Image) hdr.Properties.Resources.folder_picture;
+      openHdrMenuItem.Image = hdr.Properties.Resources.folder_picture;
       openHdrMenuItem.Name = "openHdrMenuItem";
       openHdrMenuItem.ShortcutKeys = Keys.Control | Keys.O;
       openHdrMenuItem.Text = "Open HDR Image...";
       openHdrMenuItem.Click += new EventHandler(OpenHdr_Click);
-      openLdrMenuItem.Image = (Image) hdr.Properties.Resources.images;
+      openLdrMenuItem.Image = hdr.Properties.Resources.images;
       openLdrMenuItem.Name = "openLdrMenuItem";
       openLdrMenuItem.Text = "Open Bracketed 8-bit Photos...";
       openLdrMenuItem.Click += new EventHandler(OpenLdr_Click);
-      openMdrMenuItem.Image = (Image) hdr.Properties.Resources.layers;
+      openMdrMenuItem.Image = hdr.Properties.Resources.layers;
       openMdrMenuItem.Name = "openMdrMenuItem";
       openMdrMenuItem.Text = "Open 16-bit TIFF or Raw Photos...";
       openMdrMenuItem.Click += new EventHandler(OpenMdr_Click);
-      openDicomMenuItem.Image = (Image) hdr.Properties.Resources.image;
+      openDicomMenuItem.Image = hdr.Properties.Resources.image;
       openDicomMenuItem.Name = "openDicomMenuItem";
       openDicomMenuItem.Text = "Open DICOM Image...";
       openDicomMenuItem.Click += new EventHandler(OpenDicom_Click);
@@ -407,7 +407,7 @@ namespace HdrToneMapping
       autoAlignMenuItem.Name = "autoAlignMenuItem";
       autoAlignMenuItem.Text = "Auto-Align Photos";
       fileSeparator1.Name = "fileSeparator1";
-      saveHdrMenuItem.Image = (Image) hdr.Properties.Resources.drive_disk;
+      saveHdrMenuItem.Image = hdr.Properties.Resources.drive_disk;
       saveHdrMenuItem.Name = "saveHdrMenuItem";
       saveHdrMenuItem.Text = "Save HDR Image As...";
       saveHdrMenuItem.Click += new EventHandler(SaveHdr_Click);
@@ -421,11 +421,11 @@ namespace HdrToneMapping
       });
       toolsMenu.Name = "toolsMenu";
       toolsMenu.Text = "&Tools";
-      optionsMenuItem.Image = (Image) hdr.Properties.Resources.cog;
+      optionsMenuItem.Image = hdr.Properties.Resources.cog;
       optionsMenuItem.Name = "optionsMenuItem";
       optionsMenuItem.Text = "Options...";
       optionsMenuItem.Click += new EventHandler(Options_Click);
-      infoBoxMenuItem.Image = (Image) hdr.Properties.Resources.information;
+      infoBoxMenuItem.Image = hdr.Properties.Resources.information;
       infoBoxMenuItem.Name = "infoBoxMenuItem";
       infoBoxMenuItem.Text = "Show/Hide Info Box";
       infoBoxMenuItem.Click += new EventHandler(InfoBox_Click);
@@ -457,44 +457,44 @@ namespace HdrToneMapping
       toolStrip.Name = "toolStrip";
       toolStrip.Size = new Size(1024, 25);
       toolStrip.TabIndex = 1;
-      openHdrButton.Image = (Image) hdr.Properties.Resources.folder_picture;
+      openHdrButton.Image = hdr.Properties.Resources.folder_picture;
       openHdrButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       openHdrButton.Name = "openHdrButton";
       openHdrButton.Text = "HDR";
       openHdrButton.ToolTipText = "Open an HDR or EXR file";
       openHdrButton.Click += new EventHandler(OpenHdr_Click);
-      openLdrButton.Image = (Image) hdr.Properties.Resources.images;
+      openLdrButton.Image = hdr.Properties.Resources.images;
       openLdrButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       openLdrButton.Name = "openLdrButton";
       openLdrButton.Text = "8-bit Photos";
       openLdrButton.ToolTipText = "Merge bracketed 8-bit photos";
       openLdrButton.Click += new EventHandler(OpenLdr_Click);
-      openMdrButton.Image = (Image) hdr.Properties.Resources.layers;
+      openMdrButton.Image = hdr.Properties.Resources.layers;
       openMdrButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       openMdrButton.Name = "openMdrButton";
       openMdrButton.Text = "16-bit / Raw";
       openMdrButton.ToolTipText = "Merge 16-bit TIFF or camera raw photos";
       openMdrButton.Click += new EventHandler(OpenMdr_Click);
-      openDicomButton.Image = (Image) hdr.Properties.Resources.image;
+      openDicomButton.Image = hdr.Properties.Resources.image;
       openDicomButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       openDicomButton.Name = "openDicomButton";
       openDicomButton.Text = "DICOM";
       openDicomButton.ToolTipText = "Open a DICOM image";
       openDicomButton.Click += new EventHandler(OpenDicom_Click);
       toolStripSeparator1.Name = "toolStripSeparator1";
-      saveHdrButton.Image = (Image) hdr.Properties.Resources.drive_disk;
+      saveHdrButton.Image = hdr.Properties.Resources.drive_disk;
       saveHdrButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       saveHdrButton.Name = "saveHdrButton";
       saveHdrButton.Text = "Save HDR";
       saveHdrButton.ToolTipText = "Save the HDR image as a Radiance file";
       saveHdrButton.Click += new EventHandler(SaveHdr_Click);
       toolStripSeparator2.Name = "toolStripSeparator2";
-      infoBoxButton.Image = (Image) hdr.Properties.Resources.information;
+      infoBoxButton.Image = hdr.Properties.Resources.information;
       infoBoxButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       infoBoxButton.Name = "infoBoxButton";
       infoBoxButton.Text = "Info Box";
       infoBoxButton.Click += new EventHandler(InfoBox_Click);
-      optionsButton.Image = (Image) hdr.Properties.Resources.cog;
+      optionsButton.Image = hdr.Properties.Resources.cog;
       optionsButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       optionsButton.Name = "optionsButton";
       optionsButton.Text = "Options";
@@ -502,8 +502,8 @@ namespace HdrToneMapping
       AutoScaleDimensions = new SizeF(6f, 13f);
       AutoScaleMode = AutoScaleMode.Font;
       ClientSize = new Size(1024, 720);
-      Controls.Add((Control) toolStrip);
-      Controls.Add((Control) menuStrip);
+      Controls.Add(toolStrip);
+      Controls.Add(menuStrip);
       IsMdiContainer = true;
       MainMenuStrip = menuStrip;
       Name = "MainForm";

@@ -89,7 +89,7 @@ namespace HdrToneMapping
     public void Release()
     {
       session.Release();
-      SetImage((Bitmap) null);
+      SetImage(null);
       placeholder = null;
     }
 

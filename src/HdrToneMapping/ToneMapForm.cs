@@ -88,19 +88,19 @@ namespace HdrToneMapping
         switch (job.Kind)
         {
           case ImageKind.HDR:
-            e.Result = (object) ImageDocument.LoadHdr(job.FileName, GetSession());
+            e.Result = ImageDocument.LoadHdr(job.FileName, GetSession());
             break;
           case ImageKind.EXR:
-            e.Result = (object) ImageDocument.LoadExr(job.FileName, GetSession());
+            e.Result = ImageDocument.LoadExr(job.FileName, GetSession());
             break;
           case ImageKind.LDR:
-            e.Result = (object) ImageDocument.LoadLdr(job.FileNames, job.Option, canvas.GetSession());
+            e.Result = ImageDocument.LoadLdr(job.FileNames, job.Option, canvas.GetSession());
             break;
           case ImageKind.MDR:
-            e.Result = (object) ImageDocument.LoadMdr(job.FileNames, job.Option, canvas.GetSession());
+            e.Result = ImageDocument.LoadMdr(job.FileNames, job.Option, canvas.GetSession());
             break;
           case ImageKind.DICOM:
-            e.Result = (object) ImageDocument.LoadDicom(job.FileName, GetSession());
+            e.Result = ImageDocument.LoadDicom(job.FileName, GetSession());
             break;
           default:
             throw new Exception("Internal Error");
@@ -168,8 +168,8 @@ namespace HdrToneMapping
         // and every run.
         if (ImageState.Preview == null)
           ImageState.Preview = hdr.Properties.Resources.loading;
-        canvas.ShowPlaceholder((object) ImageState.Preview as Bitmap);
-        loadWorker.RunWorkerAsync((object) pendingJob);
+        canvas.ShowPlaceholder(ImageState.Preview as Bitmap);
+        loadWorker.RunWorkerAsync(pendingJob);
       }
       catch (Exception ex)
       {
@@ -235,7 +235,7 @@ namespace HdrToneMapping
       {
         // Parameter events are global; only those raised from this window's own tone-map dialog
         // trigger a run.
-        if (!((Control) sender).FindForm().Equals((object) toneMapDialog))
+        if (!((Control) sender).FindForm().Equals(toneMapDialog))
           return;
         // TMOIndex is marked as modified so the settings request makes the operator run again, not
         // just post-processing.
@@ -257,12 +257,12 @@ namespace HdrToneMapping
         startTime = DateTime.Now;
         toolStrip.Enabled = false;
         // The current image is cleared before the loading placeholder is shown.
-        canvas.SetImage((Bitmap) null);
+        canvas.SetImage(null);
         try
         {
-          canvas.ShowPlaceholder((object) ImageState.Preview as Bitmap);
+          canvas.ShowPlaceholder(ImageState.Preview as Bitmap);
           ShowStatus("Running Tone Mapping...");
-          toneMapWorker.RunWorkerAsync((object) request);
+          toneMapWorker.RunWorkerAsync(request);
         }
         catch (Exception ex)
         {
@@ -283,9 +283,9 @@ namespace HdrToneMapping
         toolStrip.Enabled = false;
         try
         {
-          canvas.ShowPlaceholder((object) ImageState.Preview as Bitmap);
+          canvas.ShowPlaceholder(ImageState.Preview as Bitmap);
           ShowStatus("Running Post Processing...");
-          toneMapWorker.RunWorkerAsync((object) request);
+          toneMapWorker.RunWorkerAsync(request);
         }
         catch (Exception ex)
         {
@@ -536,7 +536,7 @@ namespace HdrToneMapping
         dialog.InitialDirectory = ImageState.Context.currentPath.GetValue();
         dialog.Filter = "Jpeg Files (*.jpg)|*.jpg|Bitmap Files (*.bmp)|*.bmp|Png Files (*.png)|*.png|Tiff Files (*.tif)|*.tif|48bpp Tiff Files (*.tif)|*.tif";
         dialog.FileName = image.FileName;
-        if (dialog.ShowDialog((IWin32Window) this) != DialogResult.OK)
+        if (dialog.ShowDialog(this) != DialogResult.OK)
           return;
         string fileName = dialog.FileName;
         if (dialog.FilterIndex == 1)
@@ -545,7 +545,7 @@ namespace HdrToneMapping
             fileName += ".jpg";
           using (new WaitCursorScope(this))
           {
-            ImageCodecInfo jpegCodec = (ImageCodecInfo) null;
+            ImageCodecInfo jpegCodec = null;
             foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageEncoders())
             {
               if (codec.MimeType.Equals("image/jpeg"))
@@ -587,7 +587,7 @@ namespace HdrToneMapping
             fileName += ".tif";
           using (new WaitCursorScope(this))
           {
-            ImageCodecInfo tiffCodec = (ImageCodecInfo) null;
+            ImageCodecInfo tiffCodec = null;
             foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageEncoders())
             {
               if (codec.MimeType.Equals("image/tiff"))
@@ -662,19 +662,19 @@ namespace HdrToneMapping
             level *= 256.0;
             // Each channel is level times channel^gamma plus a balance offset of balance*256, then
             // clamped to 0..65535 before the ushort cast, so values never wrap.
-            value = level * Math.Pow((double) data.BluePlane[index], gamma) + blueOffset;
+            value = level * Math.Pow(data.BluePlane[index], gamma) + blueOffset;
             if (value > 65535.0)
               value = 65535.0;
             else if (value < 0.0)
               value = 0.0;
             *pixel++ = (ushort) value;
-            value = level * Math.Pow((double) data.GreenPlane[index], gamma) + greenOffset;
+            value = level * Math.Pow(data.GreenPlane[index], gamma) + greenOffset;
             if (value > 65535.0)
               value = 65535.0;
             else if (value < 0.0)
               value = 0.0;
             *pixel++ = (ushort) value;
-            value = level * Math.Pow((double) data.RedPlane[index], gamma) + redOffset;
+            value = level * Math.Pow(data.RedPlane[index], gamma) + redOffset;
             if (value > 65535.0)
               value = 65535.0;
             else if (value < 0.0)
@@ -782,7 +782,7 @@ namespace HdrToneMapping
           try
           {
             using (new WaitCursorScope(ParentForm))
-              Clipboard.SetImage((Image) Document.Preview);
+              Clipboard.SetImage(Document.Preview);
             break;
           }
           catch
@@ -834,7 +834,7 @@ namespace HdrToneMapping
     {
       if (Document == null || Document.HdrHistogramImage == null || e.Graphics == null)
         return;
-      e.Graphics.DrawImage((Image) Document.HdrHistogramImage, 0, 0);
+      e.Graphics.DrawImage(Document.HdrHistogramImage, 0, 0);
     }
 
     private void InfoBoxButton_Click(object sender, EventArgs e)
@@ -919,7 +919,7 @@ namespace HdrToneMapping
       timeSpentLabel.Margin = new Padding(10, 3, 0, 2);
       timeSpentLabel.Name = "labelTimeSpent";
       timeSpentLabel.Size = new Size(0, 17);
-      toolStripContainer.ContentPanel.Controls.Add((Control) canvas);
+      toolStripContainer.ContentPanel.Controls.Add(canvas);
       toolStripContainer.ContentPanel.Size = new Size(777, 578);
       toolStripContainer.Dock = DockStyle.Fill;
       toolStripContainer.Location = new Point(0, 0);
@@ -928,10 +928,10 @@ namespace HdrToneMapping
       toolStripContainer.Size = new Size(777, 603);
       toolStripContainer.TabIndex = 2;
       toolStripContainer.Text = "toolStripContainer1";
-      toolStripContainer.TopToolStripPanel.Controls.Add((Control) toolStrip);
+      toolStripContainer.TopToolStripPanel.Controls.Add(toolStrip);
       canvas.BackColor = SystemColors.ControlLightLight;
       canvas.Dock = DockStyle.Fill;
-      canvas.SetImage((Bitmap) null);
+      canvas.SetImage(null);
       canvas.Location = new Point(0, 0);
       canvas.Margin = new Padding(0);
       canvas.Name = "canvas";
@@ -954,7 +954,7 @@ namespace HdrToneMapping
       toolStrip.Name = "toolStrip1";
       toolStrip.Size = new Size(623, 25);
       toolStrip.TabIndex = 0;
-      toneMapButton.Image = (Image) hdr.Properties.Resources.chart_curve;
+      toneMapButton.Image = hdr.Properties.Resources.chart_curve;
       toneMapButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       toneMapButton.Name = "tonemapButton";
       toneMapButton.Size = new Size(102, 22);
@@ -964,7 +964,7 @@ namespace HdrToneMapping
       undoButton.DropDownItems.AddRange(new ToolStripItem[] {
         test1MenuItem
       });
-      undoButton.Image = (Image) hdr.Properties.Resources.arrow_undo;
+      undoButton.Image = hdr.Properties.Resources.arrow_undo;
       undoButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       undoButton.Name = "undoButton";
       undoButton.Size = new Size(68, 22);
@@ -976,7 +976,7 @@ namespace HdrToneMapping
       redoButton.DropDownItems.AddRange(new ToolStripItem[] {
         test2MenuItem
       });
-      redoButton.Image = (Image) hdr.Properties.Resources.arrow_redo;
+      redoButton.Image = hdr.Properties.Resources.arrow_redo;
       redoButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       redoButton.Name = "redoButton";
       redoButton.Size = new Size(66, 22);
@@ -992,7 +992,7 @@ namespace HdrToneMapping
         cs3MenuItem,
         cs4MenuItem
       });
-      exportButton.Image = (Image) hdr.Properties.Resources.picture_go;
+      exportButton.Image = hdr.Properties.Resources.picture_go;
       exportButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       exportButton.Name = "toolStripDropDownButton1";
       exportButton.Size = new Size(93, 22);
@@ -1006,7 +1006,7 @@ namespace HdrToneMapping
       cs3MenuItem.Size = new Size(190, 22);
       cs3MenuItem.Text = "Adobe Photoshop CS3";
       cs3MenuItem.Click += new EventHandler(Cs3MenuItem_Click);
-      saveResultButton.Image = (Image) hdr.Properties.Resources.disk;
+      saveResultButton.Image = hdr.Properties.Resources.disk;
       saveResultButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       saveResultButton.Name = "toolStripButton3";
       saveResultButton.Size = new Size(109, 22);
@@ -1015,7 +1015,7 @@ namespace HdrToneMapping
       toolStripSeparator2.Name = "toolStripSeparator2";
       toolStripSeparator2.Size = new Size(6, 25);
       infoBoxButton.BackgroundImageLayout = ImageLayout.None;
-      infoBoxButton.Image = (Image) hdr.Properties.Resources.information;
+      infoBoxButton.Image = hdr.Properties.Resources.information;
       infoBoxButton.ImageTransparentColor = System.Drawing.Color.Magenta;
       infoBoxButton.Name = "toolStripButton1";
       infoBoxButton.Size = new Size(130, 22);
@@ -1060,8 +1060,8 @@ namespace HdrToneMapping
       tableLayoutPanel2.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 256f));
       tableLayoutPanel2.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 12f));
       tableLayoutPanel2.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50f));
-      tableLayoutPanel2.Controls.Add((Control) panel1, 2, 1);
-      tableLayoutPanel2.Controls.Add((Control) colorSlider, 1, 2);
+      tableLayoutPanel2.Controls.Add(panel1, 2, 1);
+      tableLayoutPanel2.Controls.Add(colorSlider, 1, 2);
       tableLayoutPanel2.Dock = DockStyle.Top;
       tableLayoutPanel2.Location = new Point(0, 0);
       tableLayoutPanel2.Margin = new Padding(0);
@@ -1081,7 +1081,7 @@ namespace HdrToneMapping
       panel1.Size = new Size(256, 20);
       panel1.TabIndex = 0;
       colorSlider.innerColor = System.Drawing.Color.Gray;
-      tableLayoutPanel2.SetColumnSpan((Control) colorSlider, 3);
+      tableLayoutPanel2.SetColumnSpan(colorSlider, 3);
       colorSlider.Dock = DockStyle.Fill;
       colorSlider.Location = new Point(-40, 40);
       colorSlider.Margin = new Padding(0);
@@ -1095,8 +1095,8 @@ namespace HdrToneMapping
       tableLayoutPanel3.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 10f));
       tableLayoutPanel3.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50f));
       tableLayoutPanel3.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 10f));
-      tableLayoutPanel3.Controls.Add((Control) blackPointButton, 1, 0);
-      tableLayoutPanel3.Controls.Add((Control) whitePointButton, 3, 0);
+      tableLayoutPanel3.Controls.Add(blackPointButton, 1, 0);
+      tableLayoutPanel3.Controls.Add(whitePointButton, 3, 0);
       tableLayoutPanel3.Dock = DockStyle.Fill;
       tableLayoutPanel3.Location = new Point(122, 138);
       tableLayoutPanel3.Margin = new Padding(0);
@@ -1113,7 +1113,7 @@ namespace HdrToneMapping
       blackPointButton.TabIndex = 1;
       blackPointButton.Text = "Black Point";
       blackPointButton.Values.ExtraText = "";
-      blackPointButton.Values.Image = (Image) hdr.Properties.Resources.eyedropper_black;
+      blackPointButton.Values.Image = hdr.Properties.Resources.eyedropper_black;
       blackPointButton.Values.Text = "Black Point";
       whitePointButton.Dock = DockStyle.Fill;
       whitePointButton.Enabled = false;
@@ -1123,7 +1123,7 @@ namespace HdrToneMapping
       whitePointButton.TabIndex = 2;
       whitePointButton.Text = "White Point";
       whitePointButton.Values.ExtraText = "";
-      whitePointButton.Values.Image = (Image) hdr.Properties.Resources.eyedropper_white;
+      whitePointButton.Values.Image = hdr.Properties.Resources.eyedropper_white;
       whitePointButton.Values.Text = "White Point";
       cs4MenuItem.Name = "toolStripMenuItem1";
       cs4MenuItem.Size = new Size(190, 22);
@@ -1135,8 +1135,8 @@ namespace HdrToneMapping
       BackColor = System.Drawing.Color.FromArgb(83, 83, 83);
       ClientSize = new Size(777, 625);
       ContextMenuStrip = contextMenu;
-      Controls.Add((Control) toolStripContainer);
-      Controls.Add((Control) statusStrip);
+      Controls.Add(toolStripContainer);
+      Controls.Add(statusStrip);
       FormBorderStyle = FormBorderStyle.FixedSingle;
       Icon = (Icon) resources.GetObject("$this.Icon");
       Name = "ChildForm";
