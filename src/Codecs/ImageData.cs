@@ -39,8 +39,8 @@ namespace Codecs
             if (fileName.ToLower().EndsWith(".tif") || fileName.ToLower().EndsWith(".tiff"))
             {
                 uint handle = HdrMerge.TiffWriter.OpenImage(fileName);
-                this.Width = Convert.ToInt32(HdrMerge.TiffWriter.GetWidth((uint)handle));
-                this.Height = Convert.ToInt32(HdrMerge.TiffWriter.GetHeight((uint)handle));
+                this.Width = Convert.ToInt32(HdrMerge.TiffWriter.GetWidth(handle));
+                this.Height = Convert.ToInt32(HdrMerge.TiffWriter.GetHeight(handle));
                 int scanlineSize = Convert.ToInt32(HdrMerge.TiffWriter.GetScanlineSize(handle));
                 IntPtr bits = HdrMerge.TiffWriter.GetBits(handle);
                 if (this.Width <= 0 || this.Height <= 0 || scanlineSize < (long)this.Width * 6 || bits == IntPtr.Zero)

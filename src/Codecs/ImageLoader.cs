@@ -74,7 +74,7 @@ namespace Codecs
                     global::HdrMerge.TiffWriter.Unload(lHandle);
                 }
             }
-            global::Metadata.HdrMerger.ProcessHdrImage(rv, (double)argSize);
+            global::Metadata.HdrMerger.ProcessHdrImage(rv, argSize);
             return rv;
         }
 

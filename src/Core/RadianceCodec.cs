@@ -17,7 +17,7 @@ namespace Core
 			// that entry is filled separately below.
 			for (byte exponent = 0; exponent < 255; ++exponent)
 			{
-				exponentScale[exponent] = System.Convert.ToSingle(System.Math.Pow(2.0, (double)exponent - 128.0) / 256.0);
+				exponentScale[exponent] = System.Convert.ToSingle(System.Math.Pow(2.0, exponent - 128.0) / 256.0);
 				// A value that is not equal to itself is NaN; such entries are replaced with
 				// Epsilon.
 				if ((double)exponentScale[exponent] != (double)exponentScale[exponent])
@@ -78,7 +78,7 @@ namespace Core
 				buffer = new Imaging.ImageBuffer(width, height);
 				using (BinaryReader reader = new BinaryReader(new BufferedStream(stream, 32768)))
 				{
-					reader.BaseStream.Position = (long)offset;
+					reader.BaseStream.Position = offset;
 					byte[] scanline = new byte[width * 4];
 
 					if (session != null)
@@ -161,21 +161,21 @@ namespace Core
 							blue = scanline[blueIndex];
 							green = scanline[greenIndex];
 							red = scanline[redIndex];
-							luminance = 0.114 * (double)red + 0.587 * (double)green + 0.299 * (double)blue;
+							luminance = 0.114 * red + 0.587 * green + 0.299 * blue;
 							// Channels are stored divided by luminance, and luminance is scaled by
 							// the exponent and tracked as a running maximum and minimum.
 							if (luminance != 0.0)
 							{
 								double inverse = 1.0 / luminance;
-								buffer.RedPlane[pixel] = System.Convert.ToSingle((double)red * inverse);
-								buffer.GreenPlane[pixel] = System.Convert.ToSingle((double)green * inverse);
-								buffer.BluePlane[pixel] = System.Convert.ToSingle((double)blue * inverse);
-								luminance *= (double)exponentScale[scanline[exponentIndex]];
-								if (luminance > (double)buffer.Maximum)
+								buffer.RedPlane[pixel] = System.Convert.ToSingle(red * inverse);
+								buffer.GreenPlane[pixel] = System.Convert.ToSingle(green * inverse);
+								buffer.BluePlane[pixel] = System.Convert.ToSingle(blue * inverse);
+								luminance *= exponentScale[scanline[exponentIndex]];
+								if (luminance > buffer.Maximum)
 								{
 									buffer.Maximum = System.Convert.ToSingle(luminance);
 								}
-								if (luminance < (double)buffer.Minimum)
+								if (luminance < buffer.Minimum)
 								{
 									buffer.Minimum = System.Convert.ToSingle(luminance);
 								}
@@ -264,7 +264,7 @@ namespace Core
 
 					double scale = 0.0;
 					sbyte exponent = 0;
-					if ((double)maximum > 1E-32)
+					if (maximum > 1E-32)
 					{
 						// Reads the IEEE exponent from the float's bits and removes the bias of
 						// 127.
@@ -275,11 +275,11 @@ namespace Core
 						// One more than the exponent makes max * 2^(8-exponent) lie in 128 to 255,
 						// so channels fit in a byte.
 						exponent++;
-						scale = System.Math.Pow(2.0, (double)(8 - exponent));
-						blueBytes[column] = (byte)((double)blue * scale);
-						greenBytes[column] = (byte)((double)green * scale);
-						redBytes[column] = (byte)((double)red * scale);
-						exponentBytes[column] = (byte)((int)exponent + 128);
+						scale = System.Math.Pow(2.0, 8 - exponent);
+						blueBytes[column] = (byte)(blue * scale);
+						greenBytes[column] = (byte)(green * scale);
+						redBytes[column] = (byte)(red * scale);
+						exponentBytes[column] = (byte)(exponent + 128);
 					}
 					else
 					{

@@ -87,9 +87,9 @@ namespace DicomImport
                 for (int ik = 0; ik < tbytes / 2; ik += 8)
                 {
                     if (rv.Stream[ik] > maxOff)
-                        maxOff = (int)rv.Stream[ik];
+                        maxOff = rv.Stream[ik];
                     if (rv.Stream[ik] < minOff)
-                        minOff = (int)rv.Stream[ik];
+                        minOff = rv.Stream[ik];
                     lCRImageIOD.imagePixel.histogram[rv.Stream[ik]]++;
                 }
                 lCRImageIOD.imagePixel.maxPixelValue = maxOff;

@@ -283,7 +283,7 @@ namespace JpegTransforms
 				    }
 				}
 
-				global::Metadata.HdrMerger.ProcessHdrImage(result, (double) Imaging2.ImageState.Context.singleRawDynamicRange.GetValue());
+				global::Metadata.HdrMerger.ProcessHdrImage(result, Imaging2.ImageState.Context.singleRawDynamicRange.GetValue());
 			}
 			catch (Exception exc)
 			{
