@@ -69,10 +69,8 @@ namespace Codecs
                                 this.GreenChannel[pixel] = *source++;
                                 RedChannel[pixel] = *source++;
                             }
-                            catch (Exception ex)
-                            {
-                                string message = ex.Message;
-                            }
+                            catch (Exception)
+                            { }
                         }
                         source += padding;
                     }
@@ -259,10 +257,8 @@ namespace Codecs
                         RedChannel[pixel] = value;
                         DisplayBuffer[pixel] = (byte)(GreenChannel[pixel] >> 8);
                     }
-                    catch (Exception ex)
-                    {
-                        string message = ex.Message;
-                    }
+                    catch (Exception)
+                    { }
                 }
             }
             this.AverageLevel = 128.0;

@@ -18,19 +18,12 @@ namespace HdrToneMapping {
 		public static string GetVersionString()
 		{
 			string[] array = new string[6];
-			int num = 0;
-			array[num] = "";
-			int num2 = 1;
-			int major = VersionInfo.Major;
-			array[num2] = major.ToString();
+			array[0] = "";
+			array[1] = VersionInfo.Major.ToString();
 			array[2] = ".";
-			int num3 = 3;
-			int minor = VersionInfo.Minor;
-			array[num3] = minor.ToString();
+			array[3] = VersionInfo.Minor.ToString();
 			array[4] = ".";
-			int num4 = 5;
-			int build = VersionInfo.Build;
-			array[num4] = build.ToString();
+			array[5] = VersionInfo.Build.ToString();
 			return string.Concat(array);
 		}
 	}
