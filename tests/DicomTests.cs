@@ -31,7 +31,7 @@ namespace HdrToneMapping.Tests
             Assert.Equal(-1, iod.winCenter);
             for (int i = 0; i < gradient.Length; i++)
             {
-                Assert.Equal(gradient[i], image.Stream[2 * i] + 256 * image.Stream[2 * i + 1]);
+                Assert.Equal(gradient[i], image.Pixels[2 * i] + 256 * image.Pixels[2 * i + 1]);
             }
             image.Dispose();
         }

@@ -247,8 +247,8 @@ namespace Codecs
                 for (int column = 0; column < this.Width; column++)
                 {
                     int pixel = row * this.Width + column;
-                    byte low = imageFile.Stream[pixel * 2];
-                    byte high = imageFile.Stream[pixel * 2 + 1];
+                    byte low = imageFile.Pixels[pixel * 2];
+                    byte high = imageFile.Pixels[pixel * 2 + 1];
                     ushort value = (ushort)(ushort.MaxValue - (ushort)(low + high * 256));
                     try
                     {

@@ -64,7 +64,7 @@ namespace DicomImport
                 MyDICOM.DeferredStream lInputDeferredStream = (MyDICOM.DeferredStream)lElement.Get(0);
                 Int32 lNbrOfByteInInputFile = Convert.ToInt32(lInputDeferredStream.Length);
                 //read in image bytes into bitmap
-                rv.Stream = new Imaging.ByteBuffer(lCRImageIOD.imagePixel.columns, lCRImageIOD.imagePixel.rows * 2);
+                rv.Pixels = new Imaging.ByteBuffer(lCRImageIOD.imagePixel.columns, lCRImageIOD.imagePixel.rows * 2);
                 int lCapacity = lCRImageIOD.imagePixel.columns * lCRImageIOD.imagePixel.rows * 2;
                 int i = 0;
                 int j = 1;
@@ -76,24 +76,24 @@ namespace DicomImport
                         j = lInputDeferredStream.Read(readBuffer, 0, readBuffer.Length);
                         int lCount = Math.Max(0, Math.Min(j, lCapacity - i));
                         for (int ik = i; ik < i + lCount; ik++)
-                            rv.Stream[ik] = readBuffer[ik - i];
+                            rv.Pixels[ik] = readBuffer[ik - i];
                         i += lCount;
                         tbytes += lCount;
                     } while (j > 0);
                 }
                 lCRImageIOD.imagePixel.histogram = new int[65536];
-                Int32 minOff = 65535;
-                int maxOff = 0;
+                Int32 minPixelValue = 65535;
+                int maxPixelValue = 0;
                 for (int ik = 0; ik < tbytes / 2; ik += 8)
                 {
-                    if (rv.Stream[ik] > maxOff)
-                        maxOff = rv.Stream[ik];
-                    if (rv.Stream[ik] < minOff)
-                        minOff = rv.Stream[ik];
-                    lCRImageIOD.imagePixel.histogram[rv.Stream[ik]]++;
+                    if (rv.Pixels[ik] > maxPixelValue)
+                        maxPixelValue = rv.Pixels[ik];
+                    if (rv.Pixels[ik] < minPixelValue)
+                        minPixelValue = rv.Pixels[ik];
+                    lCRImageIOD.imagePixel.histogram[rv.Pixels[ik]]++;
                 }
-                lCRImageIOD.imagePixel.maxPixelValue = maxOff;
-                lCRImageIOD.imagePixel.minPixelValue = minOff;
+                lCRImageIOD.imagePixel.maxPixelValue = maxPixelValue;
+                lCRImageIOD.imagePixel.minPixelValue = minPixelValue;
 
                 lCRImageIOD.patient = new digimed.dom.iod.module.PatientModule();
                 lCRImageIOD.patient.patientName = this.ReadAttribute(lDICOMFile, lCRImageIOD, MyDICOM.Dictionary.TAGS.PATIENT_NAME);

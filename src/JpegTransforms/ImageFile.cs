@@ -9,7 +9,7 @@ namespace JpegTransforms
         public long Length;
         public string FileName;
 
-        public global::Imaging.ByteBuffer Stream;
+        public global::Imaging.ByteBuffer Pixels;
 
 
         public ImageFile()
@@ -17,16 +17,16 @@ namespace JpegTransforms
         }
 
         /// <summary>
-        /// Only Stream is released, while Data, Metadata and Definition are kept. Every call forces
+        /// Only Pixels is released, while Data, Metadata and Definition are kept. Every call forces
         /// a full garbage collection.
         /// </summary>
         public void Dispose()
         {
-            if (Stream != null)
+            if (Pixels != null)
             {
-                Stream.Dispose();
+                Pixels.Dispose();
             }
-            Stream = null;
+            Pixels = null;
             System.GC.Collect();
         }
 
