@@ -315,33 +315,33 @@ namespace JpegTransforms
 
 			try
 			{
-				WideImageHeader[] aIQ16bitPacket = new WideImageHeader[ImageQ.Count];
+				WideImageHeader[] headers = new WideImageHeader[ImageQ.Count];
 				int i = 0;
 				foreach (ImageData iq in ImageQ)
 				{
-					aIQ16bitPacket[i] = new WideImageHeader();
-					aIQ16bitPacket[i].OffsetX = iq.OffsetX;
-					aIQ16bitPacket[i].OffsetY = iq.OffsetY;
-					aIQ16bitPacket[i].Width = iq.Width;
-					aIQ16bitPacket[i].Height = iq.Height;
-					aIQ16bitPacket[i].Weight = iq.AverageLevel / 25.6;
-					aIQ16bitPacket[i].Red = iq.RedChannel.GetPixelPointer();
-					aIQ16bitPacket[i].Green = iq.GreenChannel.GetPixelPointer();
-					aIQ16bitPacket[i].Blue = iq.BlueChannel.GetPixelPointer();
+					headers[i] = new WideImageHeader();
+					headers[i].OffsetX = iq.OffsetX;
+					headers[i].OffsetY = iq.OffsetY;
+					headers[i].Width = iq.Width;
+					headers[i].Height = iq.Height;
+					headers[i].Weight = iq.AverageLevel / 25.6;
+					headers[i].Red = iq.RedChannel.GetPixelPointer();
+					headers[i].Green = iq.GreenChannel.GetPixelPointer();
+					headers[i].Blue = iq.BlueChannel.GetPixelPointer();
 					i++;
 				}
 
 				// The header array is managed and must stay pinned while the merger reads it. The
 				// channel pointers already point to native memory.
-				fixed (WideImageHeader* ptrs = aIQ16bitPacket)
+				fixed (WideImageHeader* headerPointer = headers)
 				{
 				    fixed (float* minPointer = &result.Minimum)
 				    {
 				        fixed (float* maxPointer = &result.Maximum)
 				        {
 				    		global::Metadata.HdrMerger.Merge16BitPhotos(minPointer, maxPointer,
-			    				rWidth, rHeight,aIQ16bitPacket.Length,
-			    				ptrs,
+			    				rWidth, rHeight,headers.Length,
+			    				headerPointer,
 			    				result.RedPlane.GetPixelPointer(), result.GreenPlane.GetPixelPointer(),
 			    				result.BluePlane.GetPixelPointer(), result.AlphaPlane.GetPixelPointer());
 				        }
