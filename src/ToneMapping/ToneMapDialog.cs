@@ -158,8 +158,8 @@ namespace ToneMapping
 
 		
 		/// <summary>
-		/// previewImageNumber 1 selects the single-pane layout and any other value the two-pane layout; the
-		/// layout is applied before the documents load into the panes.
+		/// previewImageNumber 1 selects the single-pane layout and any other value the two-pane
+		/// layout; the layout is applied before the documents load into the panes.
 		/// </summary>
 		public void ApplyResults(ImageDocument first, ImageDocument second, int previewImageNumber)
 		{
